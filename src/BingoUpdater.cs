@@ -9,7 +9,6 @@ using Java.IO;
 using System.IO;
 using Java.Net;
 using System.Threading;
-using Android.Runtime;
 using Android.Views;
 
 namespace AndroidBingo

@@ -40,7 +40,7 @@ namespace AndroidBingo
                     isOnCursor = value;
                     if (isOnCursor)
                     {
-                        ((((this.Parent as ItemPanel).Parent) as Manager).PlayEffectCue("boxClick"));
+                        (((this.Parent as ItemPanel).Parent) as Manager).PlayEffectCue("boxClick");
                     }
                 }
             }

@@ -2,26 +2,16 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-using Android.Animation;
 using Android.App;
 using Android.Content;
-using Android.Content.PM;
-using Android.Graphics;
 using Android.OS;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
-using Android.Media;
-using Android.Telephony;
 using Microsoft.Xna.Framework.Input.Touch;
-using Java.Util;
-using Android.Provider;
-using Android.Database;
 using Android.Content.Res;
 using Android.Text;
 using AndroidBingo.Controls;
@@ -69,7 +59,6 @@ namespace AndroidBingo
             // whole screen content.
             var view = g.Services.GetService(typeof(View)) as View;
             this.SetContentView(view);
-            g.Run();
             // Back is caught on the game view, so it only reaches this handler while that view has
             // key focus.
             view.KeyPress += new EventHandler<View.KeyEventArgs>(Activity_KeyPress);
@@ -83,6 +72,8 @@ namespace AndroidBingo
             Game1.OpenMsgBox += new Action<string, int>(MsgBox);
             Game1.OpenMsgBox2 += new Action<string, string>(MsgBox2);
             TextBox.OpenInputDialog += new EventHandler<StateEventArgs>(TextBox_OpenInputDialog);
+            // Desktop MonoGame's Run blocks until the game ends, so it comes after the handlers.
+            g.Run();
         }
 
         private void TextBox_OpenInputDialog(object sender, StateEventArgs e)

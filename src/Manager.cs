@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using AndroidBingo.UI;
 using AndroidBingo.Controls;
-using AndroidBingo.Controls.Interface;
 
 namespace AndroidBingo
 {
@@ -347,7 +346,7 @@ namespace AndroidBingo
         public void StartWalletWindow(decimal totalCredit, decimal totalBonus)
         {
             walWin.IsEnabled = true;
-            walWin.StartLocation = GamePanel.WindowLocation.Center;
+            walWin.StartLocation = Window.WindowLocation.Center;
             walWin.SetCreditMinMax(0, totalCredit);
             walWin.SetBonusMinMax(0, totalBonus);
         }
@@ -409,7 +408,7 @@ namespace AndroidBingo
         }
         private void OpenAutoWindow(object sender, MouseEventArgs e)
         {
-            autoWin.StartLocation = GamePanel.WindowLocation.Center;
+            autoWin.StartLocation = Window.WindowLocation.Center;
             autoWin.IsEnabled = autoWin.IsEnabled ? false : true;
         }
         public void SetStartItem(List<int> itemList)
@@ -723,7 +722,7 @@ namespace AndroidBingo
         }
         private void OpenChargeWindow()
         {
-            chargeWin.StartLocation = GamePanel.WindowLocation.Center;
+            chargeWin.StartLocation = Window.WindowLocation.Center;
             chargeWin.IsEnabled = optionWin.IsEnabled ? false : true;
         }
         /// <summary>
@@ -979,7 +978,7 @@ namespace AndroidBingo
         public void NoticeMsg(string msg, int dueTime, bool isHideBtnOK = false)
         {
             msgWin.NoticeMsg(msg, dueTime, isHideBtnOK);
-            msgWin.StartLocation = GamePanel.WindowLocation.Top;
+            msgWin.StartLocation = Window.WindowLocation.Top;
         }
         /// <summary>
         /// 다음 공이 나올 수 있는지

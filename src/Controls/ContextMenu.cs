@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Linq;
 using System;
-using AndroidBingo.ExtensionMethod;
 using Microsoft.Xna.Framework.Input;
 
 namespace AndroidBingo.Controls

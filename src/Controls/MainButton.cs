@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AndroidBingo.ExtensionMethod;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

@@ -95,7 +95,7 @@ namespace AndroidBingo.UI
             {
                 if (retVal == "success")
                 {
-                    lblResult.Text = Translation.Trans("Success") + "\r\n" + Translation.Trans("Not used for {0} days Guest ID will be deleted.", retMsg.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries)[0]);
+                    lblResult.Text = Translation.Trans("Success") + "\r\n" + Translation.Trans("Not used for {0} days Guest ID will be deleted.", new[] { retMsg.Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries)[0] });
                 }
                 else if (retVal == "fail")
                 {

@@ -5,15 +5,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using AndroidBingo.Controls;
 using AndroidBingo.UI;
-using AndroidBingo.Manager;
-using Microsoft.Devices.Tomb;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Devices.Tomb.Common.Net;
-using Microsoft.Devices.Tomb.Common.Net.StaticNetwork;
-using AndroidBingo_WP;
-using Microsoft.Phone;
-using AndroidBingo.Component;
 
 namespace AndroidBingo.UI
 {

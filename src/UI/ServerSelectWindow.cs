@@ -6,19 +6,9 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using AndroidBingo.Controls;
 using AndroidBingo.UI;
-using AndroidBingo.Manager;
-using Microsoft.Devices.Tomb;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Devices.Tomb.Common.Net;
-using Microsoft.Devices.Tomb.Common.Net.StaticNetwork;
-using AndroidBingo_WP;
-using Microsoft.Phone;
-using AndroidBingo.Component;
 using System.Net.NetworkInformation;
-using Microsoft.Devices.Tomb.Common.Xna.Components.Common.Miscellaneous;
-using Microsoft.Devices.Tomb.Common.Xna.Components.Common;
-using AndroidBingo.DAO;
 
 namespace AndroidBingo.UI
 {

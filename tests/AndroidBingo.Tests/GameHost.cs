@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using BingoServer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AndroidBingo.Tests
+{
+    /// <summary>
+    /// Test helper: starts the game as the program does (the stand-in's launch of MainActivity) on
+    /// one game thread shared by all tests (MonoGame keeps to the thread it started on), with the
+    /// game server stand-in on this machine, and runs test steps inside the game loop.
+    /// </summary>
+    sealed class GameHost : IDisposable
+    {
+        static readonly BlockingCollection<Action> gameThreadWork = new BlockingCollection<Action>();
+        static readonly StringWriter output = new StringWriter();
+        static readonly Type threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
+        static readonly MethodInfo blockOnUIThread = threading.GetMethod("BlockOnUIThread", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, new[] { typeof(Action) });
+        public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "bingo-tests-" + Environment.ProcessId);
+
+        static GameHost()
+        {
+            // Saved settings and downloads go to a folder of this run.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataDir);
+            Environment.SetEnvironmentVariable("BINGO_STORAGE", Path.Combine(DataDir, "storage"));
+            Console.SetOut(TextWriter.Synchronized(output));
+            Thread gameThread = new Thread(() => { foreach (var work in gameThreadWork.GetConsumingEnumerable()) work(); });
+            gameThread.IsBackground = true;
+            gameThread.Start();
+        }
+
+        public readonly MainActivity Activity = new MainActivity();
+        public readonly Game1 Game;
+        public readonly GameServer Server;
+        readonly Task finished;
+        readonly int outputStart;
+
+        public GameHost(bool withServer = true, string input = "", Dictionary<string, string> serverSettings = null)
+        {
+            foreach (var name in new[] { "OpenWebPage", "OpenMsgBox", "OpenMsgBox2" })
+                typeof(Game1).GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(AndroidBingo.Controls.TextBox).GetField("OpenInputDialog", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            Console.SetIn(new StringReader(input));
+            outputStart = output.GetStringBuilder().Length;
+            if (withServer)
+            {
+                var settings = new Dictionary<string, string> { { "port", "19157" }, { "accounts", Path.Combine(DataDir, "accounts-" + Guid.NewGuid() + ".txt") } };
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.txt"), settings["accounts"]);
+                foreach (var kv in serverSettings ?? new Dictionary<string, string>())
+                    settings[kv.Key] = kv.Value;
+                Server = new GameServer(settings);
+                Server.Start();
+            }
+            var done = new TaskCompletionSource();
+            finished = done.Task;
+            gameThreadWork.Add(() =>
+            {
+                // MonoGame's UI thread is the one the game runs on, whichever thread touched it first.
+                threading.GetField("_mainThreadId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Environment.CurrentManagedThreadId);
+                try { Android.App.Activity.Launch(Activity); } finally { done.SetResult(); }
+            });
+            Game = (Game1)WaitFor(() => Get(Activity, "g"));
+            WaitUntil(() => Get(Game, "manager") != null);
+        }
+
+        /// <summary>
+        /// What the program has printed since this host started (dialogs, opened addresses).
+        /// </summary>
+        public string Output { get { return output.ToString().Substring(outputStart); } }
+
+        static object WaitFor(Func<object> value, int seconds = 30)
+        {
+            for (var end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(20))
+            {
+                object v = value();
+                if (v != null)
+                    return v;
+            }
+            throw new TimeoutException();
+        }
+
+        /// <summary>
+        /// Runs a step inside the game loop and returns its result.
+        /// </summary>
+        public T OnGame<T>(Func<T> step)
+        {
+            T result = default(T);
+            Exception error = null;
+            var call = Task.Run(() => blockOnUIThread.Invoke(null, new object[] { new Action(() => { try { result = step(); } catch (Exception e) { error = e; } }) }));
+            if (!call.Wait(TimeSpan.FromSeconds(30)))
+                throw new TimeoutException("the game loop did not run the step");
+            if (error != null)
+                throw error;
+            return result;
+        }
+
+        public void OnGame(Action step)
+        {
+            OnGame<object>(() => { step(); return null; });
+        }
+
+        public void WaitUntil(Func<bool> condition, int seconds = 30)
+        {
+            WaitFor(() => OnGame(condition) ? (object)true : null, seconds);
+        }
+
+        public void WaitForOutput(string text, int seconds = 30)
+        {
+            WaitFor(() => Output.Contains(text) ? (object)true : null, seconds);
+        }
+
+        public static object Get(object o, string field)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null)
+                    return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, field);
+        }
+
+        public static T Get<T>(object o, string field)
+        {
+            return (T)Get(o, field);
+        }
+
+        /// <summary>
+        /// Taps an enabled control: raises its click as its Update does on release.
+        /// </summary>
+        public void Click(AndroidBingo.Controls.Control control)
+        {
+            OnGame(() =>
+            {
+                Assert.True(control.IsEnabled, control.GetType().Name + " is disabled");
+                for (Type t = control.GetType(); t != null; t = t.BaseType)
+                    foreach (var name in new[] { "MouseClick", "mouseClickEventDele" })
+                    {
+                        FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                        if (f != null && f.GetValue(control) != null)
+                        {
+                            ((Delegate)f.GetValue(control)).DynamicInvoke(control, null);
+                            return;
+                        }
+                    }
+                throw new InvalidOperationException("no click handler");
+            });
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                OnGame(() => Game.QuitGame());
+                finished.Wait(TimeSpan.FromSeconds(30));
+            }
+            finally
+            {
+                if (Server != null)
+                    Server.Dispose();
+            }
+        }
+    }
+}
