@@ -315,8 +315,6 @@ namespace AndroidBingo
             Controls.Add(swordPnl);
             Controls.Add(showItemMainPnl);
             Controls.Add(itemEventPnl);
-            // ballPnlArr is added a second time here.
-            Controls.AddRange(ballPnlArr);
             Controls.Add(bPnl);
             #endregion
 

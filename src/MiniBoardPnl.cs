@@ -580,7 +580,7 @@ namespace AndroidBingo
                     }
 
                     for (int i = 0; i < dotPos.Length; i++)
-                        sp.Draw(unitImage, Pos + dotPos[i], null, Color.Yellow, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.0571f);
+                        sp.Draw(unitImage, dotPos[i], null, Color.Yellow, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.0571f);
                 }
             }
 

@@ -156,8 +156,6 @@ namespace AndroidBingo.UI
 
         private void ChkAutoJugar_MouseClick(object sender, MouseEventArgs e)
         {
-            // isTempAutoJugar changes only on a click; reopening the window does not reset it to
-            // the stored value.
             isTempAutoJugar = chkAutoJugar.IsChecked;
         }
 
@@ -165,7 +163,8 @@ namespace AndroidBingo.UI
         {
             this.CntExtra = tempCntExtra;
             this.AmtPrice = tempAmtPrice;
-            this.IsAutoJugar = isTempAutoJugar;
+            // What the box shows, which reopening or a reset may have changed since the last click.
+            this.IsAutoJugar = chkAutoJugar.IsChecked;
             this.IsEnabled = false;
             this.IsVisible = false;
         }

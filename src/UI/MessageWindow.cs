@@ -125,8 +125,7 @@ namespace AndroidBingo.UI
       base.Update(mouseRect, gameTime);
       if (this.IsEnabled)
       {
-        // Time only counts up while the window is enabled. It is kept between messages unless a
-        // timeout resets it.
+        // Time only counts up while the window is enabled. Each new message restarts it.
         time += gameTime.ElapsedGameTime.Milliseconds;
         if (time > DueTime)
         {
@@ -150,6 +149,7 @@ namespace AndroidBingo.UI
     public void NoticeMsg(string msg, int dueTime, bool isHideBtnOK = false)
     {
       this.IsEnabled = true;
+      this.time = 0;
       // Msg is set before DueTime, and DueTime is assigned after Msg so the window layout is
       // already updated when the timer starts.
       this.Msg = msg;

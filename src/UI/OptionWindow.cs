@@ -170,6 +170,7 @@ namespace AndroidBingo.UI
 			this.Controls.Add(chkMute);
             this.Controls.Add(btnLang);
 			this.Controls.Add(btnBitcoin);
+			this.Controls.Add(btnCoupon);
 			this.Controls.Add(btnCobro);
 			this.Controls.Add(lblMsg2);
 			this.Controls.Add(btnQuit);

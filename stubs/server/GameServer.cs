@@ -39,6 +39,12 @@
 // bingoJack$                                bingoJack$<amount>, then push jackpot$<new amount>
 // preBingo#.., begin, rollCntCheck#<n>, openBoard#<b>#<True|False>, error$<text>   (no reply)
 // pushes: room$<n>$<bet>$<users>$<maxUsers>$<jackpot>$<jpMode>   jackpot$<amt>   jpMode$<True|False>   notice$<ms>$<text>
+//   room$ goes to every logged-in client whenever a room changes (players, jackpot); jackpot$/jpMode$ to the
+//   room's players; notice$ to the others in the room when someone wins its jackpot.
+// A request other than lgVer/login/createGuest before a successful login: <cmd>$fail$not logged in
+//
+// Settings: server.settings (key=value), each key overridable by key=value arguments; see Defaults.
+// Accounts: a '|'-separated text file (setting `accounts`), rewritten after every settled change.
 
 using System;
 using System.Collections.Generic;
@@ -525,7 +531,12 @@ namespace BingoServer
                         }
                     }
                     Reply(s, cmd, won);
-                    if (s.Room >= 0) { if (won > 0) JackpotChanged(s.Room); else Send(s, "jackpot$" + F(rooms[s.Room].Jackpot)); }
+                    if (s.Room >= 0 && won > 0)
+                    {
+                        JackpotChanged(s.Room);
+                        foreach (var x in sessions.Where(x => x.Room == s.Room && x != s)) Send(x, "notice$5000$" + acc.Id + " won the jackpot: " + F(won));
+                    }
+                    else if (s.Room >= 0) Send(s, "jackpot$" + F(rooms[s.Room].Jackpot));
                     return;
                 }
                 default:

@@ -5,7 +5,10 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Linq;
 using Android.App;
+using AndroidBingo.Controls;
+using AndroidBingo.UI;
 using BingoServer;
 using Xunit;
 
@@ -29,6 +32,7 @@ namespace AndroidBingo.Tests
         static GameHost()
         {
             // Saved settings and downloads go to a folder of this run.
+            Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataDir);
             Environment.SetEnvironmentVariable("BINGO_STORAGE", Path.Combine(DataDir, "storage"));
             Console.SetOut(TextWriter.Synchronized(output));
@@ -52,7 +56,7 @@ namespace AndroidBingo.Tests
             outputStart = output.GetStringBuilder().Length;
             if (withServer)
             {
-                var settings = new Dictionary<string, string> { { "port", "19157" }, { "accounts", Path.Combine(DataDir, "accounts-" + Guid.NewGuid() + ".txt") } };
+                var settings = new Dictionary<string, string> { { "port", "19157" }, { "log", "False" }, { "accounts", Path.Combine(DataDir, "accounts-" + Guid.NewGuid() + ".txt") } };
                 File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.txt"), settings["accounts"]);
                 foreach (var kv in serverSettings ?? new Dictionary<string, string>())
                     settings[kv.Key] = kv.Value;
@@ -136,7 +140,7 @@ namespace AndroidBingo.Tests
         /// <summary>
         /// Taps an enabled control: raises its click as its Update does on release.
         /// </summary>
-        public void Click(AndroidBingo.Controls.Control control)
+        public void Click(Control control)
         {
             OnGame(() =>
             {
@@ -153,6 +157,44 @@ namespace AndroidBingo.Tests
                     }
                 throw new InvalidOperationException("no click handler");
             });
+        }
+
+        /// <summary>
+        /// Chooses "This machine" on the server list and waits for the version check's answer.
+        /// </summary>
+        public LoginWindow ConnectLocal()
+        {
+            var serverSelectWin = Get<ServerSelectWindow>(Game, "serverSelectWin");
+            Click(OnGame(() => serverSelectWin.Controls.OfType<ServerInfoPnl>().Single(r => r.ServerName == "local")));
+            var loginWin = Get<LoginWindow>(Game, "loginWin");
+            WaitUntil(() => Get<bool>(loginWin, "isConnected") && !RWConnection.IsWaiting);
+            return loginWin;
+        }
+
+        public void LogIn(string id, string pwd)
+        {
+            var loginWin = ConnectLocal();
+            OnGame(() =>
+            {
+                Get<TextBox>(loginWin, "txtId").SetTypedText(id);
+                Get<TextBox>(loginWin, "txtPwd").SetTypedText(pwd);
+            });
+            Click(Get<Control>(loginWin, "btnLogin"));
+        }
+
+        /// <summary>
+        /// Logs in and enters room n; returns once the room's first frame (wallet, boards, profit)
+        /// has run.
+        /// </summary>
+        public Manager EnterRoom(string id, string pwd, int n)
+        {
+            LogIn(id, pwd);
+            Assert.True(Get<bool>(Game, "isInLobby"));
+            var selectWin = Get<SelectWindow>(Game, "selectWin");
+            Click(OnGame(() => selectWin.Controls.OfType<ServerEntry>().Single(r => r.Num == n)));
+            var manager = Get<Manager>(Game, "manager");
+            WaitUntil(() => Get<bool>(Game, "isInRoom") && !manager.IsFirstGame);
+            return manager;
         }
 
         public void Dispose()
