@@ -87,11 +87,18 @@ namespace Android.App
             }
         }
 
+        /// <summary>
+        /// The activity StartActivity created last: the screen in front of the game (e.g. the
+        /// update screen), which the stand-in does not draw.
+        /// </summary>
+        internal static Activity Front { get; private set; }
+
         public void StartActivity(Intent intent)
         {
             if (intent.ComponentType != null)
             {
                 var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
+                Front = activity;
                 PostToUiThread(() => Launch(activity));
             }
             else if (intent.Action == Intent.ActionView)

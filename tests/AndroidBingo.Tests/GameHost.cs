@@ -27,6 +27,7 @@ namespace AndroidBingo.Tests
         static readonly StringWriter output = new StringWriter();
         static readonly Type threading = typeof(Microsoft.Xna.Framework.Game).Assembly.GetType("Microsoft.Xna.Framework.Threading");
         static readonly MethodInfo blockOnUIThread = threading.GetMethod("BlockOnUIThread", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, new[] { typeof(Action) });
+        static readonly List<object> endedGames = new List<object>();
         public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "bingo-tests-" + Environment.ProcessId);
 
         static GameHost()
@@ -69,7 +70,9 @@ namespace AndroidBingo.Tests
             {
                 // MonoGame's UI thread is the one the game runs on, whichever thread touched it first.
                 threading.GetField("_mainThreadId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Environment.CurrentManagedThreadId);
-                try { Android.App.Activity.Launch(Activity); } finally { done.SetResult(); }
+                // Ended games are kept: finalized, an old game's window and GL context go while
+                // another game draws, and the X error ends the run (Game.Dispose would end the sound).
+                try { Android.App.Activity.Launch(Activity); } finally { endedGames.Add(Get(Activity, "g")); done.SetResult(); }
             });
             Game = (Game1)WaitFor(() => Get(Activity, "g"));
             WaitUntil(() => Get(Game, "manager") != null);
@@ -78,7 +81,7 @@ namespace AndroidBingo.Tests
         /// <summary>
         /// What the program has printed since this host started (dialogs, opened addresses).
         /// </summary>
-        public string Output { get { return output.ToString().Substring(outputStart); } }
+        public string Output { get { lock (Console.Out) return output.ToString().Substring(outputStart); } }
 
         static object WaitFor(Func<object> value, int seconds = 30)
         {
@@ -201,14 +204,36 @@ namespace AndroidBingo.Tests
         {
             try
             {
-                OnGame(() => Game.QuitGame());
-                finished.Wait(TimeSpan.FromSeconds(30));
+                if (!finished.IsCompleted)
+                {
+                    OnGame(() => Game.QuitGame());
+                    finished.Wait(TimeSpan.FromSeconds(30));
+                }
             }
             finally
             {
                 if (Server != null)
                     Server.Dispose();
             }
+        }
+
+        /// <summary>
+        /// Whether the launch (MainActivity.OnCreate, which runs the game) returns within the time.
+        /// </summary>
+        public bool Ends(int milliseconds)
+        {
+            return finished.Wait(milliseconds);
+        }
+
+        /// <summary>
+        /// Waits until the stand-in UI thread has run its queued work and what that work queued
+        /// (e.g. a dialog and its reading of the typed line).
+        /// </summary>
+        public void WaitForUiThread()
+        {
+            var done = new ManualResetEventSlim();
+            Android.App.Activity.PostToUiThread(() => Android.App.Activity.PostToUiThread(done.Set));
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
         }
     }
 }
