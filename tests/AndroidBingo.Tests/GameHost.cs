@@ -235,5 +235,52 @@ namespace AndroidBingo.Tests
             Android.App.Activity.PostToUiThread(() => Android.App.Activity.PostToUiThread(done.Set));
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
         }
+
+        /// <summary>
+        /// Enters room n and moves the whole wallet into play with the wallet window's OK.
+        /// </summary>
+        public Manager EnterWithWallet(string id, string pwd, int n)
+        {
+            var manager = EnterRoom(id, pwd, n);
+            var walWin = Get<Window>(manager, "walWin");
+            WaitUntil(() => walWin.IsEnabled);
+            Click(Get<Control>(walWin, "btnOk"));
+            return manager;
+        }
+
+        /// <summary>
+        /// A button of the game screen's button panel: "jugar" (Play), "extra", "auto", "wallet", ...
+        /// </summary>
+        public static MainButton Button(Manager manager, string name)
+        {
+            return Get<Dictionary<string, MainButton>>(Get(manager, "btnPnl"), "btnDic")[name];
+        }
+
+        /// <summary>
+        /// Waits until ball number `order` has settled, item drops are shown and Play is on again.
+        /// </summary>
+        public void WaitSettled(Manager manager, int order)
+        {
+            WaitUntil(() => Get<int>(manager, "order") == order && Get<BallPanel[]>(manager, "ballPnlArr")[order - 1].IsEndRotation
+                && manager.IsAbleNext() && Button(manager, "jugar").IsEnabled && Get<List<int>>(manager, "pendingBoxDropList").Count == 0
+                && !Get<ShowItemMainPanel>(manager, "showItemMainPnl").IsDropShowing, 60);
+        }
+
+        /// <summary>
+        /// Presses Play and waits until the 45 balls are out.
+        /// </summary>
+        public void PlayTo45(Manager manager)
+        {
+            Click(Button(manager, "jugar"));
+            WaitSettled(manager, 45);
+        }
+
+        /// <summary>
+        /// The player's line in the accounts file the server writes.
+        /// </summary>
+        public string Account(string id)
+        {
+            return File.ReadAllLines(Get<string>(Server, "accountsPath")).Single(l => l.StartsWith(id + "|"));
+        }
     }
 }
