@@ -110,19 +110,14 @@ namespace AndroidBingo.Tests
             Assert.Single(preBingoList);
         }
 
-        [Theory]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(4)]
-        [InlineData(5)]
-        [InlineData(6)]
-        [InlineData(7)]
-        [InlineData(8)]
-        [InlineData(9)]
-        [InlineData(10)]
-        [InlineData(11)]
-        [InlineData(12)]
-        public void MarkingOneShapePattern_PaysThatShape_AndOnlyShapesItHolds(int shape)
+        [Fact]
+        public void MarkingEachShapePattern_PaysThatShape_AndOnlyShapesItHolds()
+        {
+            foreach (int shape in new[] { 1, 2, 4, 5, 6, 7, 8, 9, 10, 11, 12 })
+                new ShapeRuleTests().MarkOnly(shape);
+        }
+
+        void MarkOnly(int shape)
         {
             RefMark refMark = new RefMark();
             bool[,] refArr = refMark.GetRefMark(shape, 0);
