@@ -16,7 +16,7 @@ namespace AndroidBingo.Tests
             using (var host = new GameHost())
             {
                 var manager = host.EnterRoom("demo", "demo123", 0);
-                host.Click(GameHost.Get<Dictionary<string, MainButton>>(GameHost.Get(manager, "btnPnl"), "btnDic")["cashier&option"]);
+                host.Click(GameHost.Button(manager, "cashier&option"));
                 var optionWin = GameHost.Get<OptionWindow>(manager, "optionWin");
                 Assert.True(host.OnGame(() => optionWin.IsEnabled));
 

@@ -21,11 +21,6 @@ namespace AndroidBingo.Tests
     /// </summary>
     public class PhoneTests
     {
-        static MainButton Button(Manager manager, string key)
-        {
-            return GameHost.Get<Dictionary<string, MainButton>>(GameHost.Get(manager, "btnPnl"), "btnDic")[key];
-        }
-
         [Fact]
         public void TappedTextBoxTakesTheTypedLineUpToItsMaxChar_CancelLeavesIt()
         {
@@ -56,7 +51,7 @@ namespace AndroidBingo.Tests
                 using (var host = new GameHost())
                 {
                     var manager = host.EnterRoom("demo", "demo123", 0);
-                    host.Click(Button(manager, "cashier&option"));
+                    host.Click(GameHost.Button(manager, "cashier&option"));
                     host.Click(GameHost.Get<Control>(GameHost.Get(manager, "optionWin"), "btnLang"));
                     var selectModeWin = GameHost.Get<SelectModeWindow>(host.Game, "selectModeWin");
                     host.OnGame(() => selectModeWin.SelectedLang = "es");
@@ -113,7 +108,7 @@ namespace AndroidBingo.Tests
                     var loginWin = GameHost.Get<LoginWindow>(host.Game, "loginWin");
                     foreach (var link in new[] { "lBtnSignUp", "lBtnFindId", "lBtnFindPwd" })
                         host.Click(GameHost.Get<Control>(loginWin, link));
-                    host.Click(Button(manager, "cashier&option"));
+                    host.Click(GameHost.Button(manager, "cashier&option"));
                     var optionWin = GameHost.Get<Window>(manager, "optionWin");
                     foreach (var text in new[] { "Buy", "Withdrawal", "Coupon" })
                         host.Click(host.OnGame(() => optionWin.Controls.OfType<MainButton>().Single(b => b.Text == text)));

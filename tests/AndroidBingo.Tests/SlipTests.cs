@@ -17,7 +17,7 @@ namespace AndroidBingo.Tests
             using (var host = new GameHost())
             {
                 var manager = host.EnterRoom("demo", "demo123", 0);
-                var autoOption = GameHost.Get<Dictionary<string, MainButton>>(GameHost.Get(manager, "btnPnl"), "btnDic")["autoOption"];
+                var autoOption = GameHost.Button(manager, "autoOption");
                 var autoWin = GameHost.Get<AutoWindow>(manager, "autoWin");
                 var chkAutoJugar = GameHost.Get<CheckBox>(autoWin, "chkAutoJugar");
                 host.Click(autoOption);
