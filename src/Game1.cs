@@ -43,7 +43,7 @@ namespace AndroidBingo
         /// <summary>
         /// Saved settings (language, remembered ID): one small file in the user's data folder.
         /// </summary>
-        static readonly string SettingsPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "AndroidBingo", "settings.txt");
+        static readonly string SettingsPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData, System.Environment.SpecialFolderOption.Create), "AndroidBingo", "settings.txt");
         Dictionary<string, string> settings = new Dictionary<string, string>();
 
         GraphicsDeviceManager graphics;

@@ -394,6 +394,7 @@ namespace BingoServer
                     if (n < 0 || n >= 12 || (s.Room != n && sessions.Count(x => x.Room == n) >= rooms[n].MaxUsers)) { Reply(s, cmd, "full", A(0)); return; }
                     int old = s.Room;
                     s.Room = n;
+                    s.Open = new[] { true, true, true, true };
                     var r = rooms[n];
                     Reply(s, cmd, "ok", n, r.Bet, r.CntLine, r.Jackpot, r.Mode, string.Join(",", acc.Items));
                     if (old >= 0 && old != n) PushRoom(old);

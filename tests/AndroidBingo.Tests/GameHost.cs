@@ -32,9 +32,10 @@ namespace AndroidBingo.Tests
 
         static GameHost()
         {
-            // Saved settings and downloads go to a folder of this run.
+            // Saved settings and downloads go to a folder of this run; the user's data folder does
+            // not exist yet, as in a fresh home.
             Directory.CreateDirectory(DataDir);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataDir);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataDir, "data"));
             Environment.SetEnvironmentVariable("BINGO_STORAGE", Path.Combine(DataDir, "storage"));
             Console.SetOut(TextWriter.Synchronized(output));
             Thread gameThread = new Thread(() => { foreach (var work in gameThreadWork.GetConsumingEnumerable()) work(); });

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AndroidBingo.Controls;
@@ -78,6 +79,18 @@ namespace AndroidBingo.Tests
                 // Three open boards at 0.1, taken from the bonus here and on the server.
                 Assert.Equal(4.7m, manager.Bonus);
                 Assert.StartsWith("demo|demo123|100|4.7|", host.Account("demo"));
+
+                // Back to the room list opens every board again, on the server too.
+                host.WaitSettled(manager, 45);
+                host.Click(GameHost.Button(manager, "jugar"));
+                host.Click(GameHost.Button(manager, "apuesta"));
+                Assert.True(boards[0].IsOpened);
+                var selectWin = GameHost.Get<SelectWindow>(host.Game, "selectWin");
+                host.Click(host.OnGame(() => selectWin.Controls.OfType<ServerEntry>().Single(r => r.Num == 0)));
+                host.WaitUntil(() => GameHost.Get<bool>(host.Game, "isInRoom") && !manager.IsFirstGame);
+                host.Click(GameHost.Button(manager, "jugar"));
+                var account = host.Account("demo").Split('|');
+                Assert.Equal(decimal.Parse(account[2], CultureInfo.InvariantCulture) + decimal.Parse(account[3], CultureInfo.InvariantCulture), manager.Credit + manager.Bonus);
             }
         }
 
