@@ -87,8 +87,10 @@ namespace AndroidBingo
                             intent.SetFlags(ActivityFlags.NewTask);
                             this.StartActivity(intent);
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            // The screen says why no update is installed.
+                            RunOnUiThread(() => tv.Text = "Download failed: " + ex.Message);
                         }
                     }
                     finally

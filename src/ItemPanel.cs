@@ -147,17 +147,19 @@ namespace AndroidBingo
 			// 空白を詰める
 			List<ItemButton> itemBtns = itemBtnList.Where(i => i.Kind != -1).ToList();
 			
-			// Compaction copies only Kind, so every other button state stays in its slot. Used
-			// items leave no gap, and the rest shift left in their original order.
+			// Compaction copies Kind and the multi flag, so every other button state stays in its
+			// slot. Used items leave no gap, and the rest shift left in their original order.
 			for(int i = 0; i < itemBtnList.Count; i++)
 			{
 				if(i < itemBtns.Count)
 				{
 					itemBtnList[i].Kind = itemBtns[i].Kind;
+					itemBtnList[i].HasMulti = itemBtns[i].HasMulti;
 				}
 				else
 				{
 					itemBtnList[i].Kind = -1;
+					itemBtnList[i].HasMulti = false;
 				}
 			}
 		

@@ -53,12 +53,11 @@ namespace AndroidBingo
 			// call; it is never read across calls.
 			distance = Vector2.Distance (startPoint, endPoint);
 
-			// Rotation is always 0, so the segment is horizontal and extends to the full distance
-			// whatever direction endPoint lies in. The origin is the texture centre, so the
-			// segment is centred on startPoint, not started there; a distance of 100 spans from X
-			// - 50 to X + 50 when the texture is 1 pixel wide.
+			// The segment is turned toward endPoint and stretched to the distance. The origin is
+			// half the texture size in whole pixels, the corner of the 1 pixel texture, so the
+			// segment starts at startPoint.
 			spriteBatch.Draw (unitLine, new Vector2(startPoint.X, startPoint.Y), 
-				null, shapeColor [shapeNum], (float)(0), 
+				null, shapeColor [shapeNum], (float)(Math.Atan2 ((endPoint.Y - startPoint.Y), (endPoint.X - startPoint.X))), 
 				new Vector2 (unitLine.Width / 2, unitLine.Height / 2), 
 				new Vector2 (distance, 3), SpriteEffects.None, subPriorty + (shapeNum) / 10000f);
 		}

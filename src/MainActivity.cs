@@ -76,6 +76,17 @@ namespace AndroidBingo
             g.Run();
         }
 
+        protected override void OnDestroy()
+        {
+            // The events are static, so this activity's handlers are taken off again; a recreated
+            // activity adds its own in OnCreate.
+            Game1.OpenWebPage -= new Action<string>(OpenWebPage);
+            Game1.OpenMsgBox -= new Action<string, int>(MsgBox);
+            Game1.OpenMsgBox2 -= new Action<string, string>(MsgBox2);
+            TextBox.OpenInputDialog -= new EventHandler<StateEventArgs>(TextBox_OpenInputDialog);
+            base.OnDestroy();
+        }
+
         private void TextBox_OpenInputDialog(object sender, StateEventArgs e)
         {
 
@@ -99,8 +110,8 @@ namespace AndroidBingo
                     if (tbSender.IsPassword)
                     {
                         // This assignment replaces any number class set just above, so a box that
-                        // is both number and password ends up with only the password variation.
-                        et.InputType = Android.Text.InputTypes.TextVariationPassword;
+                        // is both number and password ends up a text password.
+                        et.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword;
                     }
                     // Puts the cursor after the pre-filled text so typing appends rather than
                     // inserts at the start.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
@@ -989,10 +990,10 @@ namespace AndroidBingo
             {
                 if (order >= 46)
                 {
-                    // From the 46th ball on, the check uses nowOrder, the order saved when the
-                    // extra ball was requested, not the current order, so it waits on the ball
-                    // that was bought.
-                    return ballPnlArr[nowOrder - 1].IsLocated ? boardPnlArr.Count(b => b.IsAbleNextBall) == boardPnlArr.Count() : false;
+                    // From the 46th ball on, the check waits on the last ball out, the bought one
+                    // once it has been drawn (nowOrder, the order saved when it was requested,
+                    // is its index).
+                    return ballPnlArr[order - 1].IsLocated ? boardPnlArr.Count(b => b.IsAbleNextBall) == boardPnlArr.Count() : false;
                 }
                 return ballPnlArr[order - 1].IsLocated ? boardPnlArr.Count(b => b.IsAbleNextBall) == boardPnlArr.Count() : false;
             }
@@ -1553,10 +1554,9 @@ namespace AndroidBingo
             #region JackPotText
             sp.DrawString(dicFont["impact22"], "JACKPOT ", Pos + new Vector2(585, 5), Color.Chartreuse, 0, Vector2.Zero, 1, SpriteEffects.None, 0.5f);
             sp.DrawString(dicFont["impact22"], "JACKPOT ", Pos + new Vector2(585, 5) + new Vector2(3, 3), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, SpriteEffects.None, 0.49f);
-            // The origin is the text width, so the amount is right-aligned to x 800. The width is
-            // measured with impact24 while the text is drawn with impact22.
-            sp.DrawString(dicFont["impact22"], jackpotAmt.ToString("0.##"), Pos + new Vector2(800, 4), Color.Yellow, 0, new Vector2(impact24.MeasureString(jackpotAmt.ToString("0.##")).X, 0), 1, SpriteEffects.None, 1f);
-            sp.DrawString(dicFont["impact22"], jackpotAmt.ToString("0.##"), Pos + new Vector2(800, 4) + new Vector2(3, 3), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(impact24.MeasureString(jackpotAmt.ToString("0.##")).X, 0), 1, SpriteEffects.None, 0.99f);
+            // The origin is the text width, so the amount is right-aligned to x 800.
+            sp.DrawString(dicFont["impact22"], jackpotAmt.ToString("0.##"), Pos + new Vector2(800, 4), Color.Yellow, 0, new Vector2(dicFont["impact22"].MeasureString(jackpotAmt.ToString("0.##")).X, 0), 1, SpriteEffects.None, 1f);
+            sp.DrawString(dicFont["impact22"], jackpotAmt.ToString("0.##"), Pos + new Vector2(800, 4) + new Vector2(3, 3), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(dicFont["impact22"].MeasureString(jackpotAmt.ToString("0.##")).X, 0), 1, SpriteEffects.None, 0.99f);
             #endregion
         }
         #region 테스트 출력, 통신
@@ -1571,12 +1571,13 @@ namespace AndroidBingo
         }
         public void CallBallNum()
         {
-            // Sends credit, the item count and testCnt, split by '#'.
-            RWConnection.BWrite("ballNum#" + Credit + "#" + itemPnl.CountItem() + "#" + testCnt, true); // true     
+            // Sends credit, the item count and testCnt, split by '#'. Amounts are written with a '.'
+            // whatever the device's language.
+            RWConnection.BWrite("ballNum#" + Credit.ToString(CultureInfo.InvariantCulture) + "#" + itemPnl.CountItem() + "#" + testCnt, true); // true     
         }
         public void CallExtraBall(int ballCnt)
         {
-            RWConnection.BWrite("extra#" + ballCnt + "/" + Credit, true); // true
+            RWConnection.BWrite("extra#" + ballCnt + "/" + Credit.ToString(CultureInfo.InvariantCulture), true); // true
             if (GetBallNum(order) == 0 && MainActivity.IsTest) Game1.MsgBox("A3 : " + RWConnection.IsWaiting + " , " + RWConnection.prevStr);
         }
         public void CallCompareProfit(int ballCnt)
@@ -1585,7 +1586,7 @@ namespace AndroidBingo
             foreach (var bp in boardPnlArr)
                 sumBoardProfit += bp.TotalProfit;
             sumBoardProfit += itemEventPnl.PlusMoney + GetJackpot;
-            RWConnection.BWrite("profit#" + ballCnt + "#" + sumBoardProfit, true); // true
+            RWConnection.BWrite("profit#" + ballCnt + "#" + sumBoardProfit.ToString(CultureInfo.InvariantCulture), true); // true
         }
         public void CallUseItem(int itemKind, int itemOrder)
         {
@@ -1619,7 +1620,7 @@ namespace AndroidBingo
         }
         public void CallCheckPreBingo(int boardNum, int preBingoNum, decimal boardProfit)
         {
-            RWConnection.BWrite("preBingo#" + (order + 1) + "#" + boardNum + "#" + preBingoNum + "#" + boardProfit, false);
+            RWConnection.BWrite("preBingo#" + (order + 1) + "#" + boardNum + "#" + preBingoNum + "#" + boardProfit.ToString(CultureInfo.InvariantCulture), false);
         }
         public void CallBegin()
         {

@@ -87,6 +87,7 @@ namespace AndroidBingo
             isSetShape = false;
             IsStarted = false;
             cntBlinkBoard = 0;
+            isBlinkBoard = false;
             HasStar = false;
             lineCnt = 0;
             // -1 means no shape chosen yet. It must not reach the miniShapePnl index until

@@ -18,9 +18,8 @@ namespace AndroidBingo
         public decimal Bet { get; set; }
         bool isChecked;
         /// <summary>
-        /// Setting this always clears IsStarShape. In select mode, every assignment of true moves
-        /// Pos down 6 pixels, even if the cell was already checked. Assigning false never moves it
-        /// back.
+        /// Setting this always clears IsStarShape. In select mode, checking a cell lowers it again
+        /// if the cursor had lifted it. Assigning false never moves it.
         /// </summary>
         public bool IsChecked
         {
@@ -34,7 +33,7 @@ namespace AndroidBingo
                 IsStarShape = false;
                 if(isChecked && IsSelectMode)
                 {
-                    Pos+=new Vector2(0,6);                    
+                    IsOnCursor = false;
                 }
             }
         }
@@ -134,13 +133,12 @@ namespace AndroidBingo
         }
 
         /// <summary>
-        /// Returns the cell to its plain, unmarked state for a new round. This writes the
-        /// isOnCursor field directly, so unlike the property setter it does not move Pos. IsChecked
-        /// is set to false, which also leaves Pos unchanged.
+        /// Returns the cell to its plain, unmarked state for a new round. A cell the cursor lifted
+        /// is lowered again. IsChecked is set to false, which leaves Pos unchanged.
         /// </summary>
         public void Reset()
         {
-            isOnCursor = false;
+            IsOnCursor = false;
             isLast = false;
             hasCountLine = false;
             IsSum = false;

@@ -22,12 +22,16 @@ namespace AndroidBingo
 				if (!isEnabled)
 				{
 					// A period of -1 stops the timer. Entries are reset to their default colour so
-					// none stays stuck in its blink colour.
+					// none stays stuck in its blink colour. Blink holds the same lock, so a blink
+					// already running ends first, and a later one sees the window disabled.
 					timer1.Change(-1,-1);
-					for (int i = 0; i < servEntryList.Count; i++)
+					lock (timer1)
 					{
-						if (servEntryList[i] != null)
-							servEntryList[i].SetDefaultColor();
+						for (int i = 0; i < servEntryList.Count; i++)
+						{
+							if (servEntryList[i] != null)
+								servEntryList[i].SetDefaultColor();
+						}
 					}
 				}
 				else
@@ -64,10 +68,16 @@ namespace AndroidBingo
 
 		void Blink(object state)
 		{
-			for (int i = 0; i < servEntryList.Count; i++)
+			// A blink that was already due when the window was disabled does nothing.
+			lock (timer1)
 			{
-				if (servEntryList[i] != null)
-					servEntryList[i].Blink(this, null);
+				if (!isEnabled)
+					return;
+				for (int i = 0; i < servEntryList.Count; i++)
+				{
+					if (servEntryList[i] != null)
+						servEntryList[i].Blink(this, null);
+				}
 			}
 		}
 
@@ -75,9 +85,14 @@ namespace AndroidBingo
 
 		public void SetServerEntry(List<ServerEntry> servEntryList)
 		{
-			// Replaces the list but does not remove the entries already added to Controls, so the
-			// old ones stay among the children.
-			this.servEntryList = servEntryList;
+			// Replaces the list and its entries among the children; the new entries send their room
+			// request as the first ones do. The lock keeps a running Blink on the list it started with.
+			foreach (ServerEntry servEntry in this.servEntryList)
+				this.Controls.Remove(servEntry);
+			foreach (ServerEntry servEntry in servEntryList)
+				servEntry.MouseClick += ServEntry_MouseClick;
+			lock (timer1)
+				this.servEntryList = servEntryList;
 			this.Controls.AddRange(servEntryList);
 		}
 

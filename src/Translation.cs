@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace AndroidBingo
 {
@@ -111,16 +112,16 @@ namespace AndroidBingo
         }
 
         /// <summary>
-        /// Replaces every key found anywhere inside msg. Keys are tried in dictionary order, so a
-        /// short key like "Bet" or "Ball" can also change parts of longer words, and later keys see
-        /// text that earlier keys already changed.
+        /// Replaces every key found anywhere inside msg. Longer keys are tried first, so a phrase is
+        /// translated whole before a shorter key inside it; a short key like "Bet" or "Ball" can
+        /// still change parts of longer words, and later keys see text that earlier keys changed.
         /// </summary>
         public static String TransSentence(String msg)
         {
             String translatedMsg = msg;
             if (Game1.EnvLanguage == "es")
             {
-                foreach (var item in dicSpanish.Keys)
+                foreach (var item in dicSpanish.Keys.OrderByDescending(k => k.Length))
                 {
                     translatedMsg = translatedMsg.Replace(item, dicSpanish[item]);
                 }

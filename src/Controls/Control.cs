@@ -45,7 +45,7 @@ namespace AndroidBingo.Controls
             //아이템이 추가될 때 소속 리스트의 객체의 프로퍼티를 설정합니다.
             Controls.Changed += new EventHandler<StateEventArgs>(SetIniPos);
             // Order matters: SetIniPos runs before SetParent, so the parent's own Pos is
-            // recomputed first and the newest child is then offset by the parent's value.
+            // recomputed first and the new children are then offset by the parent's value.
             Controls.Changed += new EventHandler<StateEventArgs>(SetParent);
             Controls.Changed += new EventHandler<StateEventArgs>(SetLevel);
 
@@ -319,7 +319,7 @@ namespace AndroidBingo.Controls
                     if (Controls.Count() > 0)
                     {
                         //IsSetPos이 true일 경우에만 모든 리스트의 Pos를 재설정
-                        //false라면 가장 마지막 리스트의 Pos만 재설정
+                        //false라면 새로 추가된 컨트롤의 Pos만 재설정
                         if (IsSetPos)
                         {                                                        
                             foreach (var c in Controls)
@@ -332,11 +332,14 @@ namespace AndroidBingo.Controls
                         }
                         else
                         {
-                            // On first placement only the newest child is offset, because
-                            // SetIniPos clears IsSetPos on each add.
-                            var c = Controls.Last();
-                            c.Pos += value;
-                            c.SetRect();
+                            // On first placement only the children just added are offset,
+                            // because SetIniPos clears IsSetPos on each add; they are the ones
+                            // not yet given this parent (appended, inserted or added as a range).
+                            foreach (var c in Controls.Where(c => c.Parent != this))
+                            {
+                                c.Pos += value;
+                                c.SetRect();
+                            }
                         }
                     }
                 }

@@ -187,11 +187,12 @@ namespace AndroidBingo.Controls
                     }
                 }
 
+                // Without the outline the button is never raised.
+                isUp = false;
                 if (IsVisibleRound)
                 {
                     // Inside an active TabElement the button is raised 4 pixels and stretched 4
                     // pixels taller, so its bottom edge stays in place.
-                    isUp = false;
                     if (Parent != null)
                     {
                         if (Parent is TabElement)

@@ -27,14 +27,14 @@ namespace AndroidBingo.Controls
         public bool IsTouchedSlider { get; set; }
 
         /// <summary>
-        /// Pixel offset of Min on the track; with Min 20, Max 100 and width 200 this is 40. If Max
-        /// is 0 it is 0.
+        /// Pixel offset of Min on the track; with Min 20, Max 100 and length 200 this is 40. The
+        /// length is the width, or the height of a vertical slider. If Max is 0 it is 0.
         /// </summary>
         public float MinThumbValueLoc
         {
             get
             {
-                var a = Max != 0 ? (float)Min / (float)Max * Size.X : 0f;
+                var a = Max != 0 ? (float)Min / (float)Max * (IsVertical ? Size.Y : Size.X) : 0f;
                 return a;
             }
             private set { }
@@ -128,7 +128,14 @@ namespace AndroidBingo.Controls
         /// </summary>
         public void SetThumbLoc(decimal val)
         {
-            thumb.Location = new Vector2(val != 0 ? ((float)val / (float)Max * Size.X) : 0, thumb.Location.Y);
+            if (!IsVertical)
+            {
+                thumb.Location = new Vector2(val != 0 ? ((float)val / (float)Max * Size.X) : 0, thumb.Location.Y);
+            }
+            else
+            {
+                thumb.Location = new Vector2(thumb.Location.X, val != 0 ? ((float)val / (float)Max * Size.Y) : 0);
+            }
         }
 
         public override void LoadContent()

@@ -68,10 +68,11 @@ namespace AndroidBingo.Controls
 							// In multi-line mode column 0 has two states. isStartRow marks the
 							// cursor drawn before the row's first character, and isEndRow marks it
 							// drawn after the last character of the previous row. Both map to the
-							// same cursorPos.
+							// same cursorPos. The first row has no row above, so there Left always
+							// steps back.
 							if (dispCursorPos.X == 0)
 							{
-								if (!isStartRow && !isEndRow)
+								if (!isStartRow && !isEndRow || dispCursorPos.Y == 0)
 								{
 									prevCursorPos = cursorPos;
 
@@ -176,10 +177,8 @@ namespace AndroidBingo.Controls
 						isBlink = true;
 						if (IsMultiLine)
 						{
-							// dispCursorPos.Y may become Count here, one past the last row.
-							// ConvertDispToOriginCursorPos then sums every row, so the result is
-							// Text.Length and the check below brings Y back.
-							if (dispRowList.Count > 1 && dispCursorPos.Y < dispRowList.Count)
+							// The last row has no row below, so Down does nothing there.
+							if (dispRowList.Count > 1 && dispCursorPos.Y < dispRowList.Count - 1)
 							{
 								dispCursorPos.Y++;
 								ConvertDispToOriginCursorPos();
@@ -219,8 +218,8 @@ namespace AndroidBingo.Controls
 					typedText = value;
 
 				// The MaxChar check happens before insertion. A multi-character typedText can
-				// therefore push Text past MaxChar, and in the middle-insert branch the cursor
-				// only moves by one.
+				// therefore push Text past MaxChar. The cursor moves past all of the inserted
+				// text.
 				if (Text.Length < MaxChar)
 				{
 					if (cursorPos == Text.Length)
@@ -231,7 +230,7 @@ namespace AndroidBingo.Controls
 					else
 					{
 						Text = Text.Insert(cursorPos, typedText);
-						cursorPos++;
+						cursorPos += typedText.Length;
 					}
 				}
 

@@ -297,6 +297,7 @@ namespace AndroidBingo.Controls
             if (Mouse.GetState().LeftButton == ButtonState.Released && InputTouch.GetTouchReleased())
             {
               diffFromMouse = Vector2.Zero;
+              isPressed = false;
             }
             else if (IsPopUp)
             {

@@ -24,6 +24,7 @@ namespace AndroidBingo.UI
 		    get { return base.IsEnabled; }
 		    set
 			{
+				base.IsEnabled = value;
 				time = 0;
 			}
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -127,9 +128,9 @@ namespace AndroidBingo.UI
 		void BtnOk_MouseClick(object sender, AndroidBingo.Controls.MouseEventArgs e)
 		{
 			this.IsEnabled = false;
-			// The amounts are sent as "setMainCredit$credit$bonus" using the current culture's
-			// decimal formatting.
-			RWConnection.BWrite("setMainCredit$" + bingoCredit + "$" + bingoBonus, true);
+			// The amounts are sent as "setMainCredit$credit$bonus", written with a '.' whatever the
+			// device's language, as the server writes them.
+			RWConnection.BWrite("setMainCredit$" + bingoCredit.ToString(CultureInfo.InvariantCulture) + "$" + bingoBonus.ToString(CultureInfo.InvariantCulture), true);
 		}
 
 		public void SetCreditMinMax(Decimal min, Decimal max)

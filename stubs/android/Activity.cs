@@ -44,10 +44,20 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         /// <summary>What the device does at launch: calls the activity's OnCreate(null).</summary>
         internal static void Launch(Activity activity)
         {
             activity.OnCreate(null);
+        }
+
+        /// <summary>What the device does when a finished activity goes: calls its OnDestroy().</summary>
+        internal static void Destroy(Activity activity)
+        {
+            activity.OnDestroy();
         }
 
         public void SetContentView(View view)

@@ -1,5 +1,6 @@
 // Plain stand-in for Android's app launch (not the real API): the program's entry point does what
-// the device does when the launcher icon is tapped - create the main activity and call OnCreate(null).
+// the device does when the launcher icon is tapped - create the main activity and call OnCreate(null) -
+// and, once the game has ended and the activity is finished, calls its OnDestroy().
 using Android.App;
 
 namespace AndroidBingo
@@ -9,7 +10,9 @@ namespace AndroidBingo
         // OnCreate returns when the game ends (desktop Game.Run blocks); then the process exits.
         private static void Main()
         {
-            Activity.Launch(new MainActivity());
+            var activity = new MainActivity();
+            Activity.Launch(activity);
+            Activity.Destroy(activity);
         }
     }
 }

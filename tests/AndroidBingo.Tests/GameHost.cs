@@ -17,9 +17,10 @@ using Xunit;
 namespace AndroidBingo.Tests
 {
     /// <summary>
-    /// Test helper: starts the game as the program does (the stand-in's launch of MainActivity) on
-    /// one game thread shared by all tests (MonoGame keeps to the thread it started on), with the
-    /// game server stand-in on this machine, and runs test steps inside the game loop.
+    /// Test helper: starts the game as the program does (the stand-in's launch of MainActivity, and
+    /// its destroy when the game ends) on one game thread shared by all tests (MonoGame keeps to the
+    /// thread it started on), with the game server stand-in on this machine, and runs test steps
+    /// inside the game loop.
     /// </summary>
     sealed class GameHost : IDisposable
     {
@@ -51,9 +52,6 @@ namespace AndroidBingo.Tests
 
         public GameHost(bool withServer = true, string input = "", Dictionary<string, string> serverSettings = null)
         {
-            foreach (var name in new[] { "OpenWebPage", "OpenMsgBox", "OpenMsgBox2" })
-                typeof(Game1).GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
-            typeof(AndroidBingo.Controls.TextBox).GetField("OpenInputDialog", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             Console.SetIn(new StringReader(input));
             outputStart = output.GetStringBuilder().Length;
             if (withServer)
@@ -73,7 +71,7 @@ namespace AndroidBingo.Tests
                 threading.GetField("_mainThreadId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Environment.CurrentManagedThreadId);
                 // Ended games are kept: finalized, an old game's window and GL context go while
                 // another game draws, and the X error ends the run (Game.Dispose would end the sound).
-                try { Android.App.Activity.Launch(Activity); } finally { endedGames.Add(Get(Activity, "g")); done.SetResult(); }
+                try { Android.App.Activity.Launch(Activity); } finally { Android.App.Activity.Destroy(Activity); endedGames.Add(Get(Activity, "g")); done.SetResult(); }
             });
             Game = (Game1)WaitFor(() => Get(Activity, "g"));
             WaitUntil(() => Get(Game, "manager") != null);

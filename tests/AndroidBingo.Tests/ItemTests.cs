@@ -82,5 +82,17 @@ namespace AndroidBingo.Tests
                 Assert.Equal("29.6", host.Account("bob").Split('|')[3]);
             }
         }
+
+        [Fact]
+        public void UsingABoxLeftOfAMarkedMultiplierBoxMovesTheMarkWithIt()
+        {
+            var itemPnl = new ItemPanel(null, null, (kind, slot) => true);
+            itemPnl.SetStartItem(new List<int> { 1, 0, 1 });
+            itemPnl.Remove(0); // the multiplier: the other multiplier box, now in slot 1, is marked
+            itemPnl.Remove(0); // the credit box left of it
+            var buttons = GameHost.Get<List<ItemButton>>(itemPnl, "itemBtnList");
+            Assert.Equal(new[] { 1, -1, -1, -1, -1 }, buttons.Select(b => b.Kind));
+            Assert.Equal(new[] { true, false, false, false, false }, buttons.Select(b => b.HasMulti));
+        }
     }
 }

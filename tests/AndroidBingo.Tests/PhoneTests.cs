@@ -90,6 +90,10 @@ namespace AndroidBingo.Tests
                 Assert.False(host.Ends(300));
                 back();
                 Assert.True(host.Ends(10000));
+                // The ended activity took its handlers off the static events.
+                foreach (var name in new[] { "OpenWebPage", "OpenMsgBox", "OpenMsgBox2" })
+                    Assert.Null(typeof(Game1).GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null));
+                Assert.Null(typeof(TextBox).GetField("OpenInputDialog", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
             }
         }
 
@@ -158,6 +162,13 @@ namespace AndroidBingo.Tests
                     var progress = ((BingoUpdater)Android.App.Activity.Front).FindViewById<TextView>(Resource.Id.TextView01);
                     host.WaitUntil(() => progress.Text == "Downloading... 3 KB / 3 KB");
                 }
+            }
+            // Nothing serves the update now: the update screen says the download failed.
+            using (var host = new GameHost(serverSettings: new Dictionary<string, string> { { "version", "1.0.1" }, { "updateUrl", url } }))
+            {
+                var done = Android.App.Activity.Front;
+                host.ConnectLocal();
+                host.WaitUntil(() => Android.App.Activity.Front != done && ((BingoUpdater)Android.App.Activity.Front).FindViewById<TextView>(Resource.Id.TextView01).Text.StartsWith("Download failed: "));
             }
         }
     }

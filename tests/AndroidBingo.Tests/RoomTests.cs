@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using AndroidBingo.Controls;
 using AndroidBingo.UI;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace AndroidBingo.Tests
@@ -33,6 +35,27 @@ namespace AndroidBingo.Tests
         }
 
         [Fact]
+        public void RoomTilesPutInPlaceOfTheOthersEnterTheirRoom()
+        {
+            using (var host = new GameHost())
+            {
+                host.LogIn("demo", "demo123");
+                var selectWin = GameHost.Get<SelectWindow>(host.Game, "selectWin");
+                var tiles = host.OnGame(() =>
+                {
+                    var newTiles = Enumerable.Range(0, 12).Select(n => new ServerEntry(GameHost.Get<Dictionary<string, Texture2D>>(host.Game, "dicImage"), GameHost.Get<Dictionary<string, SpriteFont>>(host.Game, "dicFont"), n)).ToList();
+                    newTiles.ForEach(t => { t.LoadContent(); t.IsEnabled = true; });
+                    selectWin.SetServerEntry(newTiles);
+                    return newTiles;
+                });
+                Assert.Equal(tiles, host.OnGame(() => selectWin.Controls.OfType<ServerEntry>().ToList()));
+                host.Click(tiles[4]);
+                host.WaitUntil(() => GameHost.Get<bool>(host.Game, "isInRoom"));
+                Assert.Equal(0.5m, GameHost.Get<Manager>(host.Game, "manager").Bet);
+            }
+        }
+
+        [Fact]
         public void WalletOkPutsTheChosenCreditAndTheBonusInPlay()
         {
             using (var host = new GameHost())
@@ -42,16 +65,27 @@ namespace AndroidBingo.Tests
                 host.WaitUntil(() => walWin.IsEnabled);
                 Assert.Equal(0m, manager.Credit + manager.Bonus);
 
+                var culture = host.OnGame(() => CultureInfo.CurrentCulture);
                 host.OnGame(() =>
                 {
-                    // The player drags the credit slider to 40 of the 100 in the wallet.
+                    // The player, on a phone in Spanish (',' for decimals), drags the credit slider
+                    // to 40.5 of the 100 in the wallet.
+                    CultureInfo.CurrentCulture = new CultureInfo("es-ES");
                     var slCredit = GameHost.Get<Slider>(walWin, "slCredit");
-                    slCredit.SetThumbLoc(40);
+                    slCredit.SetThumbLoc(40.5m);
                     slCredit.OnThumbMoved(null);
                 });
-                host.Click(GameHost.Get<Control>(walWin, "btnOk"));
+                try
+                {
+                    host.Click(GameHost.Get<Control>(walWin, "btnOk"));
+                }
+                finally
+                {
+                    host.OnGame(() => CultureInfo.CurrentCulture = culture);
+                }
+                Assert.Equal("setMainCredit$40.50$5", RWConnection.prevStr);
                 Assert.False(walWin.IsEnabled);
-                Assert.Equal(40m, manager.Credit);
+                Assert.Equal(40.5m, manager.Credit);
                 Assert.Equal(5m, manager.Bonus);
             }
         }

@@ -1,8 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using AndroidBingo.Controls;
 using AndroidBingo.UI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace AndroidBingo.Tests
@@ -102,6 +105,52 @@ namespace AndroidBingo.Tests
                 host.WaitUntil(() => manager.IsReset);
                 Assert.Equal(47, GameHost.Get<BallPanel[]>(manager, "ballPnlArr").Count(b => !b.IsDead));
                 host.WaitUntil(() => !manager.IsReset && GameHost.Get<int>(manager, "order") > 0);
+            }
+        }
+
+        [Fact]
+        public void ANewRoundEndsTheShapeBoardsWinFlash()
+        {
+            using (var host = new GameHost(withServer: false))
+            {
+                host.OnGame(() =>
+                {
+                    var miniBoardPnl = new MiniBoardPnl(GameHost.Get<Dictionary<string, Texture2D>>(host.Game, "dicImage"), GameHost.Get<Dictionary<string, SpriteFont>>(host.Game, "dicFont"), GameHost.Get<Dictionary<int, Color>>(host.Game, "dicColor"));
+                    miniBoardPnl.IsStarted = true;
+                    miniBoardPnl.SetSelectedShape(5);
+                    miniBoardPnl.HasStar = true;
+                    miniBoardPnl.Update(Rectangle.Empty, new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(150)));
+                    Assert.True(GameHost.Get<bool>(miniBoardPnl, "isBlinkBoard"));
+                    miniBoardPnl.Reset();
+                    Assert.False(GameHost.Get<bool>(miniBoardPnl, "isBlinkBoard"));
+                });
+            }
+        }
+
+        [Fact]
+        public void ALineToAPointBelowIsDrawnDownToIt()
+        {
+            using (var host = new GameHost(withServer: false))
+            {
+                var pixels = host.OnGame(() =>
+                {
+                    var device = host.Game.GraphicsDevice;
+                    var line = new Line(GameHost.Get<Dictionary<string, Texture2D>>(host.Game, "dicImage"), GameHost.Get<Dictionary<int, Color>>(host.Game, "dicColor"));
+                    line.ContentLoad();
+                    var target = new RenderTarget2D(device, 40, 40);
+                    var batch = new SpriteBatch(device);
+                    device.SetRenderTarget(target);
+                    device.Clear(Color.Transparent);
+                    batch.Begin();
+                    line.DrawLine(batch, new Vector2(10, 5), new Vector2(10, 35), 0, 0f);
+                    batch.End();
+                    device.SetRenderTarget(null);
+                    var data = new Color[40 * 40];
+                    target.GetData(data);
+                    return data;
+                });
+                Assert.NotEqual(0, pixels[30 * 40 + 8].A); // near the end point
+                Assert.Equal(0, pixels[6 * 40 + 30].A); // right of the start point
             }
         }
     }
