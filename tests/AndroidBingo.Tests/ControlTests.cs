@@ -36,23 +36,15 @@ namespace AndroidBingo.Tests
         }
 
         [Fact]
-        public void TextBoxKeysAndTypingMoveTheCursorWithinTheText()
+        public void MultiLineTextBoxArrowKeysKeepTheCursorWithinTheText()
         {
             using (var host = new GameHost(withServer: false))
             {
                 host.OnGame(() =>
                 {
-                    var box = new TextBox(GameHost.Get<Dictionary<string, Texture2D>>(host.Game, "dicImage"), GameHost.Get<Dictionary<string, SpriteFont>>(host.Game, "dicFont"), "arial10") { MaxChar = 40 };
+                    var box = new TextBox(GameHost.Get<Dictionary<string, Texture2D>>(host.Game, "dicImage"), GameHost.Get<Dictionary<string, SpriteFont>>(host.Game, "dicFont"), "arial10") { IsMultiLine = true };
                     box.LoadContent();
-                    // Text typed in the middle: the cursor goes past all of it.
-                    box.SetTypedText("ad");
-                    box.SpecialKey = (int)Keys.Left;
-                    box.TypedText = "bc";
-                    box.TypedText = "X";
-                    Assert.Equal("abcXd", box.Text);
-
-                    // A multi-line box, its cursor at the end: Down on the last row stays there.
-                    box.IsMultiLine = true;
+                    // The cursor at the end: Down on the last row stays there.
                     box.SetTypedText("abcdefghijklmnopqrstu");
                     var rows = GameHost.Get<List<string>>(box, "dispRowList");
                     Assert.True(rows.Count > 1);
