@@ -1,43 +1,37 @@
 using System;
 using System.Collections.Generic;
 using AndroidBingo.Controls;
-using System.Threading;
 
 namespace AndroidBingo.Collections
 {
 	/// <summary>
 	/// A list for the holding of game components.
 	/// </summary>
-	/// <typeparam name="T">The object to expect within the <see cref="GameList_T"/>.</typeparam>
+	/// <typeparam name="T">The object to expect within the <see cref="GameList{T}"/>.</typeparam>
 	class GameList<T> : List<T>
 	{
 		/// <summary>
-		/// Occurs when the <see cref="GameList_T"/> is changed.
+		/// Occurs when the <see cref="GameList{T}"/> is changed.
 		/// </summary>
 		public event EventHandler<StateEventArgs> Changed;
 
 		/// <summary>
-		/// Occurs when a range of items has been added to the <see cref="GameList_T"/>.
+		/// Occurs when a range of items has been added to the <see cref="GameList{T}"/>.
 		/// </summary>
 		public event EventHandler<StateEventArgs> ChangedRange;
 
 		#region Adding
 
 		/// <summary>
-		/// Adds an item to the <see cref="GameList_T"/>.
+		/// Adds an item to the <see cref="GameList{T}"/>.
 		/// </summary>
 		/// <param name="item">The item to be added.</param>
 		public new void Add(T item)
 		{
-			// Set only once the lock is actually taken, so finally never exits a monitor it does
-			// not own.
-			bool @lock = false;
-
-			try
+			// Handlers run while the lock is still held, so other threads wait until they
+			// return.
+			lock (this)
 			{
-				// Handlers run while the lock is still held, so other threads wait until they
-				// return.
-				Monitor.Enter(this, ref @lock);
 				// These members hide the List<T> ones with new, so calls made through a List<T>
 				// reference skip the lock and the events.
 				base.Add(item);
@@ -45,102 +39,64 @@ namespace AndroidBingo.Collections
 				// raise the event
 				OnChanged(null);
 			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
-			}
 		}
 		public void Add(T item, bool isEvent)
 		{
-			bool @lock = false;
-
-			try
+			lock (this)
 			{
-				Monitor.Enter(this, ref @lock);
 				base.Add(item);
 
 				// raise the event
 				if (isEvent)
 					OnChanged(null);
 			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
-			}
 		}
 		/// <summary>
-		/// Adds a range of items to the <see cref="GameList_T"/>.
+		/// Adds a range of items to the <see cref="GameList{T}"/>.
 		/// </summary>
-		/// <param name="item">The items to be added.</param>
-		public new void AddRange(IEnumerable<T> item)
+		/// <param name="items">The items to be added.</param>
+		public new void AddRange(IEnumerable<T> items)
 		{
-			bool @lock = false;
-
-			try
+			// Each item goes through Add, so Changed fires once per item and ChangedRange
+			// never fires; taking the lock again inside works because Monitor is re-entrant on
+			// the same thread.
+			lock (this)
 			{
-				// Each item goes through Add, so Changed fires once per item and ChangedRange
-				// never fires; taking the lock again inside works because Monitor is re-entrant on
-				// the same thread.
-				Monitor.Enter(this, ref @lock);
-
 				// raise the event
-				foreach (var i in item)
+				foreach (var i in items)
 					Add(i);
-			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
 			}
 		}
 
-		public void AddRange(IEnumerable<T> item, bool isEvent)
+		public void AddRange(IEnumerable<T> items, bool isEvent)
 		{
-			bool @lock = false;
-
-			try
+			lock (this)
 			{
-				Monitor.Enter(this, ref @lock);
 				// One ChangedRange event covers the whole batch, and it is raised even when the
 				// batch is empty.
-				base.AddRange(item);
+				base.AddRange(items);
 
 				// raise the event
 				if (isEvent)
 					OnChangedRange(null);
 			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
-			}
 		}
 
 		/// <summary>
-		/// Inserts an item to the <see cref="GameList_T"/>.
+		/// Inserts an item to the <see cref="GameList{T}"/>.
 		/// </summary>
 		/// <param name="index">The zero-based index at which item should be inserted.</param>
 		/// <param name="item">The item to be added.</param>
-		/// <exception cref="ArgumentOutOfRangeException">index is less than 0. -or- index is greater than <see cref="List_T.Count"/>.</exception>
+		/// <exception cref="ArgumentOutOfRangeException">index is less than 0. -or- index is greater than <see cref="List{T}.Count"/>.</exception>
 		public new void Insert(int index, T item)
 		{
-			bool @lock = false;
-
-			try
+			lock (this)
 			{
-				Monitor.Enter(this, ref @lock);
 				// Only Insert reports the index; the Add overloads send null event args.
 				base.Insert(index, item);
 
 				// raise the event
 				OnChanged(new StateEventArgs(index));
-			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
 			}
 		}
 
@@ -149,43 +105,27 @@ namespace AndroidBingo.Collections
 		#region Removing
 
 		/// <summary>
-		/// Removes an item from the <see cref="GameList_T"/>.
+		/// Removes an item from the <see cref="GameList{T}"/>.
 		/// </summary>
 		/// <param name="item">The item to remove.</param>
 		/// <remarks>The <see cref="Changed"/> event will not be raised.</remarks>
 		public new void Remove(T item)
 		{
-			bool @lock = false;
-
-			try
+			lock (this)
 			{
-				Monitor.Enter(this, ref @lock);
 				base.Remove(item);
-			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
 			}
 		}
 
 		/// <summary>
-		///  Removes all items from the <see cref="GameList_T"/> that match the conditions defined by the specified predicate.
+		///  Removes all items from the <see cref="GameList{T}"/> that match the conditions defined by the specified predicate.
 		/// </summary>
-		/// <param name="match">The <see cref="Predicate_T"/> delegate that defines the conditions of the items to remove.</param>
+		/// <param name="match">The <see cref="Predicate{T}"/> delegate that defines the conditions of the items to remove.</param>
 		public new void RemoveAll(Predicate<T> match)
 		{
-			bool @lock = false;
-
-			try
+			lock (this)
 			{
-				Monitor.Enter(this, ref @lock);
 				base.RemoveAll(match);
-			}
-			finally
-			{
-				if (@lock)
-					Monitor.Exit(this);
 			}
 		}
 
