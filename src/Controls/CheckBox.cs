@@ -51,8 +51,7 @@ namespace AndroidBingo.Controls
             {
                 if (Rect.Intersects(mouseRect))
                 {
-                    MouseState ms = Mouse.GetState();
-                    if (ms.LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
                         isPressed = true;
                     // A toggle needs the mouse button up, touch reported released, and an earlier
                     // press recorded while over the box.

@@ -52,18 +52,18 @@ namespace AndroidBingo.Controls
             this.dicFont = dicFont;
             this.elements = elements;
 
-            var elements2 = new List<ComboBoxElementPnl>();
+            var elementPnls = new List<ComboBoxElementPnl>();
             for (int i = 0; i < elements.Count; i++)
             {
-                var @ele = new ComboBoxElementPnl(dicImage, dicFont, i);
+                var ele = new ComboBoxElementPnl(dicImage, dicFont, i);
                 // The rows are 20 pixels apart, matching the header height and the container
                 // offset.
-                @ele.Location = new Vector2(0, i * 20);
-                @ele.KeyValue = elements[i];
-                elements2.Add(@ele);
+                ele.Location = new Vector2(0, i * 20);
+                ele.KeyValue = elements[i];
+                elementPnls.Add(ele);
             }
             this.elementContainerPnl = new Panel(dicImage, dicFont);
-            this.elementContainerPnl.Controls.AddRange(elements2);
+            this.elementContainerPnl.Controls.AddRange(elementPnls);
             this.elementContainerPnl.Location = new Vector2(0, 20);
             // The list starts closed. Its IsEnabled flag doubles as the open state.
             this.elementContainerPnl.IsEnabled = false;
@@ -83,13 +83,11 @@ namespace AndroidBingo.Controls
             // open list.
             if (Parent != null && !(Parent as Control).HasActiveControl(this))
             {
-                var rect = Rect;
-                if (!rect.Intersects(e.MouseRect))
+                if (!Rect.Intersects(e.MouseRect))
                 {
                     if (this.elementContainerPnl.IsEnabled)
                     {
-                        var r = this.elementContainerPnl.Rect;
-                        if (!r.Intersects(e.MouseRect))
+                        if (!this.elementContainerPnl.Rect.Intersects(e.MouseRect))
                         {
                             SetActive(false);
                         }
@@ -102,10 +100,9 @@ namespace AndroidBingo.Controls
         {
             if (Parent != null && !(Parent as Control).HasActiveControl(this))
             {
-                var rect = Rect;
-                if (rect.Intersects(e.MouseRect))
+                if (Rect.Intersects(e.MouseRect))
                 {
-                    SetActive(elementContainerPnl.IsEnabled ? false : true);
+                    SetActive(!elementContainerPnl.IsEnabled);
                 }
             }
         }

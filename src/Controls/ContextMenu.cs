@@ -121,7 +121,7 @@ namespace AndroidBingo.Controls
                 isMouseRightPressed = false;
                 // Releasing outside the parent's rectangle closes the menu instead of moving it.
                 // Parent must be set before Update runs.
-                if (((Control)Parent).Rect.Intersects(mouseRect))
+                if (Parent.Rect.Intersects(mouseRect))
                 {
                     SetContextMenu(mouseRect.Location);
                 }

@@ -34,7 +34,7 @@ namespace AndroidBingo.Controls
             this.dicFont = dicFont;
             Order = order;
 
-            MouseClick += ContextMenuElementPnl_MouseClick;
+            MouseClick += ContextMenuElement_MouseClick;
 
             DefaultBackColor = Color.White;
             OnCursorBackColor = Color.WhiteSmoke;
@@ -43,7 +43,7 @@ namespace AndroidBingo.Controls
         /// <summary>
         /// Any click on a row closes the menu; Parent must be a ContextMenu or the cast throws.
         /// </summary>
-        private void ContextMenuElementPnl_MouseClick(object sender, MouseEventArgs e)
+        private void ContextMenuElement_MouseClick(object sender, MouseEventArgs e)
         {
             ((ContextMenu)Parent).IsEnabled = false;
         }

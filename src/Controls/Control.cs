@@ -19,10 +19,10 @@ namespace AndroidBingo.Controls
     {
         bool isActive;
         int level;
-        float priorty;        
+        float priority;        
         bool isFront;
         bool isFocus;        
-        Vector2 scale2;
+        Vector2 imageScale;
         Vector2 pos;
         Vector2 center;
         Vector2 location;
@@ -31,7 +31,7 @@ namespace AndroidBingo.Controls
         bool isVisible;
         bool isSetFront;
 
-        public Vector2 scale3 = new Vector2(1,1);
+        public Vector2 zoom = new Vector2(1,1);
 
         /// <summary>
         /// 컨트롤이 생성될 때 생성자에서 인스턴스 초기화와 기본 프로퍼티 설정을 합니다.
@@ -156,12 +156,12 @@ namespace AndroidBingo.Controls
         /// </summary>
         public float Priorty
         {
-            get { return priorty; }
+            get { return priority; }
             set
             {
                 // Children copy the value; Window and ContextMenu children keep their own Priorty
                 // so they can stay above the surrounding controls.
-                priorty = value;
+                priority = value;
 
                 lock (Controls)
                 {
@@ -170,7 +170,7 @@ namespace AndroidBingo.Controls
                         //Window가 아닌 경우
                         if (!(c is Window) && !(c is ContextMenu))
                         {
-                            c.Priorty = priorty;
+                            c.Priorty = priority;
                         }
                     }
                 }
@@ -260,12 +260,12 @@ namespace AndroidBingo.Controls
         /// </summary>
         public Vector2 Scale2
         {
-            get { return scale2; }
+            get { return imageScale; }
             set
             {
                 // A new scale moves the anchor (Center * Scale2), so the position and rectangle
                 // are recomputed at once.
-                scale2 = value;
+                imageScale = value;
 
                 //자신 및 자식 컨트롤의 Pos, Rect 초기화하고 SetPos 호출                
                 SetPos();
@@ -274,16 +274,16 @@ namespace AndroidBingo.Controls
 
         public Vector2 Scale3
         {
-            get { return scale3; }
+            get { return zoom; }
             set
             {
-                scale3 = value;
+                zoom = value;
 
                 // Scale3 spreads to the whole subtree, and Size multiplies by it, so one
                 // assignment rescales every descendant.
                 foreach (var c in Controls)
                 {
-                    c.Scale3 = scale3;
+                    c.Scale3 = zoom;
                 }
             }
         }
@@ -306,10 +306,8 @@ namespace AndroidBingo.Controls
             get { return pos; }
             set
             {
-                Vector2 poss = Vector2.Zero;                
-
                 //이후에 지정될 위치와의 차이를 유지                             
-                poss = (IsSetPos) ? value - pos : value;                
+                Vector2 offset = (IsSetPos) ? value - pos : value;                
 
                 pos = value;                
 
@@ -326,7 +324,7 @@ namespace AndroidBingo.Controls
                             {
                                 // Children move by the same offset and keep their layout relative
                                 // to the parent.
-                                c.Pos += poss;
+                                c.Pos += offset;
                                 c.SetRect();
                             }                            
                         }

@@ -228,20 +228,19 @@ namespace AndroidBingo.Controls
 
                         if (this.Controls.Count(c => c is ElementPanel) > 0)
                         {
-                            // Despite its name, first holds the row with the highest Order, which
-                            // is the bottom row.
-                            var first = (this.Controls.Where(p => p is ElementPanel && (p as ElementPanel).Order == this.Controls.Count(n => n is ElementPanel) - 1)
+                            // last holds the row with the highest Order, which is the bottom row.
+                            var last = (this.Controls.Where(p => p is ElementPanel && (p as ElementPanel).Order == this.Controls.Count(n => n is ElementPanel) - 1)
                                 .Select(p => p as ElementPanel)).ToArray();
-                            var last = (this.Controls.Where(p => p is ElementPanel && (p as ElementPanel).Order == 0)
+                            var first = (this.Controls.Where(p => p is ElementPanel && (p as ElementPanel).Order == 0)
                                 .Select(p => p as ElementPanel)).ToArray();
 
                             // Scrolling stops once the bottom row's lower edge is inside the
                             // panel.
-                            if (first[0].Location.Y + first[0].Size.Y > this.Size.Y)
+                            if (last[0].Location.Y + last[0].Size.Y > this.Size.Y)
                             {
                                 isScroll = true;
-                                var thumbLoc = new Vector2(0, (last[0].Location.Y + last[0].Size.Y * -1) /
-                                    (this.Size.Y - last[0].Size.Y * this.Controls.Count(n => n is ElementPanel)) * this.sb.Size.Y);
+                                var thumbLoc = new Vector2(0, (first[0].Location.Y + first[0].Size.Y * -1) /
+                                    (this.Size.Y - first[0].Size.Y * this.Controls.Count(n => n is ElementPanel)) * this.sb.Size.Y);
                                 this.sb.SetThumbLoc(thumbLoc);
                             }
                         }
@@ -305,10 +304,9 @@ namespace AndroidBingo.Controls
 
                     if (this.IsFront)
                     {
-                        Rectangle rect = this.Rect;
                         bool isOverPanel = false;
 
-                        if (rect.Intersects(mouseRect))
+                        if (this.Rect.Intersects(mouseRect))
                         {
                             // Hovering over a child Button is not hovering over the panel, so the
                             // button keeps the press for itself.
@@ -323,9 +321,7 @@ namespace AndroidBingo.Controls
                                 {
                                     OnOnCursor(null);
 
-                                    MouseState s = Mouse.GetState();
-
-                                    if (s.LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
+                                    if (Mouse.GetState().LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
                                     {
                                         if (!isPressed)
                                         {

@@ -19,7 +19,7 @@ namespace AndroidBingo.Controls
 
         protected SliderThumb thumb;
 
-        private float thumbLocOnTrack;
+        private float thumbFraction;
         protected Texture2D track;
 
         public bool IsVertical { get; set; }
@@ -34,8 +34,7 @@ namespace AndroidBingo.Controls
         {
             get
             {
-                var a = Max != 0 ? (float)Min / (float)Max * (IsVertical ? Size.Y : Size.X) : 0f;
-                return a;
+                return Max != 0 ? (float)Min / (float)Max * (IsVertical ? Size.Y : Size.X) : 0f;
             }
             private set { }
         }
@@ -64,14 +63,14 @@ namespace AndroidBingo.Controls
             {
                 if (!IsVertical)
                 {
-                    thumbLocOnTrack = (float)Math.Round(thumb.Location.X / Size.X, 5, MidpointRounding.AwayFromZero);
+                    thumbFraction = (float)Math.Round(thumb.Location.X / Size.X, 5, MidpointRounding.AwayFromZero);
                 }
                 else
                 {
-                    thumbLocOnTrack = (float)Math.Round(thumb.Location.Y / Size.Y, 5, MidpointRounding.AwayFromZero);
+                    thumbFraction = (float)Math.Round(thumb.Location.Y / Size.Y, 5, MidpointRounding.AwayFromZero);
                 }
 
-                if (thumbLocOnTrack == 1f)
+                if (thumbFraction == 1f)
                 {
                     IsMax = true;
                 }
@@ -80,7 +79,7 @@ namespace AndroidBingo.Controls
                     IsMax = false;
                 }
 
-                return (decimal)thumbLocOnTrack * Max;
+                return (decimal)thumbFraction * Max;
             }
         }
 
@@ -157,9 +156,9 @@ namespace AndroidBingo.Controls
             // Calling this again shifts it further.
             if (!IsVertical)
             {
-                var sizeY = (this.Size.Y * 2.5f - this.Size.Y) / 2f;
-                Location -= new Vector2(0, sizeY);
-                thumb.Location += new Vector2(0, sizeY);
+                var shiftY = (this.Size.Y * 2.5f - this.Size.Y) / 2f;
+                Location -= new Vector2(0, shiftY);
+                thumb.Location += new Vector2(0, shiftY);
                 Scale2 *= new Vector2(1f, 2.5f);
             }
         }

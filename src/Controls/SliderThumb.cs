@@ -66,12 +66,10 @@ namespace AndroidBingo.Controls {
         public override void Update(Rectangle mouseRect, GameTime gameTime) {//mouseRect는 global
             if (IsEnabled && IsFront && Manager.isActiveGame)
             {
-                var _rect = Rect;
-                if (_rect.Intersects(mouseRect))
+                if (Rect.Intersects(mouseRect))
                 {
                     OnOnCursor(null);
-                    var mouse = Mouse.GetState();
-                    if (mouse.LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed()) {
+                    if (Mouse.GetState().LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed()) {
                         // Records the grab offset only on the first pressed frame, so the thumb
                         // does not jump to the pointer while dragging.
                         if (!isPressed) {

@@ -50,7 +50,7 @@ namespace AndroidBingo.Controls {
         /// <summary>
         /// Passing null disables every tab.
         /// </summary>
-        public void SetElemnetDisenabled(TabElement sender) {
+        public void SetElementsDisabled(TabElement sender) {
             foreach (TabElement element in elementList) {
                 if(element != sender)
                     element.SetTabEnabled(false);
@@ -73,7 +73,7 @@ namespace AndroidBingo.Controls {
                 }
             // Everything is disabled first. Then only the Order 0 tab is enabled, so with no Order
             // 0 every tab stays inactive.
-            SetElemnetDisenabled(null);
+            SetElementsDisabled(null);
             
             foreach (TabElement element in elementList) {
                 if (element.Order == 0)
@@ -99,7 +99,7 @@ namespace AndroidBingo.Controls {
                         TabElement tabE = control as TabElement;
                         tabE.Order = order;
                         order++;
-                        (control as TabElement).TabLoc = new Vector2(prevEndPointTabLoc.X, prevEndPointTabLoc.Y);
+                        tabE.TabLoc = new Vector2(prevEndPointTabLoc.X, prevEndPointTabLoc.Y);
                         prevEndPointTabLoc = new Vector2(tabE.TabLoc.X + tabE.TabSize.X, tabE.TabLoc.Y);
                     }
                 }

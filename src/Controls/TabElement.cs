@@ -75,7 +75,7 @@ namespace AndroidBingo.Controls {
         /// </summary>
         public void SetTabActive() {
             SetTabEnabled(true);
-            (Parent as TabContainer).SetElemnetDisenabled(this);
+            (Parent as TabContainer).SetElementsDisabled(this);
 
             lock (Controls) {
                 List<Panel> panels = Controls.Where(c => c is Panel && (c as Panel).HasScrollBar).Select(c => c as Panel).ToList();

@@ -201,7 +201,7 @@ namespace AndroidBingo.Controls
 				// The key acts once per assignment. It is reset so the next press of the same key
 				// is not ignored by a getter reader.
 				specialKey = 0;
-				SetTypeing();
+				SetTyping();
 			}
 		}
 
@@ -241,7 +241,7 @@ namespace AndroidBingo.Controls
 				// return text that is already applied.
 				typedText = string.Empty;
 
-				SetTypeing();
+				SetTyping();
 			}
 		}
 
@@ -347,7 +347,7 @@ namespace AndroidBingo.Controls
 			IsFocus = true;
 			// A tap always puts the cursor at the end of the text, whatever the tap position was.
 			cursorPos = Text.Length;
-			SetTypeing();
+			SetTyping();
 			if (OpenInputDialog != null)
 				OpenInputDialog(this, null);
 		}
@@ -372,7 +372,7 @@ namespace AndroidBingo.Controls
 		private Vector2 posStartText = new Vector2(2, 0);
 		private Vector2 subShowTextLength, cursorLoc;
 
-		private float height = 0f;
+		private float overflowHeight = 0f;
 		private float fontHeight;
 		private int txtStartRow = 0, txtEndRow = 0, prevTxtStartRow = 0;
 		private int startTextPos = 0, cntChar = 0;
@@ -450,7 +450,7 @@ namespace AndroidBingo.Controls
 		private string prevShowText = "";
 		private int prevCursorPos = 0;
 
-		private void SetTypeing()
+		private void SetTyping()
 		{
 			// && binds tighter than ||. A length change always re-renders; a pure cursor move
 			// re-renders only when neither boundary flag is set, so the flagged column-0 position
@@ -513,9 +513,9 @@ namespace AndroidBingo.Controls
 		{
 			Text = string.Empty;
 			AddMessage(Text);
-			height = Font.MeasureString(Text).Y - Size.Y;
-			if (height < 0)
-				height = 0f;
+			overflowHeight = Font.MeasureString(Text).Y - Size.Y;
+			if (overflowHeight < 0)
+				overflowHeight = 0f;
 			GC.Collect();
 		}
 
@@ -550,10 +550,10 @@ namespace AndroidBingo.Controls
 				}
 
 				Text = string.Concat(Text, msg);
-				height = Font.MeasureString(Text).Y - Size.Y;
+				overflowHeight = Font.MeasureString(Text).Y - Size.Y;
 
-				if (height < 0)
-					height = 0f;
+				if (overflowHeight < 0)
+					overflowHeight = 0f;
 
 				string[] removeEnter = { "\r\n" };
 				txtArr = Text.Split(removeEnter, StringSplitOptions.None);
@@ -744,9 +744,9 @@ namespace AndroidBingo.Controls
 		{
 			try
 			{
-				// scrollRatio is 0..1 of the overflow height. Example: height 60, ratio 0.5 and
+				// scrollRatio is 0..1 of the overflow height. Example: overflowHeight 60, ratio 0.5 and
 				// fontHeight 15 gives start row 2.
-				txtStartRow = Convert.ToInt32(Math.Ceiling(height * (float)(float)scrollRatio / fontHeight));
+				txtStartRow = Convert.ToInt32(Math.Ceiling(overflowHeight * (float)scrollRatio / fontHeight));
 
 				txtEndRow = txtStartRow + Convert.ToInt32(Size.Y / fontHeight);
 				if (txtEndRow > txtArr.Length - 1)
@@ -773,7 +773,7 @@ namespace AndroidBingo.Controls
 				txtEndRow = txtStartRow + Convert.ToInt32(Size.Y / fontHeight);
 			}
 
-			thumbDiff = Convert.ToInt32(Size.Y * fontHeight / height);
+			thumbDiff = Convert.ToInt32(Size.Y * fontHeight / overflowHeight);
 		}
 
 		public override void Draw(SpriteBatch sp)

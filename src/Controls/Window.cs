@@ -252,8 +252,7 @@ namespace AndroidBingo.Controls
 
           if (Rect.Intersects(mouseRect))
           {
-            MouseState mouse = Mouse.GetState();
-            if (mouse.LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
+            if (Mouse.GetState().LeftButton == ButtonState.Pressed || InputTouch.GetTouchPressed())
             {
               if (IsFront)
               {
@@ -312,15 +311,15 @@ namespace AndroidBingo.Controls
       }
     }
 
-    protected void PlayEffect(string str)
+    protected void PlayEffect(string effectName)
     {
       try
       {
         // Plays the sound only when it has stopped, so repeated calls never restart an effect
         // mid-play; any exception, including a null table, is logged and swallowed.
-        if (htEffect.Count > 0 && htEffect[str] != null && ((SoundEffectInstance)htEffect[str]).State == SoundState.Stopped)
+        if (htEffect.Count > 0 && htEffect[effectName] != null && ((SoundEffectInstance)htEffect[effectName]).State == SoundState.Stopped)
         {
-          ((SoundEffectInstance)htEffect[str]).Play();
+          ((SoundEffectInstance)htEffect[effectName]).Play();
         }
       }
       catch (Exception)
