@@ -21,7 +21,7 @@ namespace AndroidBingo
         #region Fields
         Dictionary<string, MainButton> btnDic = new Dictionary<string, MainButton>();
         Dictionary<string, MouseEventHandler> mouseClickDeleDic;
-        Dictionary<string, Texture2D> dicImgae;        
+        Dictionary<string, Texture2D> dicImage;        
 
         Keys[] keyArr;
         List<Keys> pressedKeyList = new List<Keys>();
@@ -35,7 +35,7 @@ namespace AndroidBingo
         /// </summary>
         public ButtonPanel(Dictionary<string, Texture2D> dicImage, Dictionary<string, SpriteFont> dicFont, Dictionary<string, MouseEventHandler> mouseClickDeleDic)
         {
-            this.dicImgae= dicImage;
+            this.dicImage= dicImage;
             this.mouseClickDeleDic = mouseClickDeleDic;
 
             #region AddButton
@@ -169,34 +169,34 @@ namespace AndroidBingo
                                 if (!pressedKeyList.Contains(k))
                                 {
                                     pressedKeyList.Add(k);
-                                    MouseEventArgs tempE = new MouseEventArgs();
+                                    MouseEventArgs keyArgs = new MouseEventArgs();
                                     if (k == Keys.NumPad0)
                                     {
-                                        tempE.Button = "extra";
-                                        OnPressedKey(tempE);
+                                        keyArgs.Button = "extra";
+                                        OnPressedKey(keyArgs);
                                     }
                                     else if (k == Keys.Enter)
                                     {
-                                        tempE.Button = "jugar";
-                                        OnPressedKey(tempE);
+                                        keyArgs.Button = "jugar";
+                                        OnPressedKey(keyArgs);
                                     }
                                     else if (k == Keys.NumPad5)
                                     {
-                                        tempE.Button = "stop";
-                                        OnPressedKey(tempE);
+                                        keyArgs.Button = "stop";
+                                        OnPressedKey(keyArgs);
                                     }
                                     else if (k == Keys.NumPad4)
                                     {
-                                        tempE.Button = "auto";
-                                        OnPressedKey(tempE);
+                                        keyArgs.Button = "auto";
+                                        OnPressedKey(keyArgs);
                                     }
                                     else if (k == Keys.NumPad2)
                                     {
                                         // "extra2" has no button in btnDic; OnPressedKey routes it
                                         // straight to its handler, so mouseClickDeleDic must
                                         // contain "extra2".
-                                        tempE.Button = "extra2";
-                                        OnPressedKey(tempE);
+                                        keyArgs.Button = "extra2";
+                                        OnPressedKey(keyArgs);
                                     }
                                 }
                             }

@@ -69,7 +69,7 @@ namespace AndroidBingo
             Size = new Point(center.Width, center.Height);
         }
 
-        decimal tempPrice;
+        decimal extraPrice;
         int prevIndex;
         /// <summary>
         /// prevIndex -1 guarantees the next price list entry is treated as new, re-reading the
@@ -77,7 +77,7 @@ namespace AndroidBingo
         /// </summary>
         public void Reset()
         {
-            tempPrice = 0;
+            extraPrice = 0;
             prevIndex = -1;
         }
 
@@ -176,20 +176,20 @@ namespace AndroidBingo
                             if (prevIndex != index)
                             {
                                 prevIndex = index;
-                                tempPrice = (this.Parent as Manager).GetExtraPrice(index);
+                                extraPrice = (this.Parent as Manager).GetExtraPrice(index);
                                 // A price above 50 times the bet starts the "h2" cue; otherwise
                                 // the situation sound is stopped, once per new index.
-                                if (tempPrice > (this.Parent as Manager).Bet * 50)
+                                if (extraPrice > (this.Parent as Manager).Bet * 50)
                                     (this.Parent as Manager).PlaySituationCue("h2");
                                 else
                                     (this.Parent as Manager).StopBGSituation();
                             }
                             string extraPriceStr = "";
                             // A price of 0 is displayed as "Free".
-                            if (tempPrice == 0)
+                            if (extraPrice == 0)
                                 extraPriceStr = "Free";
                             else
-                                extraPriceStr = tempPrice.ToString();
+                                extraPriceStr = extraPrice.ToString();
                             sp.DrawString(impact24, extraPriceStr, Pos, Color.Red, 0, new Vector2(impact24.MeasureString(extraPriceStr).X / 2, impact24.MeasureString(extraPriceStr).Y / 2), 1, 0, (Level / 1000f) + Priorty + 0.071f);
                         }
                     }

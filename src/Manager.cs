@@ -157,7 +157,7 @@ namespace AndroidBingo
         /// <summary>
         /// Moving the panel rebuilds every ball's walls, since they are held in screen coordinates.
         /// </summary>
-        public Vector2 Location { get { return base.Location; } set { base.Location = value; for (int i = 0; i < 60; i++) SetWalls(i); } }
+        public Vector2 Location { get { return base.Location; } set { base.Location = value; for (int i = 0; i < ballPnlArr.Length; i++) SetWalls(i); } }
         private bool hasExtra = false;
         private bool isAuto = false;
         private bool isAutoBall;
@@ -239,8 +239,7 @@ namespace AndroidBingo
                                                // Takes for granted that a SelectModeWindow was
                                                // already added to Controls; if not, csw is null and
                                                // this throws.
-                                               Control c = Controls.Find(delegate(Control ctl) { return ctl is AndroidBingo.UI.SelectModeWindow; });
-                                               UI.SelectModeWindow csw = c as AndroidBingo.UI.SelectModeWindow;
+                                               UI.SelectModeWindow csw = Controls.Find(delegate(Control ctl) { return ctl is AndroidBingo.UI.SelectModeWindow; }) as AndroidBingo.UI.SelectModeWindow;
 
                                                csw.Location =
                                                     new Vector2(Game1.Width / 2, Game1.Height / 2) -
@@ -363,7 +362,7 @@ namespace AndroidBingo
             if (IsReset)
             {
                 StopAllSound();
-                Reset2();
+                ClearRound();
                 autoWin.Reset();
                 if (isAuto)
                     btnPnl.ResetAuto();
@@ -612,7 +611,7 @@ namespace AndroidBingo
 
                                 IsReset = false;
                                 isBegin = true;
-                                Reset2();
+                                ClearRound();
                                 CallBallNum();
 
                                 if (!IsFreeze && !itemEventPnl.IsRollMode)
@@ -625,12 +624,12 @@ namespace AndroidBingo
                         }
                         else if (order >= 45 && (ballPnlArr[order - 1].IsLocated && ballPnlArr[order - 1].IsEndRotation) || order == 0)
                             if (IsAbleNext())
-                                Reset1();
+                                EndRound();
         }
-        private void Reset2()
+        private void ClearRound()
         {
             // Clears every per-round state. IsReset and order are not touched here; those belong
-            // to Reset1 and SetBall.
+            // to EndRound and SetBall.
             doremiOrderList = new List<int>();
             hasExtra = false;
             itemEventPnl.HasDoneEvent = false;
@@ -649,7 +648,7 @@ namespace AndroidBingo
             cntLine = 0;
             hasGreenBox = false;
         }
-        public void Reset1() //버튼 클릭에서 continue
+        public void EndRound() //버튼 클릭에서 continue
         {
             StopBGSituation();
             // Item drops still queued from the last round are dropped when a new round is set up.
@@ -779,11 +778,11 @@ namespace AndroidBingo
         {
             // Adds every board's TotalProfit, the item PlusMoney and the jackpot won into Credit,
             // then clears those sources so they are not paid twice.
-            decimal tmpCredit = Credit;
+            decimal prevCredit = Credit;
             foreach (var bp in boardPnlArr)
                 Credit += bp.TotalProfit;
             Credit += itemEventPnl.PlusMoney + GetJackpot;
-            if (tmpCredit != Credit)
+            if (prevCredit != Credit)
                 PlaySituationCue("counting");
             itemEventPnl.PlusMoney = 0;
             GetJackpot = 0;
@@ -815,7 +814,7 @@ namespace AndroidBingo
         public void SetBoardNumbers(int[][] nums)
         {
             // Expects at least four number sets.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < boardPnlArr.Length; i++)
                 boardPnlArr[i].SetNumbers(nums[i]);
         }
         public void SetBall45(int[] pBallNumArr)
@@ -1102,7 +1101,7 @@ namespace AndroidBingo
             lock (extraPriceList)
             {
                 // Throws when the list is empty, so at least one price must be added with
-                // AddExtraPriceList after each Reset1 and before any extra ball is bought. The
+                // AddExtraPriceList after each EndRound and before any extra ball is bought. The
                 // last entry is the current price of the next extra ball.
                 return extraPriceList.Last();
             }
@@ -1164,7 +1163,7 @@ namespace AndroidBingo
                 optionWin.BtnRefresh_MouseClick(this, null);
                 CallBoardNum();
                 #endregion
-                Reset1();
+                EndRound();
                 #region 시작시 공 번호 세팅
                 CallBegin();
                 #endregion
@@ -1287,9 +1286,8 @@ namespace AndroidBingo
                 RWConnection.SendError(e.ToString() + " / manager - update");
             }
             {
-                KeyboardState keyboardState = Keyboard.GetState();
                 // The keyboard state is stored but not read anywhere in this class.
-                prevKeyboardState = keyboardState;
+                prevKeyboardState = Keyboard.GetState();
                 #region 아이템
                 showItemMainPnl.Update(mouseRect, gameTime);
                 if (itemEventPnl.IsShowing && itemEventPnl.HasEvent)
@@ -1414,20 +1412,20 @@ namespace AndroidBingo
                         ballPnlArr[j].IsTouchingBottom = ballPnlArr[j].Rect.Intersects(ballPnlArr[j].BottomRect);
                         if (ballPnlArr[j].IsTouchingBottom)
                         {
-                            float setX = 0;
+                            float rowY = 0;
                             if (j < 20)
-                                setX = 539;
+                                rowY = 539;
                             else if (j >= 20 && j < 36)
-                                setX = 499;
+                                rowY = 499;
                             else if (j >= 36 && j < 39)
-                                setX = 459;
+                                rowY = 459;
                             else if (j >= 39 && j < 42)
-                                setX = 419;
+                                rowY = 419;
                             else if (j >= 42 && j < 45)
-                                setX = 379;
+                                rowY = 379;
 
-                            if (setX != 0)
-                                ballPnlArr[j].Location = new Vector2(ballPnlArr[j].Location.X, setX - 19f);
+                            if (rowY != 0)
+                                ballPnlArr[j].Location = new Vector2(ballPnlArr[j].Location.X, rowY - 19f);
                         }
                     }
                     if (!ballPnlArr[j].IsTouchingUp && j >= 45)
@@ -1436,20 +1434,20 @@ namespace AndroidBingo
                         ballPnlArr[j].IsTouchingUp = ballPnlArr[j].Rect.Intersects(ballPnlArr[j].UpRect);
                         if (ballPnlArr[j].IsTouchingUp)
                         {
-                            float setX = 0;
+                            float rowY = 0;
                             if (j >= 45 && j < 48)
-                                setX = 31;
+                                rowY = 31;
                             else if (j >= 48 && j < 51)
-                                setX = 70;
+                                rowY = 70;
                             else if (j >= 51 && j < 54)
-                                setX = 109;
+                                rowY = 109;
                             else if (j >= 54 && j < 57)
-                                setX = 148;
+                                rowY = 148;
                             else if (j >= 57 && j < 60)
-                                setX = 187;
+                                rowY = 187;
 
-                            if (setX != 0)
-                                ballPnlArr[j].Location = new Vector2(ballPnlArr[j].Location.X, setX - 19f);
+                            if (rowY != 0)
+                                ballPnlArr[j].Location = new Vector2(ballPnlArr[j].Location.X, rowY - 19f);
                         }
                     }
 
@@ -1470,18 +1468,18 @@ namespace AndroidBingo
                                 ballPnlArr[j].IsTouchingLeft = ballPnlArr[j].Rect.Intersects(ballPnlArr[j].LeftRect);
                                 if (ballPnlArr[j].IsTouchingLeft)
                                 {
-                                    float setY = 0;
+                                    float colX = 0;
                                     if (j < 10)
-                                        setY = -9 + 39 * (j + 1);
+                                        colX = -9 + 39 * (j + 1);
                                     else if (j >= 20 && j < 28)
-                                        setY = 68 + 39 * (j - 20 + 1);
+                                        colX = 68 + 39 * (j - 20 + 1);
                                     else if (j == 36 || j == 39 || j == 42)
-                                        setY = 360;
+                                        colX = 360;
                                     else if (j == 45 || j == 48 || j == 51 || j == 54 || j == 57)
-                                        setY = 360;
+                                        colX = 360;
 
-                                    if (setY != 0)
-                                        ballPnlArr[j].Location = new Vector2(setY - 19f, ballPnlArr[j].Location.Y);
+                                    if (colX != 0)
+                                        ballPnlArr[j].Location = new Vector2(colX - 19f, ballPnlArr[j].Location.Y);
                                     ballPnlArr[j].IsLocated = true;
                                 }
                             }
@@ -1492,18 +1490,18 @@ namespace AndroidBingo
                                 ballPnlArr[j].IsTouchingRight = ballPnlArr[j].Rect.Intersects(ballPnlArr[j].RightRect);
                                 if (ballPnlArr[j].IsTouchingRight)
                                 {
-                                    float setY = 0;
+                                    float colX = 0;
                                     if (j >= 10 && j < 20)
-                                        setY = 810 - 39 * (j - 10 + 1);
+                                        colX = 810 - 39 * (j - 10 + 1);
                                     else if (j >= 28 && j < 36)
-                                        setY = 732 - 39 * (j - 28 + 1);
+                                        colX = 732 - 39 * (j - 28 + 1);
                                     else if (j == 37 || j == 40 || j == 43)
-                                        setY = 440;
+                                        colX = 440;
                                     else if (j == 46 || j == 49 || j == 52 || j == 55 || j == 58)
-                                        setY = 440;
+                                        colX = 440;
 
-                                    if (setY != 0)
-                                        ballPnlArr[j].Location = new Vector2(setY - 19f, ballPnlArr[j].Location.Y);
+                                    if (colX != 0)
+                                        ballPnlArr[j].Location = new Vector2(colX - 19f, ballPnlArr[j].Location.Y);
                                     ballPnlArr[j].IsLocated = true;
                                 }
                             }
@@ -1714,18 +1712,18 @@ namespace AndroidBingo
         }
         public void StopBGThunder()
         {
-            foreach (DictionaryEntry soundSituation in htSoundThunder)
-                ((SoundEffectInstance)soundSituation.Value).Stop();
+            foreach (DictionaryEntry soundThunder in htSoundThunder)
+                ((SoundEffectInstance)soundThunder.Value).Stop();
         }
         public void StopBGDolemi()
         {
-            foreach (DictionaryEntry soundSituation in htSoundDolemi)
-                ((SoundEffectInstance)soundSituation.Value).Stop();
+            foreach (DictionaryEntry soundDolemi in htSoundDolemi)
+                ((SoundEffectInstance)soundDolemi.Value).Stop();
         }
         public void StopBGEtc()
         {
-            foreach (DictionaryEntry soundSituation in htSoundEtc)
-                ((SoundEffectInstance)soundSituation.Value).Stop();
+            foreach (DictionaryEntry soundEtc in htSoundEtc)
+                ((SoundEffectInstance)soundEtc.Value).Stop();
         }
         public void StopAllSound()
         {
