@@ -64,7 +64,7 @@ namespace AndroidBingo
                             int downloadedSize = 0;
                             byte[] buffer = new byte[1024];
                             int readSize = 0;
-                            while ((readSize = stream.Read(buffer, 0, 1024)) > 0)
+                            while ((readSize = stream.Read(buffer, 0, buffer.Length)) > 0)
                             {
                                 output.Write(buffer, 0, readSize);
                                 downloadedSize += readSize;

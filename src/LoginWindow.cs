@@ -297,8 +297,7 @@ namespace AndroidBingo
       string pwd = Filter(txtPwd.Text);
       // '#' separates the fields, so Filter removes it from both values first. For example, ID
       // "a#b" and password "x/y" are sent as "login#ab#xy".
-      string keyname = "login#" + id + "#" + pwd;
-      RWConnection.BWrite(keyname, true);
+      RWConnection.BWrite("login#" + id + "#" + pwd, true);
     }
 
     /// <summary>

@@ -215,7 +215,7 @@ namespace AndroidBingo.UI
             if (MainActivity.IsAutoCheck)
             {
                 this.IsAutoJugar = true;
-                this.slCntExtra.SetThumbLoc((decimal)15);
+                this.slCntExtra.SetThumbLoc(15);
                 SlCntExtra_ThumbMoved(this.slCntExtra, null);
                 BtnOk_MouseClick(null, null);
             }

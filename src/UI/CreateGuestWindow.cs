@@ -33,8 +33,8 @@ namespace AndroidBingo.UI
             }
         }
 
-        readonly Label lblGuestId2;
-        readonly Label lblGuestPwd2;
+        readonly Label lblGuestIdCaption;
+        readonly Label lblGuestPwdCaption;
         readonly Label lblGuestId;
         readonly Label lblGuestPwd;
         readonly Label lblResult;
@@ -47,22 +47,22 @@ namespace AndroidBingo.UI
 			HasComboBox = true;
 			HasCloseWin = true;
 
-            lblGuestId2 = new Label(dicFont);
-            lblGuestId2.Location = new Vector2(10, 35);
-            lblGuestId2.Text = Translation.Trans("Guest ID") + " : ";
+            lblGuestIdCaption = new Label(dicFont);
+            lblGuestIdCaption.Location = new Vector2(10, 35);
+            lblGuestIdCaption.Text = Translation.Trans("Guest ID") + " : ";
 
-            lblGuestPwd2 = new Label(dicFont);
-            lblGuestPwd2.Location = lblGuestId2.Location + new Vector2(0, 30);
-            lblGuestPwd2.Text = Translation.Trans("Guest password") + " : ";
+            lblGuestPwdCaption = new Label(dicFont);
+            lblGuestPwdCaption.Location = lblGuestIdCaption.Location + new Vector2(0, 30);
+            lblGuestPwdCaption.Text = Translation.Trans("Guest password") + " : ";
 
             lblGuestId = new Label(dicFont);
-            lblGuestId.Location = lblGuestId2.Location + new Vector2(120, 0);
+            lblGuestId.Location = lblGuestIdCaption.Location + new Vector2(120, 0);
 
             lblGuestPwd = new Label(dicFont);
-            lblGuestPwd.Location = lblGuestPwd2.Location + new Vector2(120, 0);
+            lblGuestPwd.Location = lblGuestPwdCaption.Location + new Vector2(120, 0);
 
             lblResult = new Label(dicFont);
-            lblResult.Location = lblGuestPwd2.Location + new Vector2(0, 30);
+            lblResult.Location = lblGuestPwdCaption.Location + new Vector2(0, 30);
 
             lblInfo = new Label(dicFont);
             lblInfo.Location = lblResult.Location + new Vector2(0, 90);
@@ -80,8 +80,8 @@ namespace AndroidBingo.UI
                 RWConnection.BWrite(buf, true);
             };
 
-            Controls.Add(lblGuestId2);
-            Controls.Add(lblGuestPwd2);
+            Controls.Add(lblGuestIdCaption);
+            Controls.Add(lblGuestPwdCaption);
             Controls.Add(lblGuestId);
             Controls.Add(lblGuestPwd);
             Controls.Add(lblResult);

@@ -55,14 +55,14 @@ namespace AndroidBingo.UI
             }
 		}
 
-		private ServerInfoPnl SetSiPnl(int cnt, string pName, string pTitle, string serverHost, int port)
+		private ServerInfoPnl SetSiPnl(int order, string pName, string pTitle, string serverHost, int port)
 		{
-			ServerInfoPnl pnl = new ServerInfoPnl(dicImage, dicFont, cnt, pName, pTitle);
+			ServerInfoPnl pnl = new ServerInfoPnl(dicImage, dicFont, order, pName, pTitle);
 			pnl.LoadContent();
 			pnl.ServerHost = serverHost;
 			pnl.Port = port;
 			// The 30-pixel offset leaves room for the title bar; rows stack by order.
-			pnl.Location = new Vector2(0, 30 + cnt * pnl.OriginSize.Y);
+			pnl.Location = new Vector2(0, 30 + order * pnl.OriginSize.Y);
 			pnl.Priorty = 0.3f;
 			pnl.MouseClick += new MouseEventHandler((object s, AndroidBingo.Controls.MouseEventArgs e) =>
 				{
