@@ -73,7 +73,7 @@ namespace AndroidBingo
         public int BoardNumber { get; set; }
 
         Line line;
-        ViedoPanel videoPnl;
+        VideoPanel videoPnl;
         public BoardPanel(Dictionary<string, Texture2D> dicImage, Dictionary<string, SpriteFont> dicFont, Dictionary<int, Rectangle> dicNumber, Dictionary<int, Color> dicColor, int boardNumber, MiniBoardPnl miniBoardPnl, Dictionary<string, Texture2D[]> dicVideo, SetCountLineHandler SetCountLine, SelectNumBallHandler SelectNumBall)
         {
             this.dicImage = dicImage;
@@ -99,7 +99,7 @@ namespace AndroidBingo
                     Controls.Add(numPnlArr[row, col]);
                 }
             }
-            videoPnl = new ViedoPanel(dicVideo);
+            videoPnl = new VideoPanel(dicVideo);
 
             lblBtnOpenClose = new LabelButton(dicImage, dicFont);
             lblBtnOpenClose.Location = new Vector2(245, 5);
@@ -336,13 +336,12 @@ namespace AndroidBingo
 
 
                             IsPlayingVideo = true;
-                            int tempShape = sortedCompleteList[0];
+                            int shape = sortedCompleteList[0];
                             int number = 0;
-                            if (tempShape == 0 || tempShape == 3)
-                                number = chkShape.ModifiedCompleteShapeList.Find(c => c % 100 == tempShape) / 100;
-                            bool[,] tempRef = new bool[4, 5];
-                            tempRef = refMark.GetRefMark(tempShape, number);
-                            MarkBlue(tempRef);
+                            if (shape == 0 || shape == 3)
+                                number = chkShape.ModifiedCompleteShapeList.Find(c => c % 100 == shape) / 100;
+                            bool[,] shapeMark = refMark.GetRefMark(shape, number);
+                            MarkBlue(shapeMark);
                             isUpProfit = true;
                             time = 0;
                             Profit += CheckShape.Precio[sortedCompleteList[0]] * Bet;
@@ -377,15 +376,15 @@ namespace AndroidBingo
             }
         }
 
-        private void MarkBlue(bool[,] tempRef)
+        private void MarkBlue(bool[,] shapeMark)
         {
-            if (tempRef != null)
+            if (shapeMark != null)
             {
                 for (int row = 0; row < 4; row++)
                 {
                     for (int col = 0; col < 5; col++)
                     {
-                        if (tempRef[row, col])
+                        if (shapeMark[row, col])
                         {
                             numPnlArr[row, col].HasCompleteShape = true;
                         }

@@ -98,22 +98,21 @@ namespace AndroidBingo
                         #region 10가'라인 부분
                         // Most shapes have one reference mark; shape 3 has 6 variants and shape 0
                         // has 4.
-                        int refIndex = 1;
+                        int variantCount = 1;
                         switch (shapeIndex)
                         {
                             case 3:
-                                refIndex = 6;
+                                variantCount = 6;
                                 break;
 
                             case 0:
-                                refIndex = 4;
+                                variantCount = 4;
                                 break;
                         }
-                        for (int refMarkIndex = 0; refMarkIndex < refIndex; refMarkIndex++)
+                        for (int refMarkIndex = 0; refMarkIndex < variantCount; refMarkIndex++)
                         {
                             #region 빙고 체크
-                            bool[,] refArr = new bool[4, 5];
-                            refArr = refMark.GetRefMark(shapeIndex, refMarkIndex);
+                            bool[,] refArr = refMark.GetRefMark(shapeIndex, refMarkIndex);
                             //체킹 칸 container
                             List<Point> checkBlank = new List<Point>();
                             //체크 보기.. 

@@ -13,7 +13,7 @@ namespace AndroidBingo
         ShowPaperPanel showSmallPaperPnl;
         ShowItemPanel showItemPnl;
 
-        decimal tempPlusMoney = 0;
+        decimal pendingPlusMoney = 0;
         bool hasOtherItem;
         int kind = -1;
 
@@ -42,7 +42,7 @@ namespace AndroidBingo
         Dictionary<String, Texture2D[]> dicVideo;
 
         public bool IsSpinMode { get; set; }
-        int blinkTime = 0;
+        int cntBlink = 0;
         int spinMulti = 0;
         int spinCount = 0;
         float rotation = 0;
@@ -66,16 +66,16 @@ namespace AndroidBingo
         bool hayOtroItem = false;
 
         public bool isStoppedSpin = false;
-        bool isStoppedSpin2 = false;
-        bool start = false;
+        bool isStoppedBySecondItem = false;
+        bool isSlowing = false;
 
         UpdateHandler FreeRoll;
         public decimal PlusMoney { get; set; }
 
         double stopFactor = 1;
         Point spinRectFrame = new Point(1, 0);
-        float stopFactor2 = 0.7f;
-        int k = 2;
+        float speedUpFactor = 0.7f;
+        int stopSpinCount = 2;
 
         public bool isPressedStop = false;
         bool isSpinSounded;
@@ -134,17 +134,17 @@ namespace AndroidBingo
             IsStop = false;
 
             isStoppedSpin = false;
-            isStoppedSpin2 = false;
-            start = false;
+            isStoppedBySecondItem = false;
+            isSlowing = false;
 
-            stopFactor2 = 0.7f;
+            speedUpFactor = 0.7f;
             stopFactor = 1;
             isTopSpeed = false;
 
             spinTime = 0;
             rotation = 0;
             spinCount = 0;
-            blinkTime = 0;
+            cntBlink = 0;
             spinLoop = 250;
 
             Multi = 1;
@@ -192,7 +192,7 @@ namespace AndroidBingo
             // item panel.
             if (HasMulti && kind != 1)
             {
-                isStoppedSpin2 = true;
+                isStoppedBySecondItem = true;
                 HasSecondItem = true;
                 showItemPnl.IsEnabled = true;
                 showItemPnl.Rotation = 0;
@@ -217,11 +217,11 @@ namespace AndroidBingo
             }
 
             // Each reward below is scaled by Multi, so a multiplier won earlier and still held in
-            // Multi applies here. With Multi 3, a 5 credit bonus gives tempPlusMoney 15, and 4
+            // Multi applies here. With Multi 3, a 5 credit bonus gives pendingPlusMoney 15, and 4
             // selections give 12.
             if (kind == 0)
             {
-                tempPlusMoney = bonusAmt * Multi;
+                pendingPlusMoney = bonusAmt * Multi;
                 HasDoneEvent = true;
             }
             else if (kind == 1)
@@ -235,7 +235,7 @@ namespace AndroidBingo
                     IsSpinMode = true;
                     // The spin stops slowing down when spinCount reaches this value, and it also
                     // sets the exponent for the slowdown factor.
-                    k = multiSpinCnt;
+                    stopSpinCount = multiSpinCnt;
                     // With no other item the multiplier falls back to a credit payout of
                     // multiDefMoney times Multi; kind is rewritten to 0 so Update pays it out once
                     // the spin has finished.
@@ -243,7 +243,7 @@ namespace AndroidBingo
                     {
                         this.kind = 0;
                         showSmallPaperPnl.Text = multiDefMoney.ToString("0.##") + " credit";
-                        tempPlusMoney = multiDefMoney * Multi;
+                        pendingPlusMoney = multiDefMoney * Multi;
                         HasDoneEvent = true;
                     }
                 }
@@ -281,43 +281,43 @@ namespace AndroidBingo
 
                     if (kind == 0)
                     {
-                        if (tempPlusMoney > 0)
+                        if (pendingPlusMoney > 0)
                         {
                             if (!IsPlusMode)
                             {
                                 IsPlusMode = true;
-                                setPlusMoney = tempPlusMoney;
+                                setPlusMoney = pendingPlusMoney;
                                 ((Manager)Parent).PlayItemBGCue("moneyItem");
                             }
 
                             // The step size is chosen from the starting amount setPlusMoney, not
                             // from what remains, so the count-up keeps one pace. For example, 8
                             // credits is counted in 0.01 steps, which takes 800 updates.
-                            decimal temp_value = 0.1m;
+                            decimal step = 0.1m;
 
                             if (setPlusMoney <= 1) {
-                                temp_value = 0.001m;
+                                step = 0.001m;
                             }
                             else if (setPlusMoney <= 10) {
-                                temp_value = 0.01m;
+                                step = 0.01m;
                             }
                             else if (setPlusMoney <= 40) {
-                                temp_value = 0.1m;
+                                step = 0.1m;
                             }
                             else {
-                                temp_value = 1m;
+                                step = 1m;
                             }
 
                             // The last step is clamped so the counter lands exactly on zero and
                             // the equality check below can end the event.
-                            if (temp_value > tempPlusMoney) {
-                                temp_value = tempPlusMoney;
+                            if (step > pendingPlusMoney) {
+                                step = pendingPlusMoney;
                             }
 
-                            tempPlusMoney -= temp_value;
-                            PlusMoney += temp_value;
-                            ((Manager)Parent).MainProfit += temp_value;
-                            showBigPaperPnl.Text = "+ " + tempPlusMoney.ToString("0.###");
+                            pendingPlusMoney -= step;
+                            PlusMoney += step;
+                            ((Manager)Parent).MainProfit += step;
+                            showBigPaperPnl.Text = "+ " + pendingPlusMoney.ToString("0.###");
                             showBigPaperPnl.IsEnabled = true;
                             showBigPaperPnl.IsShowingPlusMoney = true;
 
@@ -327,14 +327,14 @@ namespace AndroidBingo
                             if (IsSkip)
                             {
                                 IsSkip = false;
-                                PlusMoney += tempPlusMoney;
-                                ((Manager)Parent).MainProfit += tempPlusMoney;
-                                tempPlusMoney = 0;
+                                PlusMoney += pendingPlusMoney;
+                                ((Manager)Parent).MainProfit += pendingPlusMoney;
+                                pendingPlusMoney = 0;
                             }
 
                             // Reset clears kind and HasEvent, so this branch runs once per event.
                             // The return keeps it from touching the state it has just cleared.
-                            if (tempPlusMoney == 0)
+                            if (pendingPlusMoney == 0)
                             {
                                 Reset();
                                 return;
@@ -389,8 +389,8 @@ namespace AndroidBingo
         /// This is the wheel state machine. In the first phase, each tick multiplies spinLoop (ms
         /// per step) by 0.7, speeding up from 250 ms until it drops below 5 ms. The phase then
         /// switches to top speed. After a stop request, spinLoop is multiplied by stopFactor once
-        /// per full turn until it reaches at least 245 ms at step k. It is then set to 251, which
-        /// sets off the result blink.
+        /// per full turn until it reaches at least 245 ms at step stopSpinCount. It is then set to
+        /// 251, which sets off the result blink.
         /// </summary>
         private void Spin(GameTime gameTime)
         {
@@ -405,7 +405,7 @@ namespace AndroidBingo
                     isTopSpeed = true;
                 }
                 spinTime = 0;
-                spinLoop *= stopFactor2;
+                spinLoop *= speedUpFactor;
 
                 spinCount++;
                 if (spinCount >= 21)
@@ -426,31 +426,31 @@ namespace AndroidBingo
                 if (!IsStop)
                 {
                     // The stop is requested either from outside through isStoppedSpin or by a
-                    // second item arriving through isStoppedSpin2. It is handled only once,
-                    // because IsStop stays set until Reset.
-                    if (isStoppedSpin || isStoppedSpin2)
+                    // second item arriving through isStoppedBySecondItem. It is handled only
+                    // once, because IsStop stays set until Reset.
+                    if (isStoppedSpin || isStoppedBySecondItem)
                     {
                         IsStop = true;                        
                         isStoppedSpin = false;
-                        isStoppedSpin2 = false;
+                        isStoppedBySecondItem = false;
 
                         isPressedStop = true;
 
                         // The factor is picked so that, applied once per turn, spinLoop climbs
-                        // back toward 250 over about k+100 turns. For example, with spinLoop 3.5
-                        // and k 5, the factor is (250/3.5)^(1/105), which is about 1.041.
-                        double x = 1.0 / (Convert.ToDouble(this.k) + 100.0);
-                        stopFactor = Math.Pow((250 / spinLoop), x);
-                        start = false;
+                        // back toward 250 over about stopSpinCount+100 turns. For example, with
+                        // spinLoop 3.5 and stopSpinCount 5, the factor is (250/3.5)^(1/105),
+                        // which is about 1.041.
+                        stopFactor = Math.Pow((250 / spinLoop), 1.0 / (this.stopSpinCount + 100.0));
+                        isSlowing = false;
                     }
                 }
                 // Slowing starts only at a full-turn boundary (spinCount a multiple of 20), and
                 // after that it is applied on every tick.
                 if (spinCount % 20 == 0 && stopFactor != 1)
                 {
-                    start = true;
+                    isSlowing = true;
                 }
-                if (start)
+                if (isSlowing)
                 {
                     spinLoop *= stopFactor;            
                 }
@@ -499,9 +499,9 @@ namespace AndroidBingo
                     spinMulti = 2;
                 }
 
-                // The wheel can only settle when the sector count equals k. A spinLoop of 251 is
-                // above the limits of both spin phases, so all stepping stops.
-                if (this.spinCount == this.k && this.spinLoop >= 245)
+                // The wheel can only settle when the sector count equals stopSpinCount. A
+                // spinLoop of 251 is above the limits of both spin phases, so all stepping stops.
+                if (this.spinCount == this.stopSpinCount && this.spinLoop >= 245)
                 {
                     this.spinLoop = 251;
                 }
@@ -525,9 +525,9 @@ namespace AndroidBingo
                 // Each blink cycles frames 1 and 2 of centerRect at intervals above 200 ms. Seven
                 // cycles finish the reveal. The sound and the paper swap happen only on the first
                 // frame.
-                if (spinLoop >= 251 && blinkTime < 7 && spinTime > 200)
+                if (spinLoop >= 251 && cntBlink < 7 && spinTime > 200)
                 {
-                    if (blinkTime == 0 && spinRectFrame.X == 1)
+                    if (cntBlink == 0 && spinRectFrame.X == 1)
                     {
                         ((Manager)Parent).PlayEffectCue("multiNum");
 
@@ -540,13 +540,13 @@ namespace AndroidBingo
 
                     if (spinRectFrame.X >= 3) {
                         spinRectFrame.X = 1;
-                        blinkTime++;
+                        cntBlink++;
                     }
                 }
 
                 // The multiplier is cleared here, after the pending item's amount has already been
                 // multiplied. IsSpinMode going false lets Update pay out that item next.
-                if (blinkTime >= 7)
+                if (cntBlink >= 7)
                 {
                     Multi = 1;
                     IsSpinMode = false;
@@ -617,7 +617,7 @@ namespace AndroidBingo
                         new Vector2(impact24.MeasureString("X1").X / 2, impact24.MeasureString("X1").Y / 2), 1,
                         SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0725f);
 
-                    if (blinkTime >= 1)
+                    if (cntBlink >= 1)
                     {
                         sp.DrawString(impact24, "X" + this.Multi, this.Pos + new Vector2(650, 301.5f), Color.IndianRed, 0, new Vector2(0, impact24.MeasureString("X" + this.Multi).Y / 2), 3,
                             SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
@@ -627,7 +627,7 @@ namespace AndroidBingo
 
                     // Frame 0 of centerRect is shown while spinning. Frames 1 and 2 alternate
                     // during the result blink.
-                    if (blinkTime == 0)
+                    if (cntBlink == 0)
                     {
                         sp.Draw(centerRect, this.Pos + new Vector2(400, 301.5f), new Rectangle(0, 0, 75, 75), Color.White, 0, new Vector2(37, 37), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0721f);
                     }

@@ -122,7 +122,7 @@ namespace AndroidBingo
 		public void AddItem(int kind)
 		{
 			// When all five slots hold an item, the new item is silently dropped.
-			if(itemBtnList.Count(i => i.Kind != -1) < 5)
+			if(itemBtnList.Count(i => i.Kind != -1) < itemBtnList.Count)
 			{
 				// Find returns the leftmost empty slot, so items fill from the left.
 				ItemButton itemBtn = itemBtnList.Find(i => i.Kind == -1);

@@ -49,7 +49,7 @@ namespace AndroidBingo
         /// <summary>
         /// Spin cursor. It counts down from 13 and wraps before reaching 3.
         /// </summary>
-        int tempShapeNum = 13;
+        int spinShape = 13;
 
         public MiniBoardPnl(Dictionary<string, Texture2D> dicImage, Dictionary<string, SpriteFont> dicFont, Dictionary<int, Color> dicColor)
         {
@@ -160,10 +160,10 @@ namespace AndroidBingo
                         time = 0;
                         foreach (var item in miniShapePnl)
                             item.IsSelected = false;
-                        miniShapePnl[tempShapeNum].IsSelected = true;
-                        tempShapeNum--;
-                        if (tempShapeNum == 3)
-                            tempShapeNum = 13;
+                        miniShapePnl[spinShape].IsSelected = true;
+                        spinShape--;
+                        if (spinShape == 3)
+                            spinShape = 13;
                     }
                 }
                 else if (!isSetShape)
@@ -281,7 +281,7 @@ namespace AndroidBingo
         /// </summary>
         bool[,] refShape = new bool[4, 5];
 
-        int tempCnt = 0;
+        int countLineStep = 0;
         bool hasCountLine;
         int cntLine;
         bool isTop;
@@ -290,8 +290,8 @@ namespace AndroidBingo
         int cntBlinkArrow = 0;
         bool isBlinkArrow = false;
         int time = 0;
-        int time2 = 0;
-        int time3 = 0;
+        int countLineTime = 0;
+        int colorTime = 0;
 
         int colorFrame = 0;
 
@@ -374,8 +374,8 @@ namespace AndroidBingo
             hasCountLine = false;
             cntLine = 0;
             isTop = false;
-            time2 = 0;
-            tempCnt = 0;
+            countLineTime = 0;
+            countLineStep = 0;
             diffPos = Vector2.Zero;
             ResetEdge();
         }
@@ -388,8 +388,8 @@ namespace AndroidBingo
             hasCountLine = false;
             this.cntLine = 0;
             isTop = false;
-            time2 = 0;
-            tempCnt = 0;
+            countLineTime = 0;
+            countLineStep = 0;
             diffPos = Vector2.Zero;
 
             hasCountLine = true;
@@ -496,20 +496,20 @@ namespace AndroidBingo
 
             if (hasCountLine && !isTop)
             {
-                time2 += gameTime.ElapsedGameTime.Milliseconds;
-                if (time2 > 100)
+                countLineTime += gameTime.ElapsedGameTime.Milliseconds;
+                if (countLineTime > 100)
                 {
-                    time2 = 0;
+                    countLineTime = 0;
 
                     // The counter rises 4 px per 100 ms for five steps (20 px), then holds. After
                     // 21 steps (about 2.1 s) isTop hides it and the dots return to their start.
-                    if (tempCnt < 5)
+                    if (countLineStep < 5)
                         diffPos -= new Vector2(0, 4);
 
-                    tempCnt++;
-                    if (tempCnt > 20)
+                    countLineStep++;
+                    if (countLineStep > 20)
                     {
-                        tempCnt = 0;
+                        countLineStep = 0;
                         isTop = true;
                         ResetEdge();
                     }
@@ -520,10 +520,10 @@ namespace AndroidBingo
                 MovingEdge();
             }
 
-            time3 += gameTime.ElapsedGameTime.Milliseconds;
-            if (time3 > 100)
+            colorTime += gameTime.ElapsedGameTime.Milliseconds;
+            if (colorTime > 100)
             {
-                time3 = 0;
+                colorTime = 0;
                 colorFrame++;
                 // Marked cells swap between red and yellow every 100 ms.
                 colorFrame %= 2;
@@ -576,7 +576,7 @@ namespace AndroidBingo
                     }
                     else
                     {
-                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0), new Rectangle(0, 0, 60, 58), new Color((int)150, (int)255, (int)180, (int)190), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.159f);
+                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0), new Rectangle(0, 0, 60, 58), new Color(150, 255, 180, 190), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.159f);
                         sp.Draw(star, Pos + diffPos + new Vector2(-8, 0) + new Vector2(3, 3), new Rectangle(0, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.158f);
                     }
 
@@ -586,20 +586,20 @@ namespace AndroidBingo
             }
 
             if (IsSelected)
-                sp.Draw(miniSelectBox, Pos - new Vector2(3, 3), null, new Color((int)150, (int)150, (int)180, (int)130), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
+                sp.Draw(miniSelectBox, Pos - new Vector2(3, 3), null, new Color(150, 150, 180, 130), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
             
             if (IsShowArrow)
             {
                 if (isBlinkArrow)
                 {
-                    sp.Draw(windArrow, Pos + new Vector2(50, 0), null, new Color((int)255, (int)255, (int)255, (int)255), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                    sp.Draw(windArrow, Pos + new Vector2(50, 0), null, new Color(255, 255, 255, 255), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
                     sp.Draw(windArrow, Pos + new Vector2(50, 0) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
                 }
             }
 
             if (IsShowStar)
             {
-                sp.Draw(star, Pos - new Vector2(8, 8), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color((int)150, (int)150, (int)180, (int)190), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + .07f);
+                sp.Draw(star, Pos - new Vector2(8, 8), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(150, 150, 180, 190), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + .07f);
                 sp.Draw(star, Pos - new Vector2(8, 8) + new Vector2(2,2), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + .069f);
             }
 

@@ -47,7 +47,7 @@ namespace AndroidBingo
         Vector2[] dotPos = new Vector2[15];
         Rectangle[] dotRect = new Rectangle[15];
         bool[] isLeft = new bool[15];
-        bool isRotatiing = true;
+        bool isRotating = true;
         Texture2D numBG, numFrame, numberImage, unitImage, preCheckMark,star;
 
         SpriteFont arial8, arial10, impact24;
@@ -144,8 +144,8 @@ namespace AndroidBingo
             IsSum = false;
             cntLine = 0;
             isTop = false;
-            timeSinceLastFrame3 = 0;
-            tempCnt = 0;
+            countLineTime = 0;
+            countLineStep = 0;
             diffPos = Vector2.Zero;
             HasExtraShape = false;
             HasCompleteShape = false;
@@ -165,7 +165,7 @@ namespace AndroidBingo
             timeSinceLastFrame = 0;
             isZoom = false;
             toSumTime = 0;
-            sumPrecio = 0; isRotatiing = true;
+            sumPrecio = 0; isRotating = true;
             isPlus = false;
             colorChange = 0;
         }
@@ -247,18 +247,18 @@ namespace AndroidBingo
             this.cntLine = cntLine;
             this.isLast = isLast;
         }
-        int timeSinceLastFrame3, timeSinceLastFrame4;
+        int countLineTime, colorChangeTime;
         int colorChange;
         bool isPlus;
-        int timeSinceLastFrame2;
+        int rotationTime;
         Color colors = Color.White;
         float rotation;
         bool isZoom;
         int timeSinceLastFrame;
-        int timeSinceLastFrame1;
+        int checkFrameTime;
         Point currCheckFrame = new Point(0, 0);
         Vector2 diffPos;
-        int tempCnt; int toSumTime;
+        int countLineStep; int toSumTime;
         decimal sumPrecio;
         public bool IsSum { get; set; }
         public override void Update(Rectangle mouseRect, GameTime gameTime)
@@ -281,14 +281,14 @@ namespace AndroidBingo
             {
                 // One spin runs in 25 ms steps. Because the angle is fed back through a sine
                 // scaled by 2.1π, it can rise past 2π and stop the spin. For example, 0 + 0.1
-                // gives sin(0.1) × 6.597 ≈ 0.659 on the first step. Once stopped, isRotatiing
+                // gives sin(0.1) × 6.597 ≈ 0.659 on the first step. Once stopped, isRotating
                 // stays false until Reset.
-                if (HasExtraShape && isRotatiing)
+                if (HasExtraShape && isRotating)
                 {
-                    timeSinceLastFrame2 += gameTime.ElapsedGameTime.Milliseconds;
-                    if (timeSinceLastFrame2 > 25)
+                    rotationTime += gameTime.ElapsedGameTime.Milliseconds;
+                    if (rotationTime > 25)
                     {
-                        timeSinceLastFrame2 = 0;
+                        rotationTime = 0;
                         rotation += 0.1f;                        
                         rotation = (float)(Math.Sin(rotation) * Math.PI * 2.1f);
                         colors = new Color((float)(Math.Sin(rotation % 0.5f)),
@@ -297,16 +297,16 @@ namespace AndroidBingo
                         if (rotation >= Math.PI * 2)
                         {
                             rotation = 0f;
-                            isRotatiing = false;
+                            isRotating = false;
                         }
                     }
                 }
                 // Every 300 ms colorChange bounces between 0 and 4. Draw maps 0, 1 and 2 to brown
                 // shades and 3 and 4 to DarkGoldenrod.
-                timeSinceLastFrame4 += gameTime.ElapsedGameTime.Milliseconds;
-                if (timeSinceLastFrame4 >300)
+                colorChangeTime += gameTime.ElapsedGameTime.Milliseconds;
+                if (colorChangeTime >300)
                 {
-                    timeSinceLastFrame4 = 0;
+                    colorChangeTime = 0;
                     if(isPlus)
                     {
                         colorChange++;
@@ -324,10 +324,10 @@ namespace AndroidBingo
                         isPlus = true;
                     }
                 }
-                timeSinceLastFrame1 += gameTime.ElapsedGameTime.Milliseconds;
-                if (timeSinceLastFrame1 > 100)
+                checkFrameTime += gameTime.ElapsedGameTime.Milliseconds;
+                if (checkFrameTime > 100)
                 {
-                    timeSinceLastFrame1 = 0;
+                    checkFrameTime = 0;
 
                     // The pre-check mark toggles between frames 0 and 1 every 100 ms. Draw slices
                     // the sheet into thirds, so only the first two thirds are ever shown.
@@ -369,19 +369,19 @@ namespace AndroidBingo
             // hides it until Reset.
             if(hasCountLine && !isTop)
             {
-                timeSinceLastFrame3 += gameTime.ElapsedGameTime.Milliseconds;
-                if(timeSinceLastFrame3>100)
+                countLineTime += gameTime.ElapsedGameTime.Milliseconds;
+                if(countLineTime>100)
                 {
-                    timeSinceLastFrame3 = 0;
+                    countLineTime = 0;
                     
-                    if (tempCnt < 5)
+                    if (countLineStep < 5)
                     {
                         diffPos -= new Vector2(0, 4);
                     }
-                    tempCnt++;
-                    if (tempCnt > 20)
+                    countLineStep++;
+                    if (countLineStep > 20)
                     {
-                        tempCnt = 0;
+                        countLineStep = 0;
                         isTop = true;
                     }
                         
@@ -489,15 +489,15 @@ namespace AndroidBingo
                             // times 0.9, below the previous one.
                             if (PreShapeList.Count > 1)
                             {
-                                int tempPlus = 0;
+                                int row = 0;
                                 for (int i = 0; i < PreShapeList.Count; i++)
                                 {
-                                    int temp = PreShapeList[i] % 100;
-                                    if (CheckShape.Precio[temp] * Bet != 0)
+                                    int shape = PreShapeList[i] % 100;
+                                    if (CheckShape.Precio[shape] * Bet != 0)
                                     {
-                                        sp.DrawString(arial10, (CheckShape.Precio[temp] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + tempPlus * (arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).Y / 2 * 0.9f)), Color.Red, 0, new Vector2(arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
-                                        sp.DrawString(arial10, (CheckShape.Precio[temp] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + tempPlus * (arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).Y / 2 * 0.9f)) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[temp] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.064f);
-                                        tempPlus++;
+                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)), Color.Red, 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
+                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.064f);
+                                        row++;
                                     }
                                 }
                             }

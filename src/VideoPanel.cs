@@ -11,7 +11,7 @@ namespace AndroidBingo
     /// Plays the win animation and music for one track (0 to 13), then stops itself once that
     /// track's time in msPerLastFrame has passed or a skip is requested.
     /// </summary>
-    class ViedoPanel : GamePanel
+    class VideoPanel : GamePanel
     {
         Point currFrame;
         int frame;
@@ -41,7 +41,7 @@ namespace AndroidBingo
         public bool IsNext { get; set; }
         public bool IsSkip { get; set; }
         Dictionary<string, Texture2D[]> dicVideo;
-        public ViedoPanel(Dictionary<string, Texture2D[]> dicVideo)
+        public VideoPanel(Dictionary<string, Texture2D[]> dicVideo)
         {
             this.dicVideo = dicVideo;
         }
