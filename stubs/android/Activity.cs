@@ -77,7 +77,7 @@ namespace Android.App
             {
                 if (!views.TryGetValue(id, out View view))
                 {
-                    view = (View)Activator.CreateInstance(typeof(T), (Context)this);
+                    view = (View)Activator.CreateInstance(typeof(T), this);
                     views.Add(id, view);
                 }
                 return (T)view;

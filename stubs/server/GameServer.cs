@@ -340,7 +340,7 @@ namespace BingoServer
             return kind;
         }
 
-        static int Older(string client, string server)
+        static int CompareVersions(string client, string server)
         {
             var a = client.Split('.', '-', '_'); var b = server.Split('.', '-', '_');
             for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
@@ -372,7 +372,7 @@ namespace BingoServer
             switch (cmd)
             {
                 case "lgVer":
-                    if (Older(A(0), S("version")) < 0)
+                    if (CompareVersions(A(0), S("version")) < 0)
                     {
                         string url = S("updateUrl");
                         Reply(s, cmd, "update", S("version"), url.EndsWith("/") ? url : url + "/");
@@ -403,11 +403,11 @@ namespace BingoServer
                 }
                 case "refresh":
                 {
-                    var line = File.Exists(accountsPath) ? File.ReadAllLines(accountsPath).Select(ParseAccount).FirstOrDefault(x => x != null && x.Id.Equals(acc.Id, StringComparison.OrdinalIgnoreCase)) : null;
-                    if (line != null)
+                    var stored = File.Exists(accountsPath) ? File.ReadAllLines(accountsPath).Select(ParseAccount).FirstOrDefault(x => x != null && x.Id.Equals(acc.Id, StringComparison.OrdinalIgnoreCase)) : null;
+                    if (stored != null)
                     {
-                        acc.Pwd = line.Pwd; acc.Credit = line.Credit; acc.Bonus = line.Bonus; acc.Items = line.Items; acc.DailyDate = line.DailyDate;
-                        acc.Coupons = line.Coupons; acc.CouponFails = line.CouponFails;
+                        acc.Pwd = stored.Pwd; acc.Credit = stored.Credit; acc.Bonus = stored.Bonus; acc.Items = stored.Items; acc.DailyDate = stored.DailyDate;
+                        acc.Coupons = stored.Coupons; acc.CouponFails = stored.CouponFails;
                         acc.PlayCredit = Math.Min(acc.PlayCredit, acc.Credit); acc.PlayBonus = Math.Min(acc.PlayBonus, acc.Bonus);
                     }
                     Reply(s, cmd, AbleDaily(acc));

@@ -16,7 +16,7 @@ using Xunit;
 namespace AndroidBingo.Tests
 {
     /// <summary>
-    /// The phone's own jobs: text input dialog, message boxes and the saved language, Back,
+    /// What the phone itself handles: text input dialog, message boxes and the saved language, Back,
     /// web pages and the update download.
     /// </summary>
     public class PhoneTests
@@ -166,9 +166,9 @@ namespace AndroidBingo.Tests
             // Nothing serves the update now: the update screen says the download failed.
             using (var host = new GameHost(serverSettings: new Dictionary<string, string> { { "version", "1.0.1" }, { "updateUrl", url } }))
             {
-                var done = Android.App.Activity.Front;
+                var previousFront = Android.App.Activity.Front;
                 host.ConnectLocal();
-                host.WaitUntil(() => Android.App.Activity.Front != done && ((BingoUpdater)Android.App.Activity.Front).FindViewById<TextView>(Resource.Id.TextView01).Text.StartsWith("Download failed: "));
+                host.WaitUntil(() => Android.App.Activity.Front != previousFront && ((BingoUpdater)Android.App.Activity.Front).FindViewById<TextView>(Resource.Id.TextView01).Text.StartsWith("Download failed: "));
             }
         }
     }

@@ -7,7 +7,8 @@ using Xunit;
 namespace AndroidBingo.Tests
 {
     /// <summary>
-    /// Mended slips in the room's windows (the Coupon button: PhoneTests' web pages test).
+    /// The room's auto-play and notice windows (the option window's Coupon button is in PhoneTests'
+    /// web pages test).
     /// </summary>
     public class SlipTests
     {
