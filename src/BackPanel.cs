@@ -139,7 +139,7 @@ namespace AndroidBingo
             if (IsJackpotMode && bgTheme == 0 && (Parent as Manager).JackPotModeTime <= 0)
             {                
                 sp.Draw(bgLayer, Vector2.Zero, null, Color.White, 0, Vector2.Zero,
-                    new Vector2(1.25f, 1.25f), SpriteEffects.FlipVertically, Level / 1000.0f + Priorty + 0.02f);
+                    new Vector2(1.25f, 1.25f), SpriteEffects.FlipVertically, Level / 1000.0f + Priority + 0.02f);
                 base.Draw(sp);
             }                        
         }

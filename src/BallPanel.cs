@@ -141,18 +141,18 @@ namespace AndroidBingo
                     {
                         //볼을 그린 뒤 틴트를 넣은 볼 그림자를 그림
                         sp.Draw(ballImage, Pos, dicBallNums[Number], Color.White, rotation,
-                            Center, Scale, SpriteEffects.None, Level / 1000.0f + Priorty + 0.05f);
+                            Center, Scale, SpriteEffects.None, Level / 1000.0f + Priority + 0.05f);
 
                         // The shadow is offset (6,6), darkened, shrunk to 80% and placed at a
                         // lower depth, so it falls behind the ball.
                         sp.Draw(ballImage, Pos + new Vector2(6, 6), dicBallNums[Number], new Color(0.1f, 0.1f, 0.1f, 0.3f), 0,
-                            Center, Scale * 0.8f, SpriteEffects.None, Level / 1000.0f + Priorty + 0.01f);
+                            Center, Scale * 0.8f, SpriteEffects.None, Level / 1000.0f + Priority + 0.01f);
                     }
                     else
                     {
                         // A dead ball is drawn grey and part see-through with no shadow.
                         sp.Draw(ballImage, Pos, dicBallNums[Number], new Color(0.5f, 0.5f, 0.5f, 0.8f), rotation,
-                         Center, Scale, SpriteEffects.None, Level / 1000.0f + Priorty + 0.05f);
+                         Center, Scale, SpriteEffects.None, Level / 1000.0f + Priority + 0.05f);
                     }
                 }
                 catch(Exception)

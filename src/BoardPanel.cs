@@ -448,26 +448,26 @@ namespace AndroidBingo
                 }
 
                 //보드 그림
-                sp.Draw(openedBoardImage, Pos, null, BackColor, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.04f);
-                sp.Draw(openedBoardImage, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.039f);
+                sp.Draw(openedBoardImage, Pos, null, BackColor, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.04f);
+                sp.Draw(openedBoardImage, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.039f);
                 if (IsOpened)
                 {
-                    sp.DrawString(comicSansMs18, Translation.Trans("Bet") + " = " + Bet, Pos + new Vector2(110, 5), Color.Black, 0, Vector2.Zero, 0.6f, 0, Level / 1000.0f + Priorty + 0.068f);
+                    sp.DrawString(comicSansMs18, Translation.Trans("Bet") + " = " + Bet, Pos + new Vector2(110, 5), Color.Black, 0, Vector2.Zero, 0.6f, 0, Level / 1000.0f + Priority + 0.068f);
                     if (Profit > 0)
                     {
-                        sp.Draw(gana, Pos + new Vector2(60, -10), null, Color.WhiteSmoke, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.069f);
-                        sp.DrawString(comicSansMs18, Translation.Trans("Profit") + " " + Profit, Pos + new Vector2(155, 13), Color.Red, 0, new Vector2(comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).X / 2, comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).Y / 2), fontSize, 0, Level / 1000.0f + Priorty + 0.071f);
-                        sp.DrawString(comicSansMs18, Translation.Trans("Profit") + " " + Profit, Pos + new Vector2(157, 15), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).X / 2, comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).Y / 2), fontSize, 0, Level / 1000.0f + Priorty + 0.070f);
+                        sp.Draw(gana, Pos + new Vector2(60, -10), null, Color.WhiteSmoke, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.069f);
+                        sp.DrawString(comicSansMs18, Translation.Trans("Profit") + " " + Profit, Pos + new Vector2(155, 13), Color.Red, 0, new Vector2(comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).X / 2, comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).Y / 2), fontSize, 0, Level / 1000.0f + Priority + 0.071f);
+                        sp.DrawString(comicSansMs18, Translation.Trans("Profit") + " " + Profit, Pos + new Vector2(157, 15), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).X / 2, comicSansMs18.MeasureString(Translation.Trans("Profit") + " " + Profit).Y / 2), fontSize, 0, Level / 1000.0f + Priority + 0.070f);
                     }
                 }
                 else
                 {
-                    sp.Draw(closedBoardImage, Pos + new Vector2(0, 26), null, Color.White, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.07f);
-                    sp.Draw(closedBoardImage, Pos + new Vector2(0, 26) + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.069f);
+                    sp.Draw(closedBoardImage, Pos + new Vector2(0, 26), null, Color.White, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.07f);
+                    sp.Draw(closedBoardImage, Pos + new Vector2(0, 26) + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.069f);
                 }
                 if (videoPnl.IsPlaying)
                 {
-                    sp.Draw(coverImage, Pos + new Vector2(1, 26), null, Color.White, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priorty + 0.066f);
+                    sp.Draw(coverImage, Pos + new Vector2(1, 26), null, Color.White, 0, Vector2.Zero, 1, 0, Level / 1000.0f + Priority + 0.066f);
                 }
                 else
                 {
@@ -483,13 +483,13 @@ namespace AndroidBingo
                                     switch (numPnlArr[row, col].PreShapeList[i] % 100)
                                     {
                                         case 0:
-                                            line.DrawLine(sp, new Vector2(Pos.X, numPnlArr[row, col].Pos.Y), new Vector2(Pos.X + 287.5f, numPnlArr[row, col].Pos.Y), 0, Priorty + 0.0601f);
+                                            line.DrawLine(sp, new Vector2(Pos.X, numPnlArr[row, col].Pos.Y), new Vector2(Pos.X + 287.5f, numPnlArr[row, col].Pos.Y), 0, Priority + 0.0601f);
                                             break;
                                         case 3:
-                                            line.DrawLine(sp, new Vector2(Pos.X, numPnlArr[row, col].Pos.Y), new Vector2(Pos.X + 287.5f, numPnlArr[row, col].Pos.Y), 3, Priorty + 0.0601f);
+                                            line.DrawLine(sp, new Vector2(Pos.X, numPnlArr[row, col].Pos.Y), new Vector2(Pos.X + 287.5f, numPnlArr[row, col].Pos.Y), 3, Priority + 0.0601f);
                                             break;
                                         default:
-                                            line.DrawShape(sp, numPnlArr[0, 0].Pos, numPnlArr[3, 4].Pos, numPnlArr[row, col].PreShapeList[i], new Point(57, 43), Priorty + 0.0601f);
+                                            line.DrawShape(sp, numPnlArr[0, 0].Pos, numPnlArr[3, 4].Pos, numPnlArr[row, col].PreShapeList[i], new Point(57, 43), Priority + 0.0601f);
                                             break;
                                     }
                                 }

@@ -83,8 +83,8 @@ namespace AndroidBingo
             {
                 // Ball draws at depth +0.051 so it sits just above its shadow at +0.05; the shadow
                 // is offset 4 pixels down-right and half transparent.
-                sp.Draw(centerBallImage, Pos + new Vector2(0, moveDistance), dicCenterBallNums[Number], Color.White, 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.051f);
-                sp.Draw(centerBallImage, Pos + new Vector2(0, moveDistance) + new Vector2(4, 4), dicCenterBallNums[Number], new Color(0.1f,0.1f,0.1f,0.5f), 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.05f);
+                sp.Draw(centerBallImage, Pos + new Vector2(0, moveDistance), dicCenterBallNums[Number], Color.White, 0, Center, 1, 0, (Level / 1000f) + Priority + 0.051f);
+                sp.Draw(centerBallImage, Pos + new Vector2(0, moveDistance) + new Vector2(4, 4), dicCenterBallNums[Number], new Color(0.1f,0.1f,0.1f,0.5f), 0, Center, 1, 0, (Level / 1000f) + Priority + 0.05f);
             }
         }        
         #endregion

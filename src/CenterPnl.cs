@@ -130,9 +130,9 @@ namespace AndroidBingo
                 //roulette 보이기 전
                 if (!IsBegin)
                 {
-                    sp.Draw(center, Pos, null, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priorty + 0.06f);
-                    sp.Draw(center, Pos + new Vector2(3,3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.05f);
-                    sp.Draw(center_cover, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.061f);
+                    sp.Draw(center, Pos, null, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priority + 0.06f);
+                    sp.Draw(center, Pos + new Vector2(3,3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priority + 0.05f);
+                    sp.Draw(center_cover, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priority + 0.061f);
                 }
                 //roulette 보일 때
                 else
@@ -145,28 +145,28 @@ namespace AndroidBingo
                             // Each half fades as it slides: alpha = 255 - 0.4·X, e.g. X=100 gives
                             // 215; at X above about 637 alpha goes negative.
                             int alpha = 255 - (int)(OpenCenterDis.X * 0.1*4);
-                            sp.Draw(center, Pos + new Vector2(-OpenCenterDis.X, 0), cuttedLeftRect, new Color(255, 255, 255, alpha), rotation, Center, 1, 0, (Level / 1000f) + Priorty + 0.06f);
-                            sp.Draw(center, Pos + new Vector2(-OpenCenterDis.X, 0) + new Vector2(3, 3), cuttedLeftRect, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.05f);
-                            sp.Draw(center_cover, Pos + new Vector2(-OpenCenterDis.X, 0), cuttedLeftRect, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priorty + 0.061f);
+                            sp.Draw(center, Pos + new Vector2(-OpenCenterDis.X, 0), cuttedLeftRect, new Color(255, 255, 255, alpha), rotation, Center, 1, 0, (Level / 1000f) + Priority + 0.06f);
+                            sp.Draw(center, Pos + new Vector2(-OpenCenterDis.X, 0) + new Vector2(3, 3), cuttedLeftRect, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priority + 0.05f);
+                            sp.Draw(center_cover, Pos + new Vector2(-OpenCenterDis.X, 0), cuttedLeftRect, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priority + 0.061f);
 
-                            sp.Draw(center, Pos + new Vector2(75 + OpenCenterDis.X, 0), cuttedRightRect, new Color(255, 255, 255, alpha), rotation, Center, 1, 0, (Level / 1000f) + Priorty + 0.06f);
-                            sp.Draw(center, Pos + new Vector2(75 + OpenCenterDis.X, 0) + new Vector2(3, 3), cuttedRightRect, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.05f);
-                            sp.Draw(center_cover, Pos + new Vector2(75 + OpenCenterDis.X, 0), cuttedRightRect, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priorty + 0.061f);
+                            sp.Draw(center, Pos + new Vector2(75 + OpenCenterDis.X, 0), cuttedRightRect, new Color(255, 255, 255, alpha), rotation, Center, 1, 0, (Level / 1000f) + Priority + 0.06f);
+                            sp.Draw(center, Pos + new Vector2(75 + OpenCenterDis.X, 0) + new Vector2(3, 3), cuttedRightRect, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1, 0, (Level / 1000f) + Priority + 0.05f);
+                            sp.Draw(center_cover, Pos + new Vector2(75 + OpenCenterDis.X, 0), cuttedRightRect, Color.White, rotation, Center, 1, 0, (Level / 1000f) + Priority + 0.061f);
                             // While opening, only the split halves are drawn; the ring and price
                             // are skipped until the opening ends.
                             return;
                         }
                         else
                         {
-                            sp.Draw(center, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.06f);
-                            sp.Draw(center_extra, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priorty + 0.061f);
+                            sp.Draw(center, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priority + 0.06f);
+                            sp.Draw(center_extra, Pos, null, Color.White, 0, Center, 1, 0, (Level / 1000f) + Priority + 0.061f);
                         }
 
                         // The ring turns opposite the wheel using -rotation about its 80,80
                         // centre.
-                        sp.Draw(centerRing, Pos - new Vector2(0, 0), null, Color.White, -rotation, new Vector2(80, 80), 1, 0, (Level / 1000f) + Priorty + 0.061f);
+                        sp.Draw(centerRing, Pos - new Vector2(0, 0), null, Color.White, -rotation, new Vector2(80, 80), 1, 0, (Level / 1000f) + Priority + 0.061f);
 
-                        sp.Draw(centerRing, Pos + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(80, 80), 1, 0, (Level / 1000f) + Priorty + 0.05f);
+                        sp.Draw(centerRing, Pos + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(80, 80), 1, 0, (Level / 1000f) + Priority + 0.05f);
 
                         // A price is shown only when the list is non-empty and the Manager is in
                         // neither select nor roll mode.
@@ -190,7 +190,7 @@ namespace AndroidBingo
                                 extraPriceStr = "Free";
                             else
                                 extraPriceStr = extraPrice.ToString();
-                            sp.DrawString(impact24, extraPriceStr, Pos, Color.Red, 0, new Vector2(impact24.MeasureString(extraPriceStr).X / 2, impact24.MeasureString(extraPriceStr).Y / 2), 1, 0, (Level / 1000f) + Priorty + 0.071f);
+                            sp.DrawString(impact24, extraPriceStr, Pos, Color.Red, 0, new Vector2(impact24.MeasureString(extraPriceStr).X / 2, impact24.MeasureString(extraPriceStr).Y / 2), 1, 0, (Level / 1000f) + Priority + 0.071f);
                         }
                     }
                 }

@@ -179,7 +179,7 @@ namespace AndroidBingo
             manager = new Manager(dicImage, dicFont, dicNumber, dicBallNums, dicColor, dicCenterBallNums, dicVideo, dicSound["BGs"], dicSound["Effects"], dicSound["Items"], dicSound["Situations"], dicSound["Thunder"], dicSound["Dolemi"], dicSound["Etc"]);
             manager.SetBoardPnl();
             selectModeWin = new SelectModeWindow(dicImage, dicFont, dicSound["Etc"]);
-            selectModeWin.Priorty = 0.88f;
+            selectModeWin.Priority = 0.88f;
             selectModeWin.IsEnabled = false;
             selectModeWin.LoadContent();
             selectModeWin.SelectedLang = EnvLanguage;

@@ -147,11 +147,11 @@ namespace AndroidBingo
         {
             if (Kind != -1)
             {
-                sp.Draw(btnImageArr[Kind], Pos, null, Color.White, 0, Center, Scale, SpriteEffects.None, Level / 1000f + Priorty + 0.06f);
+                sp.Draw(btnImageArr[Kind], Pos, null, Color.White, 0, Center, Scale, SpriteEffects.None, Level / 1000f + Priority + 0.06f);
                 // The marker sheet holds three 32x25 frames, so the origin is the centre of one
                 // frame. When hovered (Scale 0.313), the marker scale is 1.1 and its depth falls
                 // by 0.1.
-                sp.Draw(preCheckItem, Pos, new Rectangle(currBlinkFrame.X * 32, 0, 32, 25), Color.White, 0, new Vector2(preCheckItem.Width / 3, preCheckItem.Height) / 2, 1 * (1 + Scale - 0.213f), SpriteEffects.None, Level / 1000f + Priorty + 0.061f - (Scale - 0.213f));
+                sp.Draw(preCheckItem, Pos, new Rectangle(currBlinkFrame.X * 32, 0, 32, 25), Color.White, 0, new Vector2(preCheckItem.Width / 3, preCheckItem.Height) / 2, 1 * (1 + Scale - 0.213f), SpriteEffects.None, Level / 1000f + Priority + 0.061f - (Scale - 0.213f));
                 
             }
         }

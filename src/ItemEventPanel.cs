@@ -571,70 +571,70 @@ namespace AndroidBingo
                     // Layer depths are offsets added to the panel base. The shadow copies sit just
                     // below their sprites (0.07, 0.0715, 0.0725), and the text is at 0.073, so it
                     // draws above the wheel and its cover.
-                    sp.Draw(this.multiMbox, this.Pos + new Vector2(0, 176.5f), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.071f);
+                    sp.Draw(this.multiMbox, this.Pos + new Vector2(0, 176.5f), null, Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.071f);
                     sp.Draw(this.multiMbox, this.Pos + new Vector2(0, 176.5f) + new Vector2(20, 20),
-                        null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.07f);
+                        null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1, SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.07f);
 
-                    sp.Draw(spin, this.Pos + new Vector2(400, 301.5f), null, Color.White, rotation, new Vector2(150, 150), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.072f);
+                    sp.Draw(spin, this.Pos + new Vector2(400, 301.5f), null, Color.White, rotation, new Vector2(150, 150), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.072f);
                     sp.Draw(spin, this.Pos + new Vector2(400, 301.5f) + new Vector2(6, 6), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 
-                        0, new Vector2(150, 150), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0715f);
+                        0, new Vector2(150, 150), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.0715f);
 
                     sp.Draw(spin_cover, this.Pos + new Vector2(400, 301.5f), null, Color.White, 0, new Vector2(150, 150), 1, 
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0729f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.0729f);
 
                     // The ten labels sit two sectors apart (2π/20 × 2n) and turn with the wheel.
                     // The +0.2 offset lines each label up with its sector.
                     sp.DrawString(impact24, "X1", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + 0.2f, new Vector2(impact24.MeasureString("X1").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X2", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 2 + 0.2f, new Vector2(impact24.MeasureString("X2").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
 
                     sp.DrawString(impact24, "X1", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 4 + 0.2f, new Vector2(impact24.MeasureString("X1").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X2", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 6 + 0.2f, new Vector2(impact24.MeasureString("X2").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
 
                     sp.DrawString(impact24, "X1", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 8 + 0.2f, new Vector2(impact24.MeasureString("X1").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X3", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 10 + 0.2f, new Vector2(impact24.MeasureString("X3").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
 
                     sp.DrawString(impact24, "X1", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 12 + 0.2f, new Vector2(impact24.MeasureString("X1").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X2", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 14 + 0.2f, new Vector2(impact24.MeasureString("X2").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
 
                     sp.DrawString(impact24, "X1", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 16 + 0.2f, new Vector2(impact24.MeasureString("X1").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X4", this.Pos + new Vector2(400, 301.5f), Color.White, this.rotation + MathHelper.Pi * 2.0f / 20 * 18 + 0.2f, new Vector2(impact24.MeasureString("X4").X / 2, 140), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
 
                     // This is the center readout of the sector currently under the pointer, and it
                     // is updated on every step.
                     sp.DrawString(impact24, "X" + spinMulti, this.Pos + new Vector2(400, 301.5f), Color.DeepSkyBlue, 0, new Vector2(impact24.MeasureString("X1").X / 2, impact24.MeasureString("X1").Y / 2), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                     sp.DrawString(impact24, "X" + spinMulti, this.Pos + new Vector2(400, 301.5f) + new Vector2(4, 4), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, 
                         new Vector2(impact24.MeasureString("X1").X / 2, impact24.MeasureString("X1").Y / 2), 1,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0725f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.0725f);
 
                     if (cntBlink >= 1)
                     {
                         sp.DrawString(impact24, "X" + this.Multi, this.Pos + new Vector2(650, 301.5f), Color.IndianRed, 0, new Vector2(0, impact24.MeasureString("X" + this.Multi).Y / 2), 3,
-                            SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.073f);
+                            SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.073f);
                         sp.DrawString(impact24, "X" + this.Multi, this.Pos + new Vector2(650, 301.5f) + new Vector2(5, 5), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(0, impact24.MeasureString("X" + this.Multi).Y / 2), 3,
-                            SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.072f);
+                            SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.072f);
                     }
 
                     // Frame 0 of centerRect is shown while spinning. Frames 1 and 2 alternate
                     // during the result blink.
                     if (cntBlink == 0)
                     {
-                        sp.Draw(centerRect, this.Pos + new Vector2(400, 301.5f), new Rectangle(0, 0, 75, 75), Color.White, 0, new Vector2(37, 37), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0721f);
+                        sp.Draw(centerRect, this.Pos + new Vector2(400, 301.5f), new Rectangle(0, 0, 75, 75), Color.White, 0, new Vector2(37, 37), 1, SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.0721f);
                     }
                     else
                     {
                         sp.Draw(centerRect, this.Pos + new Vector2(400, 301.5f), new Rectangle(this.spinRectFrame.X * 75, 0, 75, 75), Color.White, 0, new Vector2(37, 37), 1,
-                            SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.0721f);
+                            SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.0721f);
                     }
                 }
 
@@ -642,9 +642,9 @@ namespace AndroidBingo
                 if (this.IsRollMode)
                 {
                     sp.Draw(coin[frame], this.Pos + new Vector2(120, 100), null, Color.White, 0, Vector2.Zero, 2,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.072f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.072f);
                     sp.Draw(coin[frame], this.Pos + new Vector2(120, 100) + new Vector2(30, 30), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 2,
-                        SpriteEffects.None, this.Level / 1000.0f + this.Priorty + 0.071f);
+                        SpriteEffects.None, this.Level / 1000.0f + this.Priority + 0.071f);
                 }
             }
         }

@@ -181,10 +181,10 @@ namespace AndroidBingo
 		{
 			base.Draw(spriteBatch);
 			
-			spriteBatch.Draw(slotImage, Pos, null, Color.White, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.05f);
+			spriteBatch.Draw(slotImage, Pos, null, Color.White, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.05f);
 			// This is the shadow, offset by 3,3 and drawn at a layer depth 0.002 below the slot
 			// image.
-			spriteBatch.Draw(slotImage, Pos + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.048f);
+			spriteBatch.Draw(slotImage, Pos + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.048f);
 		}
 	}
 }

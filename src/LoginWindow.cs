@@ -269,11 +269,11 @@ namespace AndroidBingo
       {
         if (control is Window)
         {
-          control.Priorty = this.Priorty + 0.25f;
+          control.Priority = this.Priority + 0.25f;
         }
         else
         {
-          control.Priorty = 0.2f;
+          control.Priority = 0.2f;
         }
         // Text boxes are collected here, after all Controls.Add calls, so both txtId and txtPwd
         // end up in the list.

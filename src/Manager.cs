@@ -214,13 +214,13 @@ namespace AndroidBingo
             #region Window
             walWin = new UI.WalletWindow(dicImage, dicFont);
             walWin.IsFront = true;
-            walWin.Priorty = 0.87f;
+            walWin.Priority = 0.87f;
             walWin.IsPopUp = true;
             walWin.IsEnabled = false;
 
             cpnWin = new UI.CouponWindow(dicImage, dicFont, htSoundEtc);
             cpnWin.IsFront = true;
-            cpnWin.Priorty = 0.86f;
+            cpnWin.Priority = 0.86f;
             cpnWin.IsPopUp = true;
             cpnWin.IsEnabled = false;
 
@@ -281,21 +281,21 @@ namespace AndroidBingo
             swordPnl = new SwordPnl(dicImage, dicVideo);
             swordPnl.Location = new Vector2(290, 0);
 
-            #region Priorty
-            autoWin.Priorty = 0.8f;
-            msgWin.Priorty = 0.84f;
-            optionWin.Priorty = 0.82f;
-            chargeWin.Priorty = 0.83f;
-            miniBoardPnl.Priorty = 0.2f;
-            itemPnl.Priorty = 0.2f;
-            itemEventPnl.Priorty = 0.55f;
-            showItemMainPnl.Priorty = 0.5f;
-            foreach (BallPanel bp in ballPnlArr) bp.Priorty = 0.3f;
-            cBallPnl.Priorty = 0.31f;
-            centerPnl.Priorty = 0.32f;
-            btnPnl.Priorty = 0.5f;
-            swordPnl.Priorty = 0.25f;
-            bPnl.Priorty = 0.02f;
+            #region Priority
+            autoWin.Priority = 0.8f;
+            msgWin.Priority = 0.84f;
+            optionWin.Priority = 0.82f;
+            chargeWin.Priority = 0.83f;
+            miniBoardPnl.Priority = 0.2f;
+            itemPnl.Priority = 0.2f;
+            itemEventPnl.Priority = 0.55f;
+            showItemMainPnl.Priority = 0.5f;
+            foreach (BallPanel bp in ballPnlArr) bp.Priority = 0.3f;
+            cBallPnl.Priority = 0.31f;
+            centerPnl.Priority = 0.32f;
+            btnPnl.Priority = 0.5f;
+            swordPnl.Priority = 0.25f;
+            bPnl.Priority = 0.02f;
             #endregion
 
             #region AddControl
@@ -307,7 +307,7 @@ namespace AndroidBingo
             Controls.Add(chargeWin);
             Controls.Add(miniBoardPnl);
             Controls.Add(itemPnl);
-            // Controls are drawn by Priorty; the numbers are set above.
+            // Controls are drawn by Priority; the numbers are set above.
             Controls.AddRange(ballPnlArr);
             Controls.Add(cBallPnl);
             Controls.Add(centerPnl);
@@ -795,7 +795,7 @@ namespace AndroidBingo
                 boardPnlArr[i] = new BoardPanel(dicImage, dicFont, dicNumber, dicColor, i, miniBoardPnl, dicVideo, new SetCountLineHandler(SetCountLine), new SelectNumBallHandler(SelectNumBall));
                 boardPnlArr[i].Location = new Vector2(18 + i % 2 * 475, 78 + (i / 2 * 200.5f));
                 boardPnlArr[i].MouseClick += new MouseEventHandler(ChangeBoardNumbers);
-                boardPnlArr[i].Priorty = 0.4f;
+                boardPnlArr[i].Priority = 0.4f;
             }
             this.Controls.AddRange(boardPnlArr);
         }

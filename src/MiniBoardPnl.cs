@@ -230,20 +230,20 @@ namespace AndroidBingo
             // with its shadow sits at lineCnt, so the bar follows the overlay edge.
             for (int i = 0; i < lineCnt; i++)
             {
-                sp.Draw(unitLine, Pos + new Vector2(16, i), null, lineColor[i], 0f, Vector2.Zero, new Vector2(290, 1), SpriteEffects.None, Level / 1000f + Priorty + 0.04f);
+                sp.Draw(unitLine, Pos + new Vector2(16, i), null, lineColor[i], 0f, Vector2.Zero, new Vector2(290, 1), SpriteEffects.None, Level / 1000f + Priority + 0.04f);
 
-                sp.Draw(unitLine, Pos + new Vector2(16, i), null, Color.Red, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.041f);
-                sp.Draw(unitLine, Pos + new Vector2(16, i) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.039f);
+                sp.Draw(unitLine, Pos + new Vector2(16, i), null, Color.Red, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.041f);
+                sp.Draw(unitLine, Pos + new Vector2(16, i) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.039f);
 
-                sp.Draw(unitLine, Pos + new Vector2(306, i), null, Color.Red, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.041f);
-                sp.Draw(unitLine, Pos + new Vector2(306, i) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.039f);
+                sp.Draw(unitLine, Pos + new Vector2(306, i), null, Color.Red, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.041f);
+                sp.Draw(unitLine, Pos + new Vector2(306, i) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.039f);
 
-                sp.Draw(unitLine, Pos + new Vector2(16, lineCnt), null, Color.Red, 0f, Vector2.Zero, new Vector2(293, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.041f);
-                sp.Draw(unitLine, Pos + new Vector2(16, lineCnt) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(290, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.039f);
+                sp.Draw(unitLine, Pos + new Vector2(16, lineCnt), null, Color.Red, 0f, Vector2.Zero, new Vector2(293, 3), SpriteEffects.None, Level / 1000f + Priority + 0.041f);
+                sp.Draw(unitLine, Pos + new Vector2(16, lineCnt) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, new Vector2(290, 3), SpriteEffects.None, Level / 1000f + Priority + 0.039f);
             }
 
             if (isBlinkBoard)
-                sp.Draw(unitLine, Pos + new Vector2(21, 0), null, Color.White, 0f, Vector2.Zero, new Vector2(287, lineColor.Length), SpriteEffects.None, Level / 1000f + Priorty + 0.042f);
+                sp.Draw(unitLine, Pos + new Vector2(21, 0), null, Color.White, 0f, Vector2.Zero, new Vector2(287, lineColor.Length), SpriteEffects.None, Level / 1000f + Priority + 0.042f);
         }
     }
 
@@ -554,53 +554,53 @@ namespace AndroidBingo
                     else if (miniBox[i, j] == 2)
                         color = shapeColor;
 
-                    sp.Draw(miniBoxImage, Pos + new Vector2((miniBoxImage.Width + 1) * j, (miniBoxImage.Height + 1) * i), null, color, 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.05f + preLevel);
+                    sp.Draw(miniBoxImage, Pos + new Vector2((miniBoxImage.Width + 1) * j, (miniBoxImage.Height + 1) * i), null, color, 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.05f + preLevel);
                     // The shadow is offset 2 px and drawn just below its cell in depth.
-                    sp.Draw(miniBoxImage, Pos + new Vector2((miniBoxImage.Width + 1) * j, (miniBoxImage.Height + 1) * i) + new Vector2(2,2), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.048f + preLevel);
+                    sp.Draw(miniBoxImage, Pos + new Vector2((miniBoxImage.Width + 1) * j, (miniBoxImage.Height + 1) * i) + new Vector2(2,2), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.048f + preLevel);
                 }
             }
 
             if (Shape == 3)
-                sp.DrawString(impact24, "2L", Pos + new Vector2(8, -5), dicColor[Shape], 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.055f);
+                sp.DrawString(impact24, "2L", Pos + new Vector2(8, -5), dicColor[Shape], 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.055f);
             else if (Shape == 0)
             {
-                sp.DrawString(impact24, "1L", Pos + new Vector2(10, -5), dicColor[Shape], 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.055f);
+                sp.DrawString(impact24, "1L", Pos + new Vector2(10, -5), dicColor[Shape], 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.055f);
                 if (hasCountLine && !isTop)
                 {
                     // Shows the number of completed lines. On the last line a green-tinted star is
                     // shown in its place.
                     if (!isLast)
                     {
-                        sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(16, 0), Color.BlanchedAlmond, 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.159f);
-                        sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(16, 0) + new Vector2(3, 3), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.158f);
+                        sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(16, 0), Color.BlanchedAlmond, 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.159f);
+                        sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(16, 0) + new Vector2(3, 3), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.158f);
                     }
                     else
                     {
-                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0), new Rectangle(0, 0, 60, 58), new Color(150, 255, 180, 190), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.159f);
-                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0) + new Vector2(3, 3), new Rectangle(0, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.158f);
+                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0), new Rectangle(0, 0, 60, 58), new Color(150, 255, 180, 190), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.159f);
+                        sp.Draw(star, Pos + diffPos + new Vector2(-8, 0) + new Vector2(3, 3), new Rectangle(0, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.158f);
                     }
 
                     for (int i = 0; i < dotPos.Length; i++)
-                        sp.Draw(unitImage, dotPos[i], null, Color.Yellow, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.0571f);
+                        sp.Draw(unitImage, dotPos[i], null, Color.Yellow, 0f, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.0571f);
                 }
             }
 
             if (IsSelected)
-                sp.Draw(miniSelectBox, Pos - new Vector2(3, 3), null, new Color(150, 150, 180, 130), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
+                sp.Draw(miniSelectBox, Pos - new Vector2(3, 3), null, new Color(150, 150, 180, 130), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
             
             if (IsShowArrow)
             {
                 if (isBlinkArrow)
                 {
-                    sp.Draw(windArrow, Pos + new Vector2(50, 0), null, new Color(255, 255, 255, 255), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
-                    sp.Draw(windArrow, Pos + new Vector2(50, 0) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
+                    sp.Draw(windArrow, Pos + new Vector2(50, 0), null, new Color(255, 255, 255, 255), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
+                    sp.Draw(windArrow, Pos + new Vector2(50, 0) + new Vector2(3, 3), null, new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
                 }
             }
 
             if (IsShowStar)
             {
-                sp.Draw(star, Pos - new Vector2(8, 8), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(150, 150, 180, 190), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + .07f);
-                sp.Draw(star, Pos - new Vector2(8, 8) + new Vector2(2,2), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + .069f);
+                sp.Draw(star, Pos - new Vector2(8, 8), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(150, 150, 180, 190), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priority + .07f);
+                sp.Draw(star, Pos - new Vector2(8, 8) + new Vector2(2,2), new Rectangle(starFrame.X * 60, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priority + .069f);
             }
 
             if (!IsMarked)
@@ -608,13 +608,13 @@ namespace AndroidBingo
                 // Payout is Precio[Shape] times the parent's Bet. Half the text width is used as
                 // the origin so the text centres on x=20. It is red once the shape is marked.
                 // Parent must be a MiniBoardPnl.
-                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25), Color.LightGoldenrodYellow, 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.055f);
-                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, new Vector2( arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.054f);
+                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25), Color.LightGoldenrodYellow, 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.055f);
+                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, new Vector2( arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.054f);
             }
             else
             {
-                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25), Color.Red, 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.055f);
-                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25) + new Vector2(1, 1), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.054f);
+                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25), Color.Red, 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.055f);
+                sp.DrawString(arial10, (CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString(), Pos + new Vector2(20, 25) + new Vector2(1, 1), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0f, new Vector2(arial10.MeasureString((CheckShape.Precio[Shape] * (Parent as MiniBoardPnl).Bet).ToString()).X * 1f, 0) / 2, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.054f);
             }
         }
     }

@@ -390,7 +390,7 @@ namespace AndroidBingo
             MovingEdge();
         }
         /// <summary>
-        /// Depth is Level/1000 + Priorty plus a small offset. The offsets fix the stacking order of
+        /// Depth is Level/1000 + Priority plus a small offset. The offsets fix the stacking order of
         /// background, frame, digit, shadow and overlays within this cell, so changing one can
         /// reorder the layers.
         /// </summary>
@@ -402,9 +402,9 @@ namespace AndroidBingo
                 {
                     if(!IsCheckedExtra)
                     {
-                        sp.Draw(numBG, Pos+new Vector2(2,2), null, Color.Black, 0, Center, 0.95f, SpriteEffects.None, Level /1000f+ Priorty +0.05f);
-                        sp.Draw(numFrame,Pos + new Vector2(2, 2), null, Color.Red, 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priorty + 0.052f);
-                        sp.Draw(numberImage,Pos + new Vector2(2, 2), dicNumber[Number], Color.White, 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priorty + 0.051f);
+                        sp.Draw(numBG, Pos+new Vector2(2,2), null, Color.Black, 0, Center, 0.95f, SpriteEffects.None, Level /1000f+ Priority +0.05f);
+                        sp.Draw(numFrame,Pos + new Vector2(2, 2), null, Color.Red, 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priority + 0.052f);
+                        sp.Draw(numberImage,Pos + new Vector2(2, 2), dicNumber[Number], Color.White, 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priority + 0.051f);
                     }
                     else
                     {
@@ -413,19 +413,19 @@ namespace AndroidBingo
                         // beneath it.
                         if(scale == 1)
                         {
-                            sp.Draw(numBG, Pos + new Vector2(2, 2), null, new Color(0,0,0,-scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priorty + 0.05f);
-                            sp.Draw(numFrame, Pos + new Vector2(2, 2), null, new Color(1, 0, 0,-scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priorty + 0.052f);
-                            sp.Draw(numberImage, Pos + new Vector2(2, 2), dicNumber[Number], new Color(1, 0.5f, 0.5f, -scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priorty + 0.051f);
+                            sp.Draw(numBG, Pos + new Vector2(2, 2), null, new Color(0,0,0,-scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priority + 0.05f);
+                            sp.Draw(numFrame, Pos + new Vector2(2, 2), null, new Color(1, 0, 0,-scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priority + 0.052f);
+                            sp.Draw(numberImage, Pos + new Vector2(2, 2), dicNumber[Number], new Color(1, 0.5f, 0.5f, -scale+2), 0, Center, 0.95f, SpriteEffects.None, Level / 1000f + Priority + 0.051f);
                         }
                         if (scale > 1)
                         {
-                            sp.Draw(numBG, Pos, null, new Color(0, 0, 0, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
-                            sp.Draw(numFrame, Pos, null, new Color(1, 0, 0, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.067f);
-                            sp.Draw(numberImage, Pos, dicNumber[Number], new Color(1, 0.5f, 0.5f, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.066f);
+                            sp.Draw(numBG, Pos, null, new Color(0, 0, 0, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.065f);
+                            sp.Draw(numFrame, Pos, null, new Color(1, 0, 0, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.067f);
+                            sp.Draw(numberImage, Pos, dicNumber[Number], new Color(1, 0.5f, 0.5f, -scale + 2), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.066f);
 
-                            sp.Draw(numBG, Pos, null, Color.White, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
-                            sp.Draw(numFrame, Pos, null, Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.063f);
-                            sp.Draw(numberImage,Pos, dicNumber[Number], Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                            sp.Draw(numBG, Pos, null, Color.White, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
+                            sp.Draw(numFrame, Pos, null, Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.063f);
+                            sp.Draw(numberImage,Pos, dicNumber[Number], Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                         }
                         
                     }
@@ -437,24 +437,24 @@ namespace AndroidBingo
                     {
                         if(scale == 1)
                         {
-                            sp.Draw(numBG, Pos, null, new Color(126, 206, 244), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.068f);
-                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.067f);
+                            sp.Draw(numBG, Pos, null, new Color(126, 206, 244), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.068f);
+                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.067f);
 
-                            sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.0684f);
-                            sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.0682f);
+                            sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.0684f);
+                            sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.0682f);
 
                             for (int i = 0; i < dotPos.Length; i++)
                             {
-                                sp.Draw(unitImage, dotPos[i], null, Color.Yellow, 0, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priorty + 0.0685f);
+                                sp.Draw(unitImage, dotPos[i], null, Color.Yellow, 0, Vector2.Zero, new Vector2(3, 3), SpriteEffects.None, Level / 1000f + Priority + 0.0685f);
                             }
                         }
                         if (scale > 1)
                         {
-                            sp.Draw(numBG, Pos, null, new Color(126, 206, 244), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.069f);
-                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.068f);
+                            sp.Draw(numBG, Pos, null, new Color(126, 206, 244), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.069f);
+                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.068f);
 
-                            sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.0694f);
-                            sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priorty + 0.0692f);
+                            sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.0694f);
+                            sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scale, SpriteEffects.None, Level / 1000f + Priority + 0.0692f);
                         }
                     }
                 }
@@ -466,20 +466,20 @@ namespace AndroidBingo
                         {
                             // The star sprite is a 60x58 source cut drawn at 0.4x, offset from Pos
                             // so that it sits at the cell's upper left.
-                            sp.Draw(star, Pos- new Vector2(35,29f), new Rectangle(0,0,60,58), Color.White, 0, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty+0.069f);
-                            sp.Draw(star, Pos- new Vector2(35, 29f)+new Vector2(2,2), new Rectangle(0, 0, 60, 58), new Color(0.1f,0.1f,0.1f,0.5f), 0, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priorty + 0.068f);
+                            sp.Draw(star, Pos- new Vector2(35,29f), new Rectangle(0,0,60,58), Color.White, 0, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priority+0.069f);
+                            sp.Draw(star, Pos- new Vector2(35, 29f)+new Vector2(2,2), new Rectangle(0, 0, 60, 58), new Color(0.1f,0.1f,0.1f,0.5f), 0, Vector2.Zero, .4f, SpriteEffects.None, Level / 1000f + Priority + 0.068f);
                         }
                         if(hasCountLine && !isTop)
                         {
                             if (!isLast)
                             {
-                                sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos, Color.BlanchedAlmond, 0, new Vector2(impact24.MeasureString(cntLine.ToString()).X/2, impact24.MeasureString(cntLine.ToString()).Y / 2), 1, SpriteEffects.None, Level / 1000f + Priorty + 0.071f);
-                                sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(4, 4), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0, new Vector2(impact24.MeasureString(cntLine.ToString()).X / 2, impact24.MeasureString(cntLine.ToString()).Y / 2), 1, SpriteEffects.None, Level / 1000f + Priorty + 0.07f);
+                                sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos, Color.BlanchedAlmond, 0, new Vector2(impact24.MeasureString(cntLine.ToString()).X/2, impact24.MeasureString(cntLine.ToString()).Y / 2), 1, SpriteEffects.None, Level / 1000f + Priority + 0.071f);
+                                sp.DrawString(impact24, cntLine.ToString(), Pos + diffPos + new Vector2(4, 4), new Color(0.1f, 0.1f, 0.1f, 0.8f), 0, new Vector2(impact24.MeasureString(cntLine.ToString()).X / 2, impact24.MeasureString(cntLine.ToString()).Y / 2), 1, SpriteEffects.None, Level / 1000f + Priority + 0.07f);
                             }
                             else
                             {
-                                sp.Draw(star, Pos + diffPos, new Rectangle(0, 0, 60, 58), new Color(150, 255, 180, 190), 0, new Vector2(30, 29), 1, SpriteEffects.None, Level / 1000f + Priorty + 0.071f);
-                                sp.Draw(star, Pos + diffPos + new Vector2(4, 4), new Rectangle(0, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f,0.8f), 0, new Vector2(30, 29), 1, SpriteEffects.None, Level / 1000f + Priorty + 0.07f);
+                                sp.Draw(star, Pos + diffPos, new Rectangle(0, 0, 60, 58), new Color(150, 255, 180, 190), 0, new Vector2(30, 29), 1, SpriteEffects.None, Level / 1000f + Priority + 0.071f);
+                                sp.Draw(star, Pos + diffPos + new Vector2(4, 4), new Rectangle(0, 0, 60, 58), new Color(0.1f, 0.1f, 0.1f,0.8f), 0, new Vector2(30, 29), 1, SpriteEffects.None, Level / 1000f + Priority + 0.07f);
                             }
                         }
                         if(!IsSum)
@@ -495,8 +495,8 @@ namespace AndroidBingo
                                     int shape = PreShapeList[i] % 100;
                                     if (CheckShape.Precio[shape] * Bet != 0)
                                     {
-                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)), Color.Red, 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
-                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priorty + 0.064f);
+                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)), Color.Red, 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priority + 0.065f);
+                                        sp.DrawString(arial10, (CheckShape.Precio[shape] * Bet).ToString(), new Vector2(Pos.X + numBG.Width / 2 - 3, Pos.Y + row * (arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y / 2 * 0.9f)) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, new Vector2(arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).X * 0.9f, arial10.MeasureString((CheckShape.Precio[shape] * Bet).ToString()).Y * 0.9f), 0.9f, SpriteEffects.None, Level / 1000f + Priority + 0.064f);
                                         row++;
                                     }
                                 }
@@ -506,14 +506,14 @@ namespace AndroidBingo
                                 // The total is right-aligned to the background's right edge. x =
                                 // Pos.X - width/2 + (width - text width), so the text ends flush
                                 // with the cell.
-                                sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0), Color.Chartreuse, 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
-                                sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.064f);
+                                sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0), Color.Chartreuse, 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.065f);
+                                sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.064f);
                             }
                         }
                         else
                         {
-                            sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0), Color.Chartreuse, 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.065f);
-                            sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.064f);
+                            sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0), Color.Chartreuse, 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.065f);
+                            sp.DrawString(arial10, sumPrecio.ToString(), new Vector2(Pos.X - numBG.Width / 2 + (numBG.Width - arial10.MeasureString(sumPrecio.ToString()).X * 1), Pos.Y + 0) + new Vector2(2, 2), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Vector2.Zero, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.064f);
                         }
                         
 
@@ -536,30 +536,30 @@ namespace AndroidBingo
                             // false.
                             if(IsPreBingo)
                             {
-                                sp.Draw(numBG, Pos , null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.07f);
-                                sp.Draw(numFrame, Pos , null, Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.072f);
-                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.WhiteSmoke, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.071f);
+                                sp.Draw(numBG, Pos , null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.07f);
+                                sp.Draw(numFrame, Pos , null, Color.Black, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.072f);
+                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.WhiteSmoke, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.071f);
                             }
                             if (!isOnCursor)
                             {
                                 
                                 if(!IsPreBingo)
                                 {                                 
-                                     sp.Draw(numBG, Pos, null, Color.Yellow, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
-                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.063f);
-                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.Blue, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                     sp.Draw(numBG, Pos, null, Color.Yellow, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
+                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.063f);
+                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.Blue, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                    
                                 }    
-                                sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.049f);
+                                sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.049f);
                             }
                             else
                             {
                                 if(!IsPreBingo)
                                 {
-                                    sp.Draw(numBG, Pos, null, Color.Green, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.067f);
-                                    sp.Draw(numBG, Pos + new Vector2(7, 7), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.066f);
-                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.0674f);
-                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.AliceBlue, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.0672f);
+                                    sp.Draw(numBG, Pos, null, Color.Green, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.067f);
+                                    sp.Draw(numBG, Pos + new Vector2(7, 7), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.066f);
+                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.0674f);
+                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.AliceBlue, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.0672f);
                                 }
                                 
                             }
@@ -571,42 +571,42 @@ namespace AndroidBingo
                                 // Frame, digit and background all share the same rotation and
                                 // origin, so the spinning cell turns as one piece around its
                                 // centre.
-                                sp.Draw(numFrame, Pos, null, Color.Red, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.06201f); 
-                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.06201f);
+                                sp.Draw(numFrame, Pos, null, Color.Red, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.06201f); 
+                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.06201f);
                                 if(colorChange ==0)
                                 {
-                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 90, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 90, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                 }
                                 else if(colorChange == 1)
                                 {
-                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 60, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 60, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                 }
                                 else if(colorChange ==2)
                                 {
-                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 40, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                    sp.Draw(numBG, Pos, null, new Color(184, 134, 40, 255), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                 }
                                 else
                                 {
-                                    sp.Draw(numBG, Pos, null, Color.DarkGoldenrod, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                    sp.Draw(numBG, Pos, null, Color.DarkGoldenrod, rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                 }                              
-                                sp.Draw(numBG, Pos+shadowPos, null, new Color(0.1f, 0.1f, 0.1f, 0.5f), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
+                                sp.Draw(numBG, Pos+shadowPos, null, new Color(0.1f, 0.1f, 0.1f, 0.5f), rotation, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
                                 
                               
                                 
                             }
                             else
                             {
-                                sp.Draw(numBG, Pos, null, Color.DarkCyan, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
-                                sp.Draw(numBG, Pos + shadowPos, null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.06f);
-                                sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.063f);
-                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                sp.Draw(numBG, Pos, null, Color.DarkCyan, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
+                                sp.Draw(numBG, Pos + shadowPos, null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.06f);
+                                sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.063f);
+                                sp.Draw(numberImage, Pos, dicNumber[Number], Color.Black, 0, Center, scales, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                             }
                         }                        
                         
                         // The source rectangle picks one third of the sheet's width per frame, and
                         // the Y row is always 0.
                         sp.Draw(preCheckMark, Pos, new Rectangle(currCheckFrame.X*(preCheckMark.Width/3),currCheckFrame.Y*preCheckMark.Height,
-                            (preCheckMark.Width / 3), preCheckMark.Height), Color.White, 0, Center, scales, SpriteEffects.None, Level/1000f+Priorty+0.064f);
+                            (preCheckMark.Width / 3), preCheckMark.Height), Color.White, 0, Center, scales, SpriteEffects.None, Level/1000f+Priority+0.064f);
                         
                     }
                     else
@@ -618,20 +618,20 @@ namespace AndroidBingo
                             {
                                 if (!IsPreBingo)
                                 {
-                                    sp.Draw(numBG, Pos, null, Color.Yellow, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.061f);
-                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.063f);
-                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.Blue, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.062f);
+                                    sp.Draw(numBG, Pos, null, Color.Yellow, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.061f);
+                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.063f);
+                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.Blue, 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.062f);
                                 }
-                                sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priorty + 0.049f);
+                                sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1f, SpriteEffects.None, Level / 1000f + Priority + 0.049f);
                             }
                             else
                             {
                                 if (!IsPreBingo)
                                 {
-                                    sp.Draw(numBG, Pos, null, Color.Green, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.067f);
-                                    sp.Draw(numBG, Pos + new Vector2(7, 7), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.066f);
-                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.0674f);
-                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.AliceBlue, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priorty + 0.0672f);
+                                    sp.Draw(numBG, Pos, null, Color.Green, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.067f);
+                                    sp.Draw(numBG, Pos + new Vector2(7, 7), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.066f);
+                                    sp.Draw(numFrame, Pos, null, Color.Red, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.0674f);
+                                    sp.Draw(numberImage, Pos, dicNumber[Number], Color.AliceBlue, 0, Center, 1.1f, SpriteEffects.None, Level / 1000f + Priority + 0.0672f);
                                 }
                             }
                         }
@@ -639,10 +639,10 @@ namespace AndroidBingo
                         {
                             // The plain unmarked cell is drawn slightly enlarged at 1.05x with a
                             // 4-pixel shadow.
-                            sp.Draw(numBG, Pos, null, Color.White, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priorty + 0.05f);
-                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priorty + 0.049f);
-                            sp.Draw(numFrame, Pos , null, Color.Black, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priorty + 0.052f);
-                            sp.Draw(numberImage, Pos , dicNumber[Number], Color.Black, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priorty + 0.051f);
+                            sp.Draw(numBG, Pos, null, Color.White, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priority + 0.05f);
+                            sp.Draw(numBG, Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priority + 0.049f);
+                            sp.Draw(numFrame, Pos , null, Color.Black, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priority + 0.052f);
+                            sp.Draw(numberImage, Pos , dicNumber[Number], Color.Black, 0, Center, 1.05f, SpriteEffects.None, Level / 1000f + Priority + 0.051f);
 
                         }
                         

@@ -84,9 +84,9 @@ namespace AndroidBingo
                 // Half transparent, so both layers and the bgLayer under them show through; layer
                 // 1 sits just above layer 0.
                 sp.Draw(layerImage, Pos + layerPos, null, new Color(0.5f, 0.5f, 0.5f, 0.5f), 0, Vector2.Zero,
-                    scale, SpriteEffects.None, Level / 1000.0f + Priorty + 0.021f + layer / 1000.0f);
+                    scale, SpriteEffects.None, Level / 1000.0f + Priority + 0.021f + layer / 1000.0f);
                 sp.Draw(layerImage, Pos + layerPos + new Vector2(layerImage.Width * scale, 0), null, new Color(0.5f, 0.5f, 0.5f, 0.5f), 0, Vector2.Zero,
-                    scale, SpriteEffects.None, Level / 1000.0f + Priorty + 0.021f + layer / 1000.0f);
+                    scale, SpriteEffects.None, Level / 1000.0f + Priority + 0.021f + layer / 1000.0f);
 
                 if (ready)
                 {
@@ -94,7 +94,7 @@ namespace AndroidBingo
                     // white to clear over lightningLength ms.
                     float alpha = 1f - (float)time / lightningLength;
                     sp.Draw(unitImage, Pos, null, Color.White * alpha, 0, Vector2.Zero,
-                        new Vector2(layerImage.Width, layerImage.Height) * scale, SpriteEffects.None, Level / 1000.0f + Priorty + 0.025f + layer / 1000.0f);
+                        new Vector2(layerImage.Width, layerImage.Height) * scale, SpriteEffects.None, Level / 1000.0f + Priority + 0.025f + layer / 1000.0f);
                 }
             }
         }

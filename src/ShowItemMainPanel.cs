@@ -176,8 +176,8 @@ namespace AndroidBingo
                 if (IsDropShowing)
                 {
                     Vector2 boxCenter = new Vector2(boxImageArr[dropKind].Width, boxImageArr[dropKind].Height) / 2;
-                    sp.Draw(boxImageArr[dropKind], this.Pos + dropPos, null, Color.White, 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.076f);
-                    sp.Draw(boxImageArr[dropKind], this.Pos + dropPos + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.075f);
+                    sp.Draw(boxImageArr[dropKind], this.Pos + dropPos, null, Color.White, 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.076f);
+                    sp.Draw(boxImageArr[dropKind], this.Pos + dropPos + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.075f);
                 }
 
                 if (IsUsingShow)
@@ -185,14 +185,14 @@ namespace AndroidBingo
                     // The paper sits in the middle with its shadow 20 px off, the chosen box on
                     // its upper edge and the text centred on it above both.
                     Vector2 paperCenter = new Vector2(paperImage.Width, paperImage.Height) / 2;
-                    sp.Draw(paperImage, this.Pos + showPos, null, Color.White, 0f, paperCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.074f);
-                    sp.Draw(paperImage, this.Pos + showPos + new Vector2(20, 20), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, paperCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.073f);
+                    sp.Draw(paperImage, this.Pos + showPos, null, Color.White, 0f, paperCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.074f);
+                    sp.Draw(paperImage, this.Pos + showPos + new Vector2(20, 20), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, paperCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.073f);
 
                     Vector2 boxCenter = new Vector2(boxImageArr[useKind].Width, boxImageArr[useKind].Height) / 2;
-                    sp.Draw(boxImageArr[useKind], this.Pos + showPos - new Vector2(0, paperCenter.Y), null, Color.White, 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.076f);
-                    sp.Draw(boxImageArr[useKind], this.Pos + showPos - new Vector2(0, paperCenter.Y) + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.075f);
+                    sp.Draw(boxImageArr[useKind], this.Pos + showPos - new Vector2(0, paperCenter.Y), null, Color.White, 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.076f);
+                    sp.Draw(boxImageArr[useKind], this.Pos + showPos - new Vector2(0, paperCenter.Y) + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, boxCenter, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.075f);
 
-                    sp.DrawString(comicSansMs18, useText, this.Pos + showPos, Color.Black, 0, comicSansMs18.MeasureString(useText) / 2, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.077f);
+                    sp.DrawString(comicSansMs18, useText, this.Pos + showPos, Color.Black, 0, comicSansMs18.MeasureString(useText) / 2, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.077f);
                 }
             }
         }

@@ -62,8 +62,8 @@ namespace AndroidBingo
                 // Pos is the panel's Center on screen, and the box turns about its own middle
                 // there; the shadow keeps the same turn, 4 px down and right, just below in depth.
                 Vector2 origin = new Vector2(boxImageArr[Kind].Width, boxImageArr[Kind].Height) / 2;
-                sp.Draw(boxImageArr[Kind], this.Pos, null, Color.White, this.Rotation, origin, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.075f);
-                sp.Draw(boxImageArr[Kind], this.Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), this.Rotation, origin, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.074f);
+                sp.Draw(boxImageArr[Kind], this.Pos, null, Color.White, this.Rotation, origin, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.075f);
+                sp.Draw(boxImageArr[Kind], this.Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), this.Rotation, origin, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.074f);
             }
         }
     }

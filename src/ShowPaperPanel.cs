@@ -62,31 +62,31 @@ namespace AndroidBingo
             {
                 if (inMulti == false)
                 {
-                    // Layer depth is Level/1000 + Priorty plus a small offset: shadow 0.073 under
+                    // Layer depth is Level/1000 + Priority plus a small offset: shadow 0.073 under
                     // paper 0.074 under text 0.076, so the text stays on top.
-                    sp.Draw(paperImage, this.Pos, null, Color.White, 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.074f);
+                    sp.Draw(paperImage, this.Pos, null, Color.White, 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.074f);
                     // Shadow copy shifted by 20,20 in half-transparent dark grey.
-                    sp.Draw(paperImage, this.Pos + new Vector2(20, 20), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.073f);
+                    sp.Draw(paperImage, this.Pos + new Vector2(20, 20), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.073f);
 
                     if (IsShowingPlusMoney)
                     {
                         // The origin is measured on " + " plus the text, not the text alone, so
                         // the scaled-up (2.5x) amount sits shifted off the measured center.
-                        sp.DrawString(impact24, this.Text, this.Pos + new Vector2(20, 0), Color.Red, 0, new Vector2(impact24.MeasureString(" + " + this.Text).X / 2, impact24.MeasureString(" + " + this.Text).Y / 2), 2.5f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.076f);
+                        sp.DrawString(impact24, this.Text, this.Pos + new Vector2(20, 0), Color.Red, 0, new Vector2(impact24.MeasureString(" + " + this.Text).X / 2, impact24.MeasureString(" + " + this.Text).Y / 2), 2.5f, SpriteEffects.None, (Level / 1000f) + Priority + 0.076f);
                     }
                     else
                     {
                         // The origin reuses the paper's Center scaled by 0.7, not the text's own
                         // size, so longer text runs right from a fixed anchor.
-                        sp.DrawString(comicSansMs18, this.Text, this.Pos + new Vector2(65, 30), Color.Black, 0, Center * 0.7f, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.076f);
+                        sp.DrawString(comicSansMs18, this.Text, this.Pos + new Vector2(65, 30), Color.Black, 0, Center * 0.7f, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.076f);
                     }
                 }
                 else
                 {
-                    sp.Draw(paper2, this.Pos, null, Color.White, 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.074f);
+                    sp.Draw(paper2, this.Pos, null, Color.White, 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.074f);
                     // The multi paper uses a smaller shadow offset of 10,10.
-                    sp.Draw(paper2, this.Pos + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.073f);
-                    sp.DrawString(comicSansMs18, this.Text, this.Pos + new Vector2(5, 5), Color.Black, 0, Center * 0.7f, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.076f);
+                    sp.Draw(paper2, this.Pos + new Vector2(10, 10), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.073f);
+                    sp.DrawString(comicSansMs18, this.Text, this.Pos + new Vector2(5, 5), Color.Black, 0, Center * 0.7f, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.076f);
                 }
             }
         }

@@ -104,9 +104,9 @@ namespace AndroidBingo
             {
                 // Only the bottom extraBgFrame.Y rows of the 118-wide source are drawn, placed so
                 // the bottom edge stays fixed and the image grows upward.
-                sp.Draw(extraBg, this.Pos + new Vector2(51, 280 - extraBgFrame.Y), new Rectangle(0, 280 - extraBgFrame.Y, 118, extraBgFrame.Y), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.010f);
-                sp.Draw(sword[swordFrame], this.Pos, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.013f);
-                sp.Draw(sword[swordFrame], this.Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priorty + 0.011f);
+                sp.Draw(extraBg, this.Pos + new Vector2(51, 280 - extraBgFrame.Y), new Rectangle(0, 280 - extraBgFrame.Y, 118, extraBgFrame.Y), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.010f);
+                sp.Draw(sword[swordFrame], this.Pos, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.013f);
+                sp.Draw(sword[swordFrame], this.Pos + new Vector2(4, 4), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Vector2.Zero, 1f, SpriteEffects.None, (Level / 1000f) + Priority + 0.011f);
             }
         }
     }

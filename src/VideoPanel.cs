@@ -190,49 +190,49 @@ namespace AndroidBingo
                 // Sheet cell chosen by currFrame, scaled 1.45x, drawn 25 px below the parent's
                 // position.
                 sp.Draw(animation[0], ((Control)Parent).Pos - new Vector2(0, 0) + new Vector2(0, 25), new Rectangle(currFrame.X * 200, currFrame.Y * 120, 200, 120), Color.White, 0,
-                    Vector2.Zero, 1.45f, SpriteEffects.None, Level / 1000f + Priorty+.079f);
+                    Vector2.Zero, 1.45f, SpriteEffects.None, Level / 1000f + Priority+.079f);
                 sp.Draw(animation[0], ((Control)Parent).Pos - new Vector2(0, 0) + new Vector2(0, 25)+new Vector2(10,10), new Rectangle(currFrame.X * 200, currFrame.Y * 120, 200, 120), 
-                    new Color(.1f,.1f,.1f,.5f), 0, Vector2.Zero, 1.45f, SpriteEffects.None, Level / 1000f + Priorty+.078f);
+                    new Color(.1f,.1f,.1f,.5f), 0, Vector2.Zero, 1.45f, SpriteEffects.None, Level / 1000f + Priority+.078f);
                 
                 }
             else if (track == 5)
             {
                 sp.Draw(animation[0], ((Control)Parent).Pos - new Vector2(55, 5), new Rectangle(currFrame.X * 200, currFrame.Y * 120, 200, 120), Color.White, 0,
-                   Vector2.Zero, 2f, SpriteEffects.None, Level / 1000f + Priorty + .079f);
+                   Vector2.Zero, 2f, SpriteEffects.None, Level / 1000f + Priority + .079f);
                 sp.Draw(animation[0], ((Control)Parent).Pos - new Vector2(55, 5)+new Vector2(10,10), new Rectangle(currFrame.X * 200, currFrame.Y * 120, 200, 120),
-                    new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2f, SpriteEffects.None, Level / 1000f + Priorty + .078f);
+                    new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2f, SpriteEffects.None, Level / 1000f + Priority + .078f);
                 
                 }
                 else if (track > 5 && track < 13)
                 {
                     sp.Draw(animation[frame], ((Control)Parent).Pos - new Vector2(0, 5)+new Vector2(25,0), null, Color.White, 0,
-                        Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priorty + .079f);
+                        Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priority + .079f);
                     sp.Draw(animation[frame], ((Control)Parent).Pos - new Vector2(0, 5) + new Vector2(25, 0) + new Vector2(10, 10), null, 
                         new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 1.2f, 
-                        SpriteEffects.None, Level / 1000f + Priorty + .078f);
+                        SpriteEffects.None, Level / 1000f + Priority + .078f);
                 }
                 else if (track == 13)
                 {
                     sp.Draw(animation[frame], ((Control)Parent).Pos - new Vector2(0, 0) + new Vector2(-10, -75), null, Color.White, 0,
-                        Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priorty + .078f);
+                        Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priority + .078f);
                     sp.Draw(animation[frame], ((Control)Parent).Pos - new Vector2(0, 0) + new Vector2(-10, -75) + new Vector2(10, 10), null,
-                        new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priorty + .077f);
+                        new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 1.2f, SpriteEffects.None, Level / 1000f + Priority + .077f);
                     // The coin animation gets a jackpot or bingo banner at the fixed screen point
                     // (0, 200), layered above it.
                     if (IsJackpot)
                     {
                         sp.Draw(jackpot[0], new Vector2(0, 200), null, Color.White, 0,
-                        Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priorty + .099f);
+                        Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priority + .099f);
                         sp.Draw(jackpot[0], new Vector2(0, 200) + new Vector2(10, 10), null,
-                            new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priorty + .098f);
+                            new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priority + .098f);
                         
                     }
                     else
                     {
                         sp.Draw(bingo[0], new Vector2(0, 200), null, Color.White, 0,
-                            Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priorty + .099f);
+                            Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priority + .099f);
                         sp.Draw(bingo[0], new Vector2(0, 200) + new Vector2(10, 10), null,
-                            new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priorty + .098f);
+                            new Color(.1f, .1f, .1f, .5f), 0, Vector2.Zero, 2, SpriteEffects.None, Level / 1000f + Priority + .098f);
                     }
                 }
             }

@@ -79,7 +79,7 @@ namespace AndroidBingo.Controls
             chkBox.Scale2 = new Vector2(0.6f, 0.7f);
             // Adds a further 0.01 to the child's own priority plus this button's, so the box draws
             // above the button face.
-            chkBox.Priorty += Priorty + 0.01f;
+            chkBox.Priority += Priority + 0.01f;
 
             BackColor = Color.DarkOrange;
             FontColor = Color.White;
@@ -168,13 +168,13 @@ namespace AndroidBingo.Controls
             }
             if (IsEnabled)
             {
-                sp.Draw(btnImage, Pos, null, BackColor, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priorty + 0.091f);
+                sp.Draw(btnImage, Pos, null, BackColor, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
                 // Shadow is a dimmed copy of the face offset by 3 times Scale, rounded up (4 at
                 // scale 1.1), at depth 0.090, under the face at 0.091.
-                sp.Draw(btnImage, Pos + new Vector2((float)Math.Ceiling(3f * Scale), (float)Math.Ceiling(3f * Scale)), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priorty + 0.090f);
+                sp.Draw(btnImage, Pos + new Vector2((float)Math.Ceiling(3f * Scale), (float)Math.Ceiling(3f * Scale)), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.090f);
             }
             else
-                sp.Draw(btnImage, Pos, null, new Color(50, 50, 50, 50), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priorty + 0.091f);
+                sp.Draw(btnImage, Pos, null, new Color(50, 50, 50, 50), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
         }
     }
 }

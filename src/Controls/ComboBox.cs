@@ -156,7 +156,7 @@ namespace AndroidBingo.Controls
                 // The marker is drawn flipped vertically at the right 20 pixels of the header,
                 // above the body layer.
                 sp.Draw(this.scBtnMark, this.Pos + new Vector2(this.Size.X - 20, 0), new Rectangle(0, 0, 20, 20), Color.White,
-                    0, Vector2.Zero, 1f, SpriteEffects.FlipVertically, Level / 1000f + Priorty + 0.082f);
+                    0, Vector2.Zero, 1f, SpriteEffects.FlipVertically, Level / 1000f + Priority + 0.082f);
             }
         }
     }

@@ -64,7 +64,7 @@ namespace AndroidBingo.Controls
 
         /// <summary>
         /// Replaces only the ContextMenuElement children; other child controls stay. Each entry
-        /// takes the menu's Priorty so it draws at the same depth. Height is 20 per entry, so three
+        /// takes the menu's Priority so it draws at the same depth. Height is 20 per entry, so three
         /// entries give 170 x 60; an empty list gives height 0.
         /// </summary>
         public void SetContextElement(List<ContextMenuElement> cmElementList)
@@ -75,7 +75,7 @@ namespace AndroidBingo.Controls
 
             foreach(var cmElement in cmElementList)
             {
-                cmElement.Priorty = Priorty;
+                cmElement.Priority = Priority;
             }
 
             Size = new Point(170, cntElement * 20);

@@ -80,15 +80,15 @@ namespace AndroidBingo.Controls
 
             set
             {
-                // Priorty is raised only on a real change of state, so setting the same value
+                // Priority is raised only on a real change of state, so setting the same value
                 // twice never moves it by more than 0.001 in total.
                 if (isActive != value) 
                 {
                     isActive = value;                                        
 
                     //컨트롤이 활성화될 때 우선순위가 조금 높아지고 비활성화되면 다시 내려갑니다.
-                    if (isActive) Priorty += 0.001f;                    
-                    else Priorty -= 0.001f;
+                    if (isActive) Priority += 0.001f;                    
+                    else Priority -= 0.001f;
                 }                
             }
         }        
@@ -152,14 +152,14 @@ namespace AndroidBingo.Controls
 
         /// <summary>
         /// 같은 위치에서 겹쳐질 때의 우선순위 값을 나타냅니다.
-        /// Priorty 값을 지정하면 소속리스트에 속한 모든 리스트가 같은 값으로 설정됩니다. 
+        /// Priority 값을 지정하면 소속리스트에 속한 모든 리스트가 같은 값으로 설정됩니다. 
         /// </summary>
-        public float Priorty
+        public float Priority
         {
             get { return priority; }
             set
             {
-                // Children copy the value; Window and ContextMenu children keep their own Priorty
+                // Children copy the value; Window and ContextMenu children keep their own Priority
                 // so they can stay above the surrounding controls.
                 priority = value;
 
@@ -170,7 +170,7 @@ namespace AndroidBingo.Controls
                         //Window가 아닌 경우
                         if (!(c is Window) && !(c is ContextMenu))
                         {
-                            c.Priorty = priority;
+                            c.Priority = priority;
                         }
                     }
                 }
@@ -630,8 +630,8 @@ namespace AndroidBingo.Controls
                         }
                     }
 
-                    // Disabled controls never compete; the highest Priorty comes first.
-                    var findList = intersectList.Where(c=>c.IsEnabled).OrderByDescending(c => c.Priorty).ToList();                    
+                    // Disabled controls never compete; the highest Priority comes first.
+                    var findList = intersectList.Where(c=>c.IsEnabled).OrderByDescending(c => c.Priority).ToList();                    
                     if (findList.Count > 1)
                     {                        
                         isSetFront = true;

@@ -104,7 +104,7 @@ namespace AndroidBingo.Controls
                           Center,
                           Scale * Scale2 * Scale3,
                           IsFlipVert ? SpriteEffects.FlipVertically : SpriteEffects.None,
-                          Level / 1000f + Priorty + 0.083f);
+                          Level / 1000f + Priority + 0.083f);
                 }
 
                 sp.Draw(
@@ -116,7 +116,7 @@ namespace AndroidBingo.Controls
                    Center,
                    Scale * Scale2 * Scale3,
                    IsFlipVert ? SpriteEffects.FlipVertically : SpriteEffects.None,
-                   Level / 1000f + Priorty + 0.084f);
+                   Level / 1000f + Priority + 0.084f);
             }
         }
     }

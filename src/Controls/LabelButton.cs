@@ -211,7 +211,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2(Size.X, 2),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.082f);
+                        Level / 1000f + Priority + 0.082f);
 
                     sp.Draw(
                         Image,
@@ -222,7 +222,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2(2, Size.Y) + (isUp ? new Vector2(0, 4) : Vector2.Zero),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.082f);
+                        Level / 1000f + Priority + 0.082f);
 
                     sp.Draw(
                         Image,
@@ -233,7 +233,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2(Size.X + 2, 2),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.082f);
+                        Level / 1000f + Priority + 0.082f);
 
                     sp.Draw(
                         Image,
@@ -244,7 +244,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2(2, Size.Y + 2) + (isUp ? new Vector2(0, 4) : Vector2.Zero),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.082f);
+                        Level / 1000f + Priority + 0.082f);
                 }
 
                 // Background at depth 0.081, below the outline at 0.082, so the outline stays on
@@ -258,7 +258,7 @@ namespace AndroidBingo.Controls
                     Vector2.Zero,
                     new Vector2(Size.X, Size.Y) + (isUp ? new Vector2(0, 4) : Vector2.Zero),
                     SpriteEffects.None,
-                    Level / 1000f + Priorty + 0.081f);
+                    Level / 1000f + Priority + 0.081f);
             }
         }
     }

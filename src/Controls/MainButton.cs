@@ -85,7 +85,7 @@ namespace AndroidBingo.Controls
                     Center,
                     Scale * Scale2 * Scale3,
                     SpriteEffects.None,
-                    Level / 1000f + Priorty + 0.081f);
+                    Level / 1000f + Priority + 0.081f);
 
                 sp.Draw(
                     btnCover,
@@ -96,7 +96,7 @@ namespace AndroidBingo.Controls
                     Center,
                     Scale * Scale2 * Scale3,
                     SpriteEffects.None,
-                    Level / 1000f + Priorty + 0.082f);
+                    Level / 1000f + Priority + 0.082f);
 
                 if (IsEnabled)
                 {
@@ -111,7 +111,7 @@ namespace AndroidBingo.Controls
                         Center,
                         Scale * Scale2 * Scale3,
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.08f);
+                        Level / 1000f + Priority + 0.08f);
                 }
 
                 // Text is centred on Pos through its measured half size; Text must not be null, or
@@ -125,7 +125,7 @@ namespace AndroidBingo.Controls
                     (font.MeasureString(Text) / 2f),
                     Scale * FontScale * Scale3,
                     SpriteEffects.None,
-                    Level / 1000f + Priorty + 0.083f);
+                    Level / 1000f + Priority + 0.083f);
             }
         }
     }

@@ -107,15 +107,15 @@ namespace AndroidBingo.Controls {
                 // The height includes the thumb's size because the thumb's top edge can reach
                 // Size.Y. The 0.082 and 0.083 depth offsets place the background and border beside
                 // the thumb's 0.083 and 0.084.
-                sp.Draw(Image, Pos, null, BackColor, 0, Vector2.Zero, new Vector2(Size.X, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priorty + 0.082f);
+                sp.Draw(Image, Pos, null, BackColor, 0, Vector2.Zero, new Vector2(Size.X, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.082f);
 
                 if (IsVertical) {
                     // The fixed widths of 19 and 20 assume a track 20 px wide. These four lines
                     // draw its one-pixel outline.
-                    sp.Draw(Image, Pos, null, Color.Black, 0, Vector2.Zero, new Vector2(19, 1), SpriteEffects.None, Level / 1000f + Priorty + 0.083f);
-                    sp.Draw(Image, Pos, null, Color.Black, 0, Vector2.Zero, new Vector2(1, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priorty + 0.083f);
-                    sp.Draw(Image, Pos + new Vector2(Size.X - 1, 0), null, Color.Black, 0, Vector2.Zero, new Vector2(1, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priorty + 0.083f);
-                    sp.Draw(Image, Pos + new Vector2(0, Size.Y + thumb.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(20, 1), SpriteEffects.None, Level / 1000f + Priorty + 0.083f);
+                    sp.Draw(Image, Pos, null, Color.Black, 0, Vector2.Zero, new Vector2(19, 1), SpriteEffects.None, Level / 1000f + Priority + 0.083f);
+                    sp.Draw(Image, Pos, null, Color.Black, 0, Vector2.Zero, new Vector2(1, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.083f);
+                    sp.Draw(Image, Pos + new Vector2(Size.X - 1, 0), null, Color.Black, 0, Vector2.Zero, new Vector2(1, Size.Y + thumb.Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.083f);
+                    sp.Draw(Image, Pos + new Vector2(0, Size.Y + thumb.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(20, 1), SpriteEffects.None, Level / 1000f + Priority + 0.083f);
                 }
 
                 lock (Controls)

@@ -232,7 +232,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2((Size.X + thumb.Size.X) / (float)track.Width, Size.Y / (float)track.Height),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.083f);
+                        Level / 1000f + Priority + 0.083f);
 
                     sp.Draw(
                         track,
@@ -243,7 +243,7 @@ namespace AndroidBingo.Controls
                         Center,
                         scaleVec * Scale2,
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.084f);                    
+                        Level / 1000f + Priority + 0.084f);                    
                 }
                 else
                 {
@@ -256,7 +256,7 @@ namespace AndroidBingo.Controls
                         Center,
                         new Vector2(Size.X / (float)track.Width, (Size.Y + thumb.Size.Y) / (float)track.Height),
                         SpriteEffects.None,
-                        Level / 1000f + Priorty + 0.083f);
+                        Level / 1000f + Priority + 0.083f);
                 }
 
                 lock (Controls)

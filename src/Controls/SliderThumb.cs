@@ -132,9 +132,9 @@ namespace AndroidBingo.Controls {
 
         public override void Draw(SpriteBatch sp)
         {
-            sp.Draw(thumbImage, Pos, null, Color.White, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priorty + 0.084f);
+            sp.Draw(thumbImage, Pos, null, Color.White, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.084f);
             // A translucent copy offset by (2, 2) at a lower depth acts as the drop shadow.
-            sp.Draw(thumbImage, Pos+ new Vector2(2, 2), null, new Color(0.1f, 0.1f, 0.1f, 0.3f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priorty + 0.083f);
+            sp.Draw(thumbImage, Pos+ new Vector2(2, 2), null, new Color(0.1f, 0.1f, 0.1f, 0.3f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.083f);
         }
     }
 }

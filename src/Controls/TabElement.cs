@@ -95,10 +95,10 @@ namespace AndroidBingo.Controls {
 
                 // The frame starts below the header, at lBtnTab.Size.Y, and its 2 px lines form
                 // the top, left, bottom and right edges.
-                sp.Draw(Image, Pos + new Vector2(0, lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(Size.X, 2), SpriteEffects.None, Level / 1000f + Priorty + 0.081f);
-                sp.Draw(Image, Pos + new Vector2(0, lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(2, Size.Y), SpriteEffects.None, Level / 1000f + Priorty + 0.081f);
-                sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y + lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(Size.X + 2, 2), SpriteEffects.None, Level / 1000f + Priorty + 0.081f);
-                sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y + lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(2, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priorty + 0.081f);
+                sp.Draw(Image, Pos + new Vector2(0, lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(Size.X, 2), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                sp.Draw(Image, Pos + new Vector2(0, lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(2, Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y + lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(Size.X + 2, 2), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y + lBtnTab.Size.Y), null, Color.Black, 0, Vector2.Zero, new Vector2(2, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
             }
         }
     }

@@ -784,21 +784,21 @@ namespace AndroidBingo.Controls
 				{
 					// The background and border take the same layer base plus small offsets, with
 					// text at 0.083 drawn above the 0.082 border and cursor.
-					sp.Draw(Image, Pos, null, BackColor, 0f, Center, new Vector2(Size.X + 2, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priorty + (0.08f));
+					sp.Draw(Image, Pos, null, BackColor, 0f, Center, new Vector2(Size.X + 2, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priority + (0.08f));
 					// Boarder Up
 					sp.Draw(Image, Pos, null, Color.Black, 0f,
-						Center, new Vector2(Size.X + 2, 1), SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+						Center, new Vector2(Size.X + 2, 1), SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 					// Boarder Left
 					sp.Draw(Image, Pos, null, Color.Black, 0f,
-						Center, new Vector2(1, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+						Center, new Vector2(1, Size.Y + 2), SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 					// Boarder Down
 					sp.Draw(Image, Pos + new Vector2(0, Size.Y + 2), null, Color.Black, 0f,
-						Center, new Vector2(Size.X + 2, 1), SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+						Center, new Vector2(Size.X + 2, 1), SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 					// Boarder Right
 					sp.Draw(Image, Pos + new Vector2(Size.X + 2, 0), null, Color.Black, 0f,
-						Center, new Vector2(1, Size.Y + 2 + 1), SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+						Center, new Vector2(1, Size.Y + 2 + 1), SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 				}
 				if (!IsReadOnly)
 				{
@@ -811,11 +811,11 @@ namespace AndroidBingo.Controls
 								if (modifiedCursorPos == subShowText.Length)
 									sp.Draw(Image,
 										Pos + ((posStartText + new Vector2(subShowTextLength.X, 2)) * FontSize * Scale3), null,
-										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 								else if (modifiedCursorPos < subShowText.Length && modifiedCursorPos >= 0)
 									sp.Draw(Image,
 										Pos + ((posStartText + new Vector2(cursorLoc.X, 2)) * FontSize * Scale3), null,
-										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 							}
 							catch (Exception ex)
 							{
@@ -824,18 +824,18 @@ namespace AndroidBingo.Controls
 						else
 							sp.Draw(Image,
 								Pos + ((posStartText + new Vector2(cursorLoc.X * FontSize, cursorLoc.Y + 2)) * Scale3), null, Color.Black, 0f, Center,
-								new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+								new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 					}
 
 					if (!IsMultiLine)
 						sp.DrawString(Font, subShowText, Pos + (new Vector2(0, 2) + (posStartText)) * Scale3,
-							FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.083f));
+							FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 					else
 					{
 						for (int i = 0; i < dispRowList.Count; i++)
 							sp.DrawString(Font, dispRowList[i], Pos + (new Vector2(0, 2 + (i * fontHeight)) + (posStartText)) * Scale3,
-											FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.083f));
+											FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 					}
 				}
 				else
@@ -848,22 +848,22 @@ namespace AndroidBingo.Controls
 						if (txtEndRow == 0)
 						{
 							sp.DrawString(Font, Text, Pos, FontColor, 0f, Center, FontSize * Scale3,
-								SpriteEffects.None, Level / 1000f + Priorty + (0.083f));
+								SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 
 							// The shadow is offset by 3*FontSize, rounded up, so it stays visible
 							// at small scales. It is drawn on a lower layer than the text.
 							if (HasShadow)
-								sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+								sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 						}
 						else
 						{
 							for (int j = txtStartRow; j < txtEndRow; j++)
 							{
 								sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Scale3.Y), FontColor, 0f, Center, FontSize * Scale3,
-									SpriteEffects.None, Level / 1000f + Priorty + (0.083f));
+									SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 
 								if (HasShadow)
-									sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Scale3.Y) + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priorty + (0.082f));
+									sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Scale3.Y) + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 								i++;
 							}

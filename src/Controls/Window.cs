@@ -336,18 +336,18 @@ namespace AndroidBingo.Controls
         if (HasComboBox)
         {
           // Layer depths order the parts: shadow at 0.07, body at 0.08, title bar at 0.081, border
-          // at 0.082, all offset by Level/1000 and Priorty.
-          sp.Draw(Image, Pos, null, Color.Gainsboro, 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priorty + 0.08f);
+          // at 0.082, all offset by Level/1000 and Priority.
+          sp.Draw(Image, Pos, null, Color.Gainsboro, 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.08f);
 
           // This shadow offset is not scaled, unlike the one in the plain branch.
-          sp.Draw(Image, Pos + new Vector2(6, 6), null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priorty + 0.07f);
-          sp.Draw(Image, Pos, null, Color.CornflowerBlue, 0, Center, new Vector2(Size.X, 30 * Scale2.Y * Scale3.Y), 0, Level / 1000f + Priorty + 0.081f);
+          sp.Draw(Image, Pos + new Vector2(6, 6), null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.07f);
+          sp.Draw(Image, Pos, null, Color.CornflowerBlue, 0, Center, new Vector2(Size.X, 30 * Scale2.Y * Scale3.Y), 0, Level / 1000f + Priority + 0.081f);
         }
         else
         {
-          sp.Draw(Image, Pos, null, BackColor, 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priorty + 0.08f);
+          sp.Draw(Image, Pos, null, BackColor, 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.08f);
 
-          sp.Draw(Image, Pos + new Vector2(6, 6) * Scale3, null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priorty + 0.07f);
+          sp.Draw(Image, Pos + new Vector2(6, 6) * Scale3, null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.07f);
         }
 
         lock (Controls)
@@ -359,18 +359,18 @@ namespace AndroidBingo.Controls
         }
 
 
-        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priorty + 0.082f);
-        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y), 0, Level / 1000f + Priorty + 0.082f);
+        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
+        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y), 0, Level / 1000f + Priority + 0.082f);
 
-        sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priorty + 0.082f);
+        sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
         // The right border is 2 scaled pixels taller so it covers the bottom-right corner.
-        sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y + 2 * Scale3.Y), 0, Level / 1000f + Priorty + 0.082f);
+        sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y + 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
 
         if (IsLoading)
         {
-          // The loading notice is drawn at Priorty + 0.1 without Level, so it sits above the
+          // The loading notice is drawn at Priority + 0.1 without Level, so it sits above the
           // border for low Level values.
-          sp.DrawString(font, "Please Wait..", Pos + new Vector2(0, 0), Color.Red, 0, Vector2.Zero, Scale3, SpriteEffects.None, Priorty + 0.1f);
+          sp.DrawString(font, "Please Wait..", Pos + new Vector2(0, 0), Color.Red, 0, Vector2.Zero, Scale3, SpriteEffects.None, Priority + 0.1f);
         }
       }
     }

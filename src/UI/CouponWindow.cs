@@ -75,7 +75,7 @@ namespace AndroidBingo.UI
 			
 			resultWin = new MessageWindow(dicImage, dicFont, htEffect);
 			resultWin.IsEnabled = false;
-			resultWin.Priorty = 0.87f;
+			resultWin.Priority = 0.87f;
 			
 			this.CloseWindow += new MouseEventHandler(CouponWindow_CloseWindow);
 

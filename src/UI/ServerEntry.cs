@@ -169,7 +169,7 @@ namespace AndroidBingo.UI
 			{
 				// Depth sits just above the panel's own layer so the shading overlays the
 				// background and labels.
-				sp.Draw(unit, this.Pos + new Vector2(0, i * 5 + (MainActivity.IsMobile?3:0)), null, new Color(0, 0, 0, i * 5), 0f, Vector2.Zero, new Vector2(Size.X, 5f), SpriteEffects.None, Level / 1000f + Priorty + .082f);
+				sp.Draw(unit, this.Pos + new Vector2(0, i * 5 + (MainActivity.IsMobile?3:0)), null, new Color(0, 0, 0, i * 5), 0f, Vector2.Zero, new Vector2(Size.X, 5f), SpriteEffects.None, Level / 1000f + Priority + .082f);
 			}
 		}
 	}

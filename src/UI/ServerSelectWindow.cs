@@ -63,7 +63,7 @@ namespace AndroidBingo.UI
 			pnl.Port = port;
 			// The 30-pixel offset leaves room for the title bar; rows stack by order.
 			pnl.Location = new Vector2(0, 30 + order * pnl.OriginSize.Y);
-			pnl.Priorty = 0.3f;
+			pnl.Priority = 0.3f;
 			pnl.MouseClick += new MouseEventHandler((object s, AndroidBingo.Controls.MouseEventArgs e) =>
 				{
 					// Each row's host and port are copied into UserInfo before the window closes.
