@@ -141,7 +141,7 @@ namespace AndroidBingo
             if (MainActivity.IsMobile)
                 foreach (KeyValuePair<string, MainButton> pair in btnDic)
                 {
-                    pair.Value.Scale2 = new Vector2(1.2f, 1.2f);
+                    pair.Value.ImageScale = new Vector2(1.2f, 1.2f);
                     pair.Value.FontScale = new Vector2(1.2f, 1.2f);
                 }
         }

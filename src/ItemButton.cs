@@ -103,7 +103,7 @@ namespace AndroidBingo
             Scale = 0.213f;
             Center = new Vector2(btnImageArr[0].Width / 2, btnImageArr[0].Height / 2);
             Size = new Point(btnImageArr[0].Width, btnImageArr[0].Height);
-            Scale2 = new Vector2(0.213f, 0.213f);
+            ImageScale = new Vector2(0.213f, 0.213f);
             
         }
         public void SetBtnWaiting()

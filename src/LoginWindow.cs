@@ -342,16 +342,16 @@ namespace AndroidBingo
       lBtnFindId.Location = this.lBtnSignUp.Location + new Vector2(lBtnSignUp.OriginSize.X + 20, 0f);
       lBtnFindPwd.Location = this.lBtnFindId.Location + new Vector2(lBtnFindId.OriginSize.X + 20, 0f);
       // 종료버튼 크기를 설정한다.
-      btnQuit.Scale2 = new Vector2(0.7f);
+      btnQuit.ImageScale = new Vector2(0.7f);
 
       // Every child location is multiplied by 1.65. For example, txtId at (110, 60) moves to
       // (181.5, 99). The links must be positioned before this step so they get scaled too.
       Controls.ForEach(c =>
       {
-        c.Scale3 = new Vector2(1.65f);
+        c.Zoom = new Vector2(1.65f);
         c.Location *= new Vector2(1.65f);
       });
-      Scale3 = new Vector2(1.65f);
+      Zoom = new Vector2(1.65f);
       // 445 x 345 is set after the scale change, so it is the final window size.
       Size = new Point((300 + 10) + 135, 345);
       txtId.Size = new Point(100, 20);
@@ -359,7 +359,7 @@ namespace AndroidBingo
       // The notice is cleared here, so SetNotice must be called after LoadContent for its text to
       // stay.
       this.lblNotice.Text = "";
-      chkSaveId.Scale2 = new Vector2(0.55f, 0.6f);
+      chkSaveId.ImageScale = new Vector2(0.55f, 0.6f);
       pnlNotice.Size = new Point(435, 205);
     }
     /// <summary>

@@ -80,12 +80,12 @@ namespace AndroidBingo.Controls
         {
             // The text sits 35 units right of Pos, scaled by every scale factor so it keeps its
             // spacing from the box as the control grows or shrinks.
-            sp.DrawString(Font, Text, Pos + new Vector2(35, 0) * FontSize * Scale * Scale2 * Scale3, IsEnabled ? FontColor : new Color(50, 50, 50, 50), 0, Center, FontSize * Scale * Scale2 * Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.093f);
+            sp.DrawString(Font, Text, Pos + new Vector2(35, 0) * FontSize * Scale * ImageScale * Zoom, IsEnabled ? FontColor : new Color(50, 50, 50, 50), 0, Center, FontSize * Scale * ImageScale * Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.093f);
             // The tick is drawn at depth 0.094, above the empty box at 0.093, so it shows over the
             // box.
             if (IsChecked)
-                sp.Draw(chkMark, Pos, new Rectangle(32, 0, 32, 32), IsEnabled ? Color.White : new Color(50, 50, 50, 50), 0, Center, Scale * Scale2 * Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.094f);
-            sp.Draw(chkMark, Pos, new Rectangle(0, 0, 32, 32), IsEnabled ? Color.White : new Color(50, 50, 50, 50), 0, Center, Scale * Scale2 * Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.093f);
+                sp.Draw(chkMark, Pos, new Rectangle(32, 0, 32, 32), IsEnabled ? Color.White : new Color(50, 50, 50, 50), 0, Center, Scale * ImageScale * Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.094f);
+            sp.Draw(chkMark, Pos, new Rectangle(0, 0, 32, 32), IsEnabled ? Color.White : new Color(50, 50, 50, 50), 0, Center, Scale * ImageScale * Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.093f);
         }
     }
 }

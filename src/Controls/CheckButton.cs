@@ -76,7 +76,7 @@ namespace AndroidBingo.Controls
             // Created before FontColor and Text are assigned below, since those setters write to
             // chkBox.
             chkBox = new CheckBox(dicImage, dicFont);
-            chkBox.Scale2 = new Vector2(0.6f, 0.7f);
+            chkBox.ImageScale = new Vector2(0.6f, 0.7f);
             // Adds a further 0.01 to the child's own priority plus this button's, so the box draws
             // above the button face.
             chkBox.Priority += Priority + 0.01f;
@@ -148,7 +148,7 @@ namespace AndroidBingo.Controls
             Size = new Point(btnImage.Width, btnImage.Height);
             // Stored but never drawn here; the text is drawn by the child CheckBox.
             font = dicFont["arial11"];
-            Scale2 = new Vector2(1, 1);
+            ImageScale = new Vector2(1, 1);
             chkBox.Location = new Vector2(5, 5);
             chkBox.Center = Center;
         }
@@ -168,13 +168,13 @@ namespace AndroidBingo.Controls
             }
             if (IsEnabled)
             {
-                sp.Draw(btnImage, Pos, null, BackColor, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
+                sp.Draw(btnImage, Pos, null, BackColor, 0, Center, Scale * ImageScale, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
                 // Shadow is a dimmed copy of the face offset by 3 times Scale, rounded up (4 at
                 // scale 1.1), at depth 0.090, under the face at 0.091.
-                sp.Draw(btnImage, Pos + new Vector2((float)Math.Ceiling(3f * Scale), (float)Math.Ceiling(3f * Scale)), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.090f);
+                sp.Draw(btnImage, Pos + new Vector2((float)Math.Ceiling(3f * Scale), (float)Math.Ceiling(3f * Scale)), null, new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, Scale * ImageScale, SpriteEffects.None, Level / 1000f + Priority + 0.090f);
             }
             else
-                sp.Draw(btnImage, Pos, null, new Color(50, 50, 50, 50), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
+                sp.Draw(btnImage, Pos, null, new Color(50, 50, 50, 50), 0, Center, Scale * ImageScale, SpriteEffects.None, Level / 1000f + Priority + 0.091f);
         }
     }
 }

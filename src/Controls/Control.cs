@@ -56,14 +56,14 @@ namespace AndroidBingo.Controls
             Controls.ChangedRange += new EventHandler<StateEventArgs>(SetParentRange);
             Controls.ChangedRange += new EventHandler<StateEventArgs>(SetLevel);            
 
-            // IsVisible and IsEnabled are set before Scale2, because the Scale2 setter calls
-            // SetPos, which reads Scale2 and Center; Center is assigned first so that call has a
+            // IsVisible and IsEnabled are set before ImageScale, because the ImageScale setter calls
+            // SetPos, which reads ImageScale and Center; Center is assigned first so that call has a
             // defined origin.
             IsVisible = true;
             IsEnabled = true;
             Center = Vector2.Zero;
             Scale = 1.0f;
-            Scale2 = new Vector2(1, 1f);
+            ImageScale = new Vector2(1, 1f);
             BackColor = Color.White;
 
             // IsFront also spreads to children, but the list is still empty here, so only this
@@ -258,12 +258,12 @@ namespace AndroidBingo.Controls
         /// <summary>
         /// 텍스쳐 이미지의 스케일을 나타냅니다.
         /// </summary>
-        public Vector2 Scale2
+        public Vector2 ImageScale
         {
             get { return imageScale; }
             set
             {
-                // A new scale moves the anchor (Center * Scale2), so the position and rectangle
+                // A new scale moves the anchor (Center * ImageScale), so the position and rectangle
                 // are recomputed at once.
                 imageScale = value;
 
@@ -272,18 +272,18 @@ namespace AndroidBingo.Controls
             }
         }
 
-        public Vector2 Scale3
+        public Vector2 Zoom
         {
             get { return zoom; }
             set
             {
                 zoom = value;
 
-                // Scale3 spreads to the whole subtree, and Size multiplies by it, so one
+                // Zoom spreads to the whole subtree, and Size multiplies by it, so one
                 // assignment rescales every descendant.
                 foreach (var c in Controls)
                 {
-                    c.Scale3 = zoom;
+                    c.Zoom = zoom;
                 }
             }
         }
@@ -401,13 +401,13 @@ namespace AndroidBingo.Controls
                     parentVec += c.Location;
                 }                                               
                 
-                // Pos is the pivot point: Center scaled by Scale2 shifts it from the top-left
+                // Pos is the pivot point: Center scaled by ImageScale shifts it from the top-left
                 // corner.
-                Pos = Location + parentVec + Center * Scale2;
+                Pos = Location + parentVec + Center * ImageScale;
             }
             else
             {
-                Pos = Location + Center * Scale2;
+                Pos = Location + Center * ImageScale;
             }
 
             //Width와 Height 기준으로 Rect의 재설정
@@ -425,7 +425,7 @@ namespace AndroidBingo.Controls
             // scale 1 gives Rect.X = 30.
             if (Center != Vector2.Zero)
             {
-                Rect = new Rectangle((int)(Pos.X - Center.X * Scale2.X), (int)(Pos.Y - Center.Y * Scale2.Y),
+                Rect = new Rectangle((int)(Pos.X - Center.X * ImageScale.X), (int)(Pos.Y - Center.Y * ImageScale.Y),
                  Size.X, Size.Y);
             }
             else
@@ -483,7 +483,7 @@ namespace AndroidBingo.Controls
         public Point Size
         {
             // Reads return the scaled size; OriginSize returns the raw stored value.
-            get { return new Point((int)(size.X * Scale2.X * Scale3.X), (int)(size.Y * Scale2.Y * Scale3.Y)); } //Scale 값에 따른 Size 보정
+            get { return new Point((int)(size.X * ImageScale.X * Zoom.X), (int)(size.Y * ImageScale.Y * Zoom.Y)); } //Scale 값에 따른 Size 보정
             set
             {                
                 size = value;

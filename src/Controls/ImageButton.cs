@@ -102,7 +102,7 @@ namespace AndroidBingo.Controls
                           BackColor,
                           0,
                           Center,
-                          Scale * Scale2 * Scale3,
+                          Scale * ImageScale * Zoom,
                           IsFlipVert ? SpriteEffects.FlipVertically : SpriteEffects.None,
                           Level / 1000f + Priority + 0.083f);
                 }
@@ -114,7 +114,7 @@ namespace AndroidBingo.Controls
                    Color.White,
                    0,
                    Center,
-                   Scale * Scale2 * Scale3,
+                   Scale * ImageScale * Zoom,
                    IsFlipVert ? SpriteEffects.FlipVertically : SpriteEffects.None,
                    Level / 1000f + Priority + 0.084f);
             }

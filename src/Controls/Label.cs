@@ -88,9 +88,9 @@ namespace AndroidBingo.Controls
             {
                 // Draw depth is Level / 1000 plus Priority plus a fixed offset; the shadow below
                 // uses 0.082, one thousandth under the text.
-                sp.DrawString(Font, Text, Pos, FontColor, 0, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.083f);
+                sp.DrawString(Font, Text, Pos, FontColor, 0, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.083f);
                 if (HasShadow)
-                    sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(1f * FontSize), (float)Math.Ceiling(3f * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.082f);
+                    sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(1f * FontSize), (float)Math.Ceiling(3f * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.082f);
             }
         }
     }

@@ -62,8 +62,8 @@ namespace AndroidBingo.Controls
 
             font = dicFont["arial11"];
 
-            // Scale2 and FontScale reset to 1 on every load, discarding values set earlier.
-            Scale2 = new Vector2(1f, 1f);
+            // ImageScale and FontScale reset to 1 on every load, discarding values set earlier.
+            ImageScale = new Vector2(1f, 1f);
 
             FontScale = new Vector2(1f, 1f);
         }
@@ -83,7 +83,7 @@ namespace AndroidBingo.Controls
                     IsEnabled ? BackColor : new Color(50, 50, 50, 50),
                     0,
                     Center,
-                    Scale * Scale2 * Scale3,
+                    Scale * ImageScale * Zoom,
                     SpriteEffects.None,
                     Level / 1000f + Priority + 0.081f);
 
@@ -94,22 +94,22 @@ namespace AndroidBingo.Controls
                     Color.White,
                     0f,
                     Center,
-                    Scale * Scale2 * Scale3,
+                    Scale * ImageScale * Zoom,
                     SpriteEffects.None,
                     Level / 1000f + Priority + 0.082f);
 
                 if (IsEnabled)
                 {
                     // Shadow offset is 3 pixels scaled and rounded up: at hover scale 1.1 this is
-                    // ceil(3.3) = 4 pixels, times Scale3. Depth 0.08 keeps it below the base.
+                    // ceil(3.3) = 4 pixels, times Zoom. Depth 0.08 keeps it below the base.
                     sp.Draw(
                         btnImage,
-                        Pos + new Vector2((float)System.Math.Ceiling(3f * Scale), (float)System.Math.Ceiling(3f * Scale)) * Scale3,
+                        Pos + new Vector2((float)System.Math.Ceiling(3f * Scale), (float)System.Math.Ceiling(3f * Scale)) * Zoom,
                         null,
                         new Color(0.1f, 0.1f, 0.1f, 0.5f),
                         0,
                         Center,
-                        Scale * Scale2 * Scale3,
+                        Scale * ImageScale * Zoom,
                         SpriteEffects.None,
                         Level / 1000f + Priority + 0.08f);
                 }
@@ -123,7 +123,7 @@ namespace AndroidBingo.Controls
                     FontColor,
                     0,
                     (font.MeasureString(Text) / 2f),
-                    Scale * FontScale * Scale3,
+                    Scale * FontScale * Zoom,
                     SpriteEffects.None,
                     Level / 1000f + Priority + 0.083f);
             }

@@ -417,7 +417,7 @@ namespace AndroidBingo.Controls
                     // Layer depths order the panel's parts: the body at 0.08, the border at 0.081,
                     // and the text at 0.082 on top. All of them are offset by Level/1000 and
                     // Priority.
-                    sp.DrawString(this.dicFont["arial10"], this.Text, Pos + new Vector2(5, 0) * Scale3, Color.Black, 0, Vector2.Zero, Scale3, SpriteEffects.None, Level / 1000f + Priority + 0.082f);
+                    sp.DrawString(this.dicFont["arial10"], this.Text, Pos + new Vector2(5, 0) * Zoom, Color.Black, 0, Vector2.Zero, Zoom, SpriteEffects.None, Level / 1000f + Priority + 0.082f);
                     // The one-pixel "unit" image is stretched by Size to fill the panel body.
                     sp.Draw(Image, Pos, null, BackColor, 0f, Vector2.Zero, new Vector2(Size.X, Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.08f);
                     lock (this.Controls)
@@ -429,13 +429,13 @@ namespace AndroidBingo.Controls
                     }
 
                     //top
-                    sp.Draw(Image, Pos, null, Color.Black, 0f, Vector2.Zero, new Vector2(Size.X, 2 * Scale3.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                    sp.Draw(Image, Pos, null, Color.Black, 0f, Vector2.Zero, new Vector2(Size.X, 2 * Zoom.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
                     //left
-                    sp.Draw(Image, Pos, null, Color.Black, 0f, Vector2.Zero, new Vector2(2 * Scale3.X, Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                    sp.Draw(Image, Pos, null, Color.Black, 0f, Vector2.Zero, new Vector2(2 * Zoom.X, Size.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
                     //down
-                    sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0f, Vector2.Zero, new Vector2(Size.X + 2 * Scale3.X, 2 * Scale3.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                    sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0f, Vector2.Zero, new Vector2(Size.X + 2 * Zoom.X, 2 * Zoom.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
                     //right
-                    sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0f, Vector2.Zero, new Vector2(2 * Scale3.X, Size.Y + 2 * Scale3.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
+                    sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0f, Vector2.Zero, new Vector2(2 * Zoom.X, Size.Y + 2 * Zoom.Y), SpriteEffects.None, Level / 1000f + Priority + 0.081f);
                 }
                 catch (System.Exception)
                 {

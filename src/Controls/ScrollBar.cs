@@ -93,7 +93,7 @@ namespace AndroidBingo.Controls {
             btnDown.Size = new Point(20, 20);
             btnDown.BackColor = Color.LightGray;
 
-            thumb.Scale2 = new Vector2(1.3f, 4);
+            thumb.ImageScale = new Vector2(1.3f, 4);
         }
 
         public override void Update(Rectangle mouseRect, GameTime gameTime) {

@@ -159,7 +159,7 @@ namespace AndroidBingo.Controls
                 var shiftY = (this.Size.Y * 2.5f - this.Size.Y) / 2f;
                 Location -= new Vector2(0, shiftY);
                 thumb.Location += new Vector2(0, shiftY);
-                Scale2 *= new Vector2(1f, 2.5f);
+                ImageScale *= new Vector2(1f, 2.5f);
             }
         }
 
@@ -194,7 +194,7 @@ namespace AndroidBingo.Controls
                             {
                                 if (!thumb.Rect.Intersects(mouseRect))
                                 {
-                                    thumb.Location = new Vector2(mouseRect.X - thumb.Center.X * thumb.Scale2.X - Pos.X, thumb.Location.Y);
+                                    thumb.Location = new Vector2(mouseRect.X - thumb.Center.X * thumb.ImageScale.X - Pos.X, thumb.Location.Y);
                                 }
                             }
                         }
@@ -204,7 +204,7 @@ namespace AndroidBingo.Controls
                             {
                                 if (!thumb.Rect.Intersects(mouseRect))
                                 {
-                                    thumb.Location = new Vector2(thumb.Location.X, mouseRect.Y - thumb.Center.Y * thumb.Scale2.Y - Pos.Y);
+                                    thumb.Location = new Vector2(thumb.Location.X, mouseRect.Y - thumb.Center.Y * thumb.ImageScale.Y - Pos.Y);
                                 }
                             }
                         }
@@ -241,7 +241,7 @@ namespace AndroidBingo.Controls
                         Color.OrangeRed,
                         0f,
                         Center,
-                        scaleVec * Scale2,
+                        scaleVec * ImageScale,
                         SpriteEffects.None,
                         Level / 1000f + Priority + 0.084f);                    
                 }

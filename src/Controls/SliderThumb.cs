@@ -53,12 +53,12 @@ namespace AndroidBingo.Controls {
             // The image centre is the draw origin, so Pos marks the middle of the thumb.
             Center = new Vector2(thumbImage.Width, thumbImage.Height) / 2;
             Size = new Point(thumbImage.Width, thumbImage.Height);
-            Scale2 = new Vector2(1, 5);
+            ImageScale = new Vector2(1, 5);
 
             // The height is halved as an int before scaling. For example, height 9 gives -4 * 5 +
             // 5 = -15.
             if (!(Parent as Slider).IsVertical)
-                Location = new Vector2(0, -thumbImage.Height / 2 * Scale2.Y + 5);
+                Location = new Vector2(0, -thumbImage.Height / 2 * ImageScale.Y + 5);
             else
                 Location = new Vector2(0, 0);
         }
@@ -98,11 +98,11 @@ namespace AndroidBingo.Controls {
                         // Turns the global pointer position into a parent-local location by
                         // removing the grab offset, the scaled centre and the slider's Pos. The
                         // Location setter then clamps it.
-                        Location = new Vector2(mouseRect.X - diffLoc.X - Center.X * Scale2.X - (Parent as Slider).Pos.X, Location.Y);
+                        Location = new Vector2(mouseRect.X - diffLoc.X - Center.X * ImageScale.X - (Parent as Slider).Pos.X, Location.Y);
                     }
                     else
                     {
-                        Location = new Vector2(Location.X, mouseRect.Y - diffLoc.Y - Center.Y * Scale2.Y - (Parent as Slider).Pos.Y);
+                        Location = new Vector2(Location.X, mouseRect.Y - diffLoc.Y - Center.Y * ImageScale.Y - (Parent as Slider).Pos.Y);
                     }
                     (Parent as Slider).OnThumbMoved(null);
                 }
@@ -132,9 +132,9 @@ namespace AndroidBingo.Controls {
 
         public override void Draw(SpriteBatch sp)
         {
-            sp.Draw(thumbImage, Pos, null, Color.White, 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.084f);
+            sp.Draw(thumbImage, Pos, null, Color.White, 0, Center, Scale * ImageScale, SpriteEffects.None, Level / 1000f + Priority + 0.084f);
             // A translucent copy offset by (2, 2) at a lower depth acts as the drop shadow.
-            sp.Draw(thumbImage, Pos+ new Vector2(2, 2), null, new Color(0.1f, 0.1f, 0.1f, 0.3f), 0, Center, Scale * Scale2, SpriteEffects.None, Level / 1000f + Priority + 0.083f);
+            sp.Draw(thumbImage, Pos+ new Vector2(2, 2), null, new Color(0.1f, 0.1f, 0.1f, 0.3f), 0, Center, Scale * ImageScale, SpriteEffects.None, Level / 1000f + Priority + 0.083f);
         }
     }
 }

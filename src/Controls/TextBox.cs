@@ -810,12 +810,12 @@ namespace AndroidBingo.Controls
 							{
 								if (modifiedCursorPos == subShowText.Length)
 									sp.Draw(Image,
-										Pos + ((posStartText + new Vector2(subShowTextLength.X, 2)) * FontSize * Scale3), null,
-										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
+										Pos + ((posStartText + new Vector2(subShowTextLength.X, 2)) * FontSize * Zoom), null,
+										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 								else if (modifiedCursorPos < subShowText.Length && modifiedCursorPos >= 0)
 									sp.Draw(Image,
-										Pos + ((posStartText + new Vector2(cursorLoc.X, 2)) * FontSize * Scale3), null,
-										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
+										Pos + ((posStartText + new Vector2(cursorLoc.X, 2)) * FontSize * Zoom), null,
+										Color.Black, 0f, Center, new Vector2(2, fontHeight) * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 							}
 							catch (Exception ex)
 							{
@@ -823,19 +823,19 @@ namespace AndroidBingo.Controls
 						}
 						else
 							sp.Draw(Image,
-								Pos + ((posStartText + new Vector2(cursorLoc.X * FontSize, cursorLoc.Y + 2)) * Scale3), null, Color.Black, 0f, Center,
-								new Vector2(2, fontHeight) * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
+								Pos + ((posStartText + new Vector2(cursorLoc.X * FontSize, cursorLoc.Y + 2)) * Zoom), null, Color.Black, 0f, Center,
+								new Vector2(2, fontHeight) * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 					}
 
 					if (!IsMultiLine)
-						sp.DrawString(Font, subShowText, Pos + (new Vector2(0, 2) + (posStartText)) * Scale3,
-							FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
+						sp.DrawString(Font, subShowText, Pos + (new Vector2(0, 2) + (posStartText)) * Zoom,
+							FontColor, 0f, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 					else
 					{
 						for (int i = 0; i < dispRowList.Count; i++)
-							sp.DrawString(Font, dispRowList[i], Pos + (new Vector2(0, 2 + (i * fontHeight)) + (posStartText)) * Scale3,
-											FontColor, 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
+							sp.DrawString(Font, dispRowList[i], Pos + (new Vector2(0, 2 + (i * fontHeight)) + (posStartText)) * Zoom,
+											FontColor, 0f, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 					}
 				}
 				else
@@ -847,23 +847,23 @@ namespace AndroidBingo.Controls
 						// without slicing txtArr.
 						if (txtEndRow == 0)
 						{
-							sp.DrawString(Font, Text, Pos, FontColor, 0f, Center, FontSize * Scale3,
+							sp.DrawString(Font, Text, Pos, FontColor, 0f, Center, FontSize * Zoom,
 								SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 
 							// The shadow is offset by 3*FontSize, rounded up, so it stays visible
 							// at small scales. It is drawn on a lower layer than the text.
 							if (HasShadow)
-								sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
+								sp.DrawString(Font, Text, Pos + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 						}
 						else
 						{
 							for (int j = txtStartRow; j < txtEndRow; j++)
 							{
-								sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Scale3.Y), FontColor, 0f, Center, FontSize * Scale3,
+								sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Zoom.Y), FontColor, 0f, Center, FontSize * Zoom,
 									SpriteEffects.None, Level / 1000f + Priority + (0.083f));
 
 								if (HasShadow)
-									sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Scale3.Y) + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Scale3, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
+									sp.DrawString(Font, txtArr[j], new Vector2(Pos.X, Pos.Y + i * fontHeight * Zoom.Y) + new Vector2((float)Math.Ceiling(3 * FontSize), (float)Math.Ceiling(3 * FontSize)), new Color(0.1f, 0.1f, 0.1f, 0.5f), 0f, Center, FontSize * Zoom, SpriteEffects.None, Level / 1000f + Priority + (0.082f));
 
 								i++;
 							}

@@ -41,7 +41,7 @@ namespace AndroidBingo.Controls
         {
           // Keeps the close button 30 scaled pixels in from the right edge whenever the window is
           // resized.
-          iBtnClose.Location = new Vector2(Size.X - 30 * Scale3.X, iBtnClose.Location.Y * Scale3.Y);
+          iBtnClose.Location = new Vector2(Size.X - 30 * Zoom.X, iBtnClose.Location.Y * Zoom.Y);
         }
       }
     }
@@ -260,7 +260,7 @@ namespace AndroidBingo.Controls
                 {
                   // Dragging starts only when the press lands in the top 30 scaled pixels;
                   // elsewhere diffFromMouse stays zero and the window stays put.
-                  if (mouseRect.Y < Rect.Top + 30 * Scale3.Y)
+                  if (mouseRect.Y < Rect.Top + 30 * Zoom.Y)
                   {
                     // Offset from the window's corner to the touch point, e.g. a touch at (120,
                     // 45) on a window at (100, 40) gives (20, 5).
@@ -341,13 +341,13 @@ namespace AndroidBingo.Controls
 
           // This shadow offset is not scaled, unlike the one in the plain branch.
           sp.Draw(Image, Pos + new Vector2(6, 6), null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.07f);
-          sp.Draw(Image, Pos, null, Color.CornflowerBlue, 0, Center, new Vector2(Size.X, 30 * Scale2.Y * Scale3.Y), 0, Level / 1000f + Priority + 0.081f);
+          sp.Draw(Image, Pos, null, Color.CornflowerBlue, 0, Center, new Vector2(Size.X, 30 * ImageScale.Y * Zoom.Y), 0, Level / 1000f + Priority + 0.081f);
         }
         else
         {
           sp.Draw(Image, Pos, null, BackColor, 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.08f);
 
-          sp.Draw(Image, Pos + new Vector2(6, 6) * Scale3, null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.07f);
+          sp.Draw(Image, Pos + new Vector2(6, 6) * Zoom, null, new Color(.1f, .1f, .1f, .5f), 0, Center, new Vector2(Size.X, Size.Y), 0, Level / 1000f + Priority + 0.07f);
         }
 
         lock (Controls)
@@ -359,18 +359,18 @@ namespace AndroidBingo.Controls
         }
 
 
-        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
-        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y), 0, Level / 1000f + Priority + 0.082f);
+        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Zoom.Y), 0, Level / 1000f + Priority + 0.082f);
+        sp.Draw(Image, Pos, null, Color.Black, 0, Center, new Vector2(2 * Zoom.X, Size.Y), 0, Level / 1000f + Priority + 0.082f);
 
-        sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
+        sp.Draw(Image, new Vector2(Pos.X, Pos.Y + Size.Y), null, Color.Black, 0, Center, new Vector2(Size.X, 2 * Zoom.Y), 0, Level / 1000f + Priority + 0.082f);
         // The right border is 2 scaled pixels taller so it covers the bottom-right corner.
-        sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0, Center, new Vector2(2 * Scale3.X, Size.Y + 2 * Scale3.Y), 0, Level / 1000f + Priority + 0.082f);
+        sp.Draw(Image, new Vector2(Pos.X + Size.X, Pos.Y), null, Color.Black, 0, Center, new Vector2(2 * Zoom.X, Size.Y + 2 * Zoom.Y), 0, Level / 1000f + Priority + 0.082f);
 
         if (IsLoading)
         {
           // The loading notice is drawn at Priority + 0.1 without Level, so it sits above the
           // border for low Level values.
-          sp.DrawString(font, "Please Wait..", Pos + new Vector2(0, 0), Color.Red, 0, Vector2.Zero, Scale3, SpriteEffects.None, Priority + 0.1f);
+          sp.DrawString(font, "Please Wait..", Pos + new Vector2(0, 0), Color.Red, 0, Vector2.Zero, Zoom, SpriteEffects.None, Priority + 0.1f);
         }
       }
     }

@@ -132,12 +132,12 @@ namespace AndroidBingo.UI
 
             Controls.ForEach(c =>
             {
-                c.Scale3 = new Vector2(1.65f);
+                c.Zoom = new Vector2(1.65f);
                 c.Location *= new Vector2(1.65f);
             });
             iBtnClose.Location = new Vector2(0, 7);
 
-            Scale3 = new Vector2(1.65f);
+            Zoom = new Vector2(1.65f);
             Size = new Point(400, 280);
 		}
 	}

@@ -191,7 +191,7 @@ namespace AndroidBingo.UI
                 }
             }
 
-            btnExecute.Scale2 = new Vector2(this.Font.MeasureString(btnExecute.Text).X / btnExecute.Size.X * 0.7f, 1);
+            btnExecute.ImageScale = new Vector2(this.Font.MeasureString(btnExecute.Text).X / btnExecute.Size.X * 0.7f, 1);
         }
 	}
 }

@@ -112,7 +112,7 @@ namespace AndroidBingo.UI
       lblMsg.Font = dicFont["arial11"];
       // The label size is measured here because the font is only assigned in LoadContent.
       lblMsg.Size = new Point((int)lblMsg.Font.MeasureString(lblMsg.Text).X, (int)lblMsg.Font.MeasureString(lblMsg.Text).Y);
-      btnOk.Scale2 = new Vector2(0.8f);
+      btnOk.ImageScale = new Vector2(0.8f);
     }
 
     /// <summary>

@@ -248,8 +248,8 @@ namespace AndroidBingo.UI
 			// Requires an "arial10" entry in the font dictionary; without it the indexer throws
 			// KeyNotFoundException.
 			lblMsg2.Font = dicFont["arial10"];
-			chkFullScreen.Scale2 = new Vector2(0.7f, 0.7f);
-			chkMute.Scale2 = new Vector2(0.7f, 0.7f);
+			chkFullScreen.ImageScale = new Vector2(0.7f, 0.7f);
+			chkMute.ImageScale = new Vector2(0.7f, 0.7f);
 
 			// The size is set after base.LoadContent so the base call cannot override it.
 			this.Size = new Point(300, 550);

@@ -86,7 +86,7 @@ namespace AndroidBingo.UI
 				base.LoadContent();
 				this.Controls.ForEach(c =>
 				{
-					c.Scale3 = new Vector2(1.65f);
+					c.Zoom = new Vector2(1.65f);
 					// Positions are scaled by the same factor as the controls, so (160, 50)
 					// becomes (264, 82.5).
 					c.Location *= new Vector2(1.65f);
@@ -102,21 +102,21 @@ namespace AndroidBingo.UI
 				{
 					if (control is Panel)
 					{
-						control.Scale3 = new Vector2(1.65f);
+						control.Zoom = new Vector2(1.65f);
 						control.Location *= new Vector2(1.65f);
 
 						foreach (var control2 in control.Controls)
 						{
 							if (control2 is ElementPanel)
 							{
-								control2.Scale3 = new Vector2(1.65f);
+								control2.Zoom = new Vector2(1.65f);
 								control2.Location *= new Vector2(1.65f);
 							}
 						}
 					}
 				}
 
-				this.Scale3 = new Vector2(1.65f);
+				this.Zoom = new Vector2(1.65f);
 				this.Size = new Point(300, 150);
 			}
 		}
