@@ -250,7 +250,7 @@ namespace AndroidBingo
                     }
                 }
             }
-            chkShape.ComapreMark(numPnlArr, Bet);
+            chkShape.CompareMark(numPnlArr, Bet);
             TotalProfit = chkShape.Profit;
             int cntCompleteShape = chkShape.CompleteShapeList.Count;
             if (cntCompleteShape > 0 && cntCompleteShape > prevCntComplete)

@@ -81,7 +81,7 @@ namespace AndroidBingo
         }
 
         //매 체크마다 모양 검사 베팅금액 전달
-        public void ComapreMark(NumberPanel[,] numPnlArr, decimal bet)
+        public void CompareMark(NumberPanel[,] numPnlArr, decimal bet)
         {
             // Pass 0 pays completed shapes, pass 1 marks one-short shapes; shapes run from index
             // 13 down so the largest is handled first.

@@ -51,7 +51,7 @@ namespace AndroidBingo
 
         decimal setPlusMoney = 0;
         public bool IsRollMode { get; set; }
-        public bool IsSelctMode { get; set; }
+        public bool IsSelectMode { get; set; }
         public bool IsPlusMode { get; set; }
 
         ButtonEnableHandler SetBtnEnable;
@@ -161,7 +161,7 @@ namespace AndroidBingo
             Multi = 1;
 
             CntSelectNum = 0;
-            IsSelctMode = false;
+            IsSelectMode = false;
 
             kind = -1;
             IsSkip = false;
@@ -343,9 +343,9 @@ namespace AndroidBingo
                     }
                     else if (kind == 2)
                     {
-                        if (!IsSelctMode)
+                        if (!IsSelectMode)
                         {
-                            IsSelctMode = true;
+                            IsSelectMode = true;
                             ((Manager)Parent).PlayItemBGCue("inDream");
                         }
                     }

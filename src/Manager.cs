@@ -80,7 +80,7 @@ namespace AndroidBingo
         public int Multi { get; set; }
         public bool IsSelectMode
         {
-            get { return itemEventPnl.IsSelctMode; }
+            get { return itemEventPnl.IsSelectMode; }
             // The setter does nothing; the value always comes from itemEventPnl.
             set { }
         }
@@ -339,7 +339,7 @@ namespace AndroidBingo
         public void SetCpnLeftCnt(string str) { cpnWin.SetLeftCnt(str); }
         public void SetCpnResult(string str) { cpnWin.SetResult(str); }
         public void SetCpnEnabled(bool pEnabled) { cpnWin.SetEnabled(pEnabled); }
-        public void ClearTxtCoupon() { cpnWin.ClearTxtCouopn(); }
+        public void ClearTxtCoupon() { cpnWin.ClearTxtCoupon(); }
         public void SetBtnDailyBonus(bool isEnabled) { optionWin.SetBtnDailyBonus(isEnabled); }
         public void StartWalletWindow(decimal totalCredit, decimal totalBonus)
         {
@@ -1294,7 +1294,7 @@ namespace AndroidBingo
                 {
                     itemEventPnl.Update(gameTime, showItemMainPnl.IsUsingShow);
                     if (!itemEventPnl.IsSpinMode)
-                        if (itemEventPnl.IsSelctMode)
+                        if (itemEventPnl.IsSelectMode)
                             if (!showItemMainPnl.IsUsingShow)
                                 foreach (var bp in boardPnlArr)
                                     if (bp.IsOpened)
@@ -1539,7 +1539,7 @@ namespace AndroidBingo
                 sp.DrawString(impact24, itemEventPnl.RollCnt.ToString(), Pos + new Vector2(360, 100), Color.AliceBlue, 0, Vector2.Zero, 3f, SpriteEffects.None, 0.09f);
             }
             #region 화면 전체 이펙트(블랙화, 잭팟)
-            if (itemEventPnl.IsSelctMode)
+            if (itemEventPnl.IsSelectMode)
                 sp.Draw(bg1, Pos + Vector2.Zero, null, Color.Black, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.01f);
             else
                 sp.Draw(bg1, Pos + Vector2.Zero, null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.01f);

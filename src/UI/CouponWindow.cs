@@ -99,7 +99,7 @@ namespace AndroidBingo.UI
 			lblResult.Text = Translation.Trans("Please enter a code.");
 		}
 
-		public void ClearTxtCouopn()
+		public void ClearTxtCoupon()
 		{
 			txtCoupon.TextClear();
 		}

@@ -8,7 +8,7 @@ using Xunit;
 namespace AndroidBingo.Tests
 {
     /// <summary>
-    /// The payout rule: CheckShape.ComapreMark run after every ball on a card of real
+    /// The payout rule: CheckShape.CompareMark run after every ball on a card of real
     /// NumberPanels, with the RefMark patterns. No LoadContent, so no graphics device.
     /// </summary>
     public class ShapeRuleTests
@@ -48,7 +48,7 @@ namespace AndroidBingo.Tests
         {
             numPnlArr[row, col].IsChecked = true;
             numPnlArr[row, col].IsPreChecked = false;
-            chkShape.ComapreMark(numPnlArr, bet);
+            chkShape.CompareMark(numPnlArr, bet);
         }
 
         [Fact]
@@ -104,7 +104,7 @@ namespace AndroidBingo.Tests
 
             int cntComplete = chkShape.CompleteShapeList.Count;
             decimal profit = chkShape.Profit;
-            chkShape.ComapreMark(numPnlArr, bet);
+            chkShape.CompareMark(numPnlArr, bet);
             Assert.Equal(cntComplete, chkShape.CompleteShapeList.Count);
             Assert.Equal(profit, chkShape.Profit);
             Assert.Single(preBingoList);
