@@ -40,7 +40,7 @@ namespace AndroidBingo.Controls
                     // The Y offset reuses the bar's width, so the bar starts one bar-width below
                     // the panel's top.
                     sb.Location = new Vector2(this.Size.X - sb.Size.X, sb.Size.X);
-                    sb.SetMinValue(0, 1);
+                    sb.SetMinMax(0, 1);
                 }
             }
         }

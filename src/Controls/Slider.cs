@@ -109,7 +109,7 @@ namespace AndroidBingo.Controls
             OnThumbMoved(null);
         }
 
-        public void SetMinValue(decimal min, decimal max)
+        public void SetMinMax(decimal min, decimal max)
         {
             Min = min;
             Max = max;

@@ -108,7 +108,7 @@ namespace AndroidBingo.UI
             this.slCntExtra.Location = new Vector2(10, 100);
             this.slCntExtra.Size = new Point(300, 10);
             // Ball count runs from 0 to 15.
-            this.slCntExtra.SetMinValue(0, 15);
+            this.slCntExtra.SetMinMax(0, 15);
             this.slCntExtra.ThumbMoved += SlCntExtra_ThumbMoved;
             // Called directly so the label shows the starting slider value right away.
             SlCntExtra_ThumbMoved(slCntExtra, null);
@@ -125,7 +125,7 @@ namespace AndroidBingo.UI
             this.slAmtPrice = new Slider(dicImage);
             this.slAmtPrice.Location = new Vector2(10, 200);
             this.slAmtPrice.Size = new Point(300, 10);
-            this.slAmtPrice.SetMinValue(0, 50);
+            this.slAmtPrice.SetMinMax(0, 50);
             this.slAmtPrice.ThumbMoved += SlAmtPrice_ThumbMoved;
             SlAmtPrice_ThumbMoved(slAmtPrice, null);
 
@@ -187,7 +187,7 @@ namespace AndroidBingo.UI
         {
             // The price range grows with the bet: a bet of 2 gives a 0 to 100 range, which also
             // switches rounding to whole credits. Parent must be a Manager.
-            this.slAmtPrice.SetMinValue(0, 50 * (this.Parent as Manager).Bet);
+            this.slAmtPrice.SetMinMax(0, 50 * (this.Parent as Manager).Bet);
         }
 
         public void Reset()

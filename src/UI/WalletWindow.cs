@@ -49,7 +49,7 @@ namespace AndroidBingo.UI
 			slCredit = new Slider(dicImage);
 			slCredit.Location = new Vector2(20, 120);
 			slCredit.Size = new Point(300, 10);
-			slCredit.SetMinValue(0, 0);
+			slCredit.SetMinMax(0, 0);
 			slCredit.ThumbMoved += new EventHandler(SlCredit_ThumbMoved);
 			// Called once directly so the labels show values before any thumb movement; totals are
 			// still zero here.
@@ -66,7 +66,7 @@ namespace AndroidBingo.UI
 			slBonus = new Slider(dicImage);
 			slBonus.Location = new Vector2(20, 240);
 			slBonus.Size = new Point(300, 10);
-			slBonus.SetMinValue(0, 0);
+			slBonus.SetMinMax(0, 0);
 			slBonus.ThumbMoved += new EventHandler(SlBonus_ThumbMoved);
 			SlBonus_ThumbMoved(slBonus, null);
 
@@ -138,7 +138,7 @@ namespace AndroidBingo.UI
 			// totalCredit must be set before the slider update below, because the handler uses it
 			// for the remaining-wallet label.
 			totalCredit = max;
-			slCredit.SetMinValue(min, max);
+			slCredit.SetMinMax(min, max);
 			// The thumb starts at max, so by default everything moves into play.
 			slCredit.SetThumbLoc(max);
 			SlCredit_ThumbMoved(slCredit, null);
@@ -168,7 +168,7 @@ namespace AndroidBingo.UI
 			}
 			// The order of steps matters here just as in SetCreditMinMax.
 			totalBonus = max;
-			slBonus.SetMinValue(min, max);
+			slBonus.SetMinMax(min, max);
 			slBonus.SetThumbLoc(max);
 			SlBonus_ThumbMoved(slBonus, null);
 		}

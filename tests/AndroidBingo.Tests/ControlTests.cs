@@ -28,7 +28,7 @@ namespace AndroidBingo.Tests
         public void AVerticalSliderPutsItsThumbAlongItsHeightAndKeepsItAtMinOrAbove()
         {
             var slider = new Slider(new Dictionary<string, Texture2D>()) { IsVertical = true, Size = new Point(10, 200) };
-            slider.SetMinValue(20, 100);
+            slider.SetMinMax(20, 100);
             slider.SetThumbLoc(50);
             Assert.Equal(50m, slider.ThumbLocOnTrack);
             slider.SetThumbLoc(10);
