@@ -10,7 +10,7 @@ namespace AndroidBingo.Tests
     /// The room's auto-play and notice windows (the option window's Coupon button is in PhoneTests'
     /// web pages test).
     /// </summary>
-    public class SlipTests
+    public class RoomWindowTests
     {
         [Fact]
         public void AutoPlayTickedThenClosedWithX_IsNotTurnedOnByOkAfterReopening()
